@@ -1,0 +1,151 @@
+using System;
+using System.IO;
+using System.Collections.Generic;
+using System.Linq;
+using System.Web.Mvc;
+using System.Configuration;
+using NORROFEN.Models.Ticket;
+using ClosedXML.Excel;
+using System.Web;
+
+namespace NORROFEN.Controllers
+{
+    public partial class TicketController : Controller
+    {
+        [HttpPost]
+        public ActionResult TicketAdministration_CreateTicketEPSNonHarvester(TicketModel model)
+        {
+            objLog.AddLogFile("TicketAdministration_CreateTicketEPSNonHarvester", DateTime.Now.ToString(ConfigurationManager.AppSettings["dateTimeFormat"]), path, logtf);
+            try
+            {
+                objTicketAdministrationRepository = new TicketAdministrationRepository();
+                objNotificationsRepository = new NORROFEN.Models.Notifications.NotificationsRepository();
+                TicketModel oData = new TicketModel();
+                oData = objTicketAdministrationRepository.CreateTicketEPSNonHarvester(model);
+                objLog.AddLogFile("TicketAdministration_CreateTicketEPSNonHarvester", model, DateTime.Now.ToString(ConfigurationManager.AppSettings["dateTimeFormat"]), path, logtf);
+                objLog.AddLogFile("TicketAdministration_CreateTicketEPSNonHarvester", oData, DateTime.Now.ToString(ConfigurationManager.AppSettings["dateTimeFormat"]), path, logtf);
+                if (oData.Status.ToString() == "1")
+                {
+                    if (model.CreatedBy != "" && model.CreatedBy != null)
+                    {
+                        NORROFEN.Models.Notifications.KamNotificationOutputModel objKamNotificationOutputModel = objNotificationsRepository.RemoveSeenNotificationKam(model.CreatedBy);
+                        objLog.AddLogFile("TicketAdministration_RemoveSeenNotificationsKam", objKamNotificationOutputModel, DateTime.Now.ToString(ConfigurationManager.AppSettings["dateTimeFormat"]), path, logtf);
+                        objLog.AddLogFile(System.DateTime.Now.ToString(ConfigurationManager.AppSettings["dateTimeFormat"]), path, logtf);
+                        return Json(new { isSuccess = true, ticketId = oData.TicketId });
+                    }
+                    else
+                    {
+                        objLog.AddLogFile(System.DateTime.Now.ToString(ConfigurationManager.AppSettings["dateTimeFormat"]), path, logtf);
+                        return Json(new { isSuccess = true, ticketId = oData.TicketId });
+                    }
+
+                }
+                else
+                {
+                    objLog.AddLogFile(System.DateTime.Now.ToString(ConfigurationManager.AppSettings["dateTimeFormat"]), path, logtf);
+                    return Json(new { isSuccess = false, ticketId = Convert.ToString(ConfigurationManager.AppSettings["create_ticket_failed"]) });
+                }
+            }
+            catch (Exception ex)
+            {
+                objLog.ErrorLogFile("TicketAdministration_CreateTicketEPSNonHarvester", ex.Message, path, errorlogtf);
+                objLog.AddLogFile(System.DateTime.Now.ToString(ConfigurationManager.AppSettings["dateTimeFormat"]), path, logtf);
+                throw ex;
+            }
+        }
+
+
+
+        [HttpPost]
+        public string BulkUploadPreClosure()
+        {
+            if (Request.Files.Count == 0)
+            {
+                return "No Selected File";
+            }
+            else
+            {
+                try
+                {
+
+                    var filePath = Request.Files[0];
+                    var extension = Path.GetExtension(filePath.FileName).ToLowerInvariant();
+                    var workbookExtensions = new[] { ".xlsx", ".xlsm", ".xltx", ".xltm" };
+                    if (!workbookExtensions.Contains(extension))
+                    {
+                        return "error occure";
+                    }
+                    var filename = Path.Combine(Server.MapPath("~/Uploads/"), Guid.NewGuid().ToString("N") + extension);
+                    filePath.SaveAs(filename);
+
+                    var PreClosureList = new List<PreClosureModel>();
+                    using (var workbook = new XLWorkbook(filename))
+                    {
+                        var worksheet = workbook.Worksheet(1);
+                        var headerRow = worksheet.FirstRowUsed();
+                        var headers = headerRow.Cells().Select(c => c.GetString().Trim()).ToList();
+                        var requiredHeaders = new List<string>
+                        {
+                            "Chassis No",
+                            "Reg No",
+                            "VALRETRA KAM Manager",
+                            "Contact No.",
+                            "Fleet Manager Name",
+                            "Fleet Manager Number"
+                        };
+
+                        if (!requiredHeaders.All(rh => headers.Any(h => string.Equals(h, rh, StringComparison.OrdinalIgnoreCase))))
+                        {
+                            return "Missing required column(s): Chassis_No, Reg_No, VALRETRA_KAM_Manager,VALRETRA_KAM_Manager_Contact_No,Fleet_Manager_Name,Fleet_Manager_Number";
+                        }
+
+                        foreach (var row in worksheet.RangeUsed().RowsUsed().Skip(1))
+                        {
+                            PreClosureList.Add(new PreClosureModel
+                            {
+                                Chassis_No = row.Cell(1).GetString().Trim(),
+                                Reg_No = row.Cell(2).GetString().Trim(),
+                                VALRETRA_KAM_Manager = row.Cell(3).GetString().Trim(),
+                                VALRETRA_KAM_Manager_Contact_No = row.Cell(4).GetString().Trim(),
+                                Fleet_Manager_Name = row.Cell(5).GetString(),
+                                Fleet_Manager_Number = row.Cell(6).GetString(),
+
+                            });
+                        }
+                    }
+                    TicketAdministrationRepository ticket = new TicketAdministrationRepository();
+                    ticket.BulkUploadPreclosure(PreClosureList).GetAwaiter().GetResult();
+                    return "successfull uploaded";
+
+                }
+                catch (System.Exception)
+                {
+                    return "error occure";
+                }
+            }
+        }
+
+
+
+
+        LoggingHelper.LoggingUtility objLog = new LoggingHelper.LoggingUtility();
+        string path = System.Web.HttpContext.Current.Server.MapPath(ConfigurationManager.AppSettings["PathLog"]);
+        string logtf = ConfigurationManager.AppSettings["Log"];
+        string errorlogtf = ConfigurationManager.AppSettings["ErrorLog"];
+        
+        public TicketController()
+        {
+            
+        }
+        static string _appName = ConfigurationManager.AppSettings["ApplicationName"].ToString();
+        static string _securityToken = ConfigurationManager.AppSettings["RESTfulSecurityToken"].ToString();
+        static string _timeOffSetMinutes = null;
+        static string _LoginUserId = null;
+        static string _LoginUserName = null;
+        static string _TimeZoneId = ConfigurationManager.AppSettings["TimeZoneId"].ToString();
+        static string _RestClientUrl = ConfigurationManager.AppSettings["RestfulApiUrl"].ToString();
+        static string _exportLocation = ConfigurationManager.AppSettings["excelExportPath"].ToString();
+        static string _excelExportPathOnServer = ConfigurationManager.AppSettings["excelExportPathOnServer"].ToString();
+        static int _pageSize = Convert.ToInt16(ConfigurationManager.AppSettings["reportPageSize"]);
+    }
+}

@@ -1,0 +1,6 @@
+using System.ComponentModel.DataAnnotations;
+using System.Web;
+
+namespace NORROFEN.Models.Inventory
+{
+}

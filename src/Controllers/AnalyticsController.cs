@@ -4,7 +4,6 @@ using System.Data;
 using System.Linq;
 using System.Web;
 using System.Web.Mvc;
-using NORROFEN.Models.AssetFaultRequest;
 using NORROFEN.Models.Ticket;
 using NORROFEN.Models.DropDownData;
 using NORROFEN.Models.UserInventory;

@@ -22,7 +22,7 @@ namespace NORROFEN.Controllers
 
         private InventoryModelRepository objInventoryModelRepository = new InventoryModelRepository();
         private LoggingUtility objLog = new LoggingUtility();
-        string path = HttpContext.Current.Server.MapPath(System.Configuration.ConfigurationManager.AppSettings["PathLog"]);
+        string path = System.Web.HttpContext.Current.Server.MapPath(System.Configuration.ConfigurationManager.AppSettings["PathLog"]);
         string logtf = System.Configuration.ConfigurationManager.AppSettings["Log"];
         string errorlogtf = System.Configuration.ConfigurationManager.AppSettings["ErrorLog"];
         private int lPageSise = 20;

@@ -19,7 +19,7 @@ namespace NORROFEN.Controllers
         private static string _LoginUserName;
         private static string _LoginUserRole;
         private LoggingUtility objLog = new LoggingUtility();
-        private string path = HttpContext.Current.Server.MapPath(ConfigurationManager.AppSettings["PathLog"]);
+        private string path = System.Web.HttpContext.Current.Server.MapPath(ConfigurationManager.AppSettings["PathLog"]);
         private string logtf = ConfigurationManager.AppSettings["Log"];
         private string errorlogtf = ConfigurationManager.AppSettings["ErrorLog"];
 

@@ -4,21 +4,15 @@ using System.Linq;
 using System.Web;
 using System.Web.Mvc;
 using System.Configuration;
-using NORROFEN.Models.Operator;
 using DocumentFormat.OpenXml.Packaging;
 using DocumentFormat.OpenXml.Spreadsheet;
 using Kendo.Mvc.UI;
 using LoggingHelper;
 using System.Net.Mail;
 using System.Data;
-using NORROFEN.Models.Event;
-using NORROFEN.Models.Common;
-using NORROFEN.Models.EventMappings;
 using System.Net.Http;
 using NORROFEN.Models.UserInventory;
-using NORROFEN.Models.Area;
 using NORROFEN.Controllers;
-using NORROFEN.Models.ServerIP;
 using NORROFEN.Models.Report;
 
 namespace NORROFEN.Controllers

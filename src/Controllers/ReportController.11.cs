@@ -9,10 +9,8 @@ using System.Web.Mvc;
 using RestSharp;
 using System.Configuration;
 using NORROFEN.Models.FilterKendoGrid;
-using NORROFEN.Models.Shared;
 using Kendo.Mvc.UI;
 using NORROFEN.Models.Inventory;
-using NORROFEN.Models.Campaign;
 using System.Data;
 using Kendo.Mvc.Extensions;
 

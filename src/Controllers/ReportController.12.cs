@@ -10,27 +10,20 @@ using Kendo.Mvc.Extensions;
 using Kendo.Mvc.UI;
 using NORROFEN;
 using NORROFEN.Models;
-using NORROFEN.Models.Ticket;
-using NORROFEN.Models.Role;
 using NORROFEN.Models.Report;
 
-using ExcelAutomation;
 
-using NORROFEN.Models.Export_Excel;
-using NORROFEN.CommonUtility;
 using System.Data.SqlClient;
 using System.Data.SqlTypes;
 
 namespace NORROFEN.Controllers
 {
-    [MvcApplication.SessionExpire]
-    public class ReportController : Controller
+    public partial class ReportController : Controller
     {
         private LoggingUtility objLog = new LoggingUtility();
         private string path = System.Web.HttpContext.Current.Server.MapPath(ConfigurationManager.AppSettings["PathLog"]);
         private string logtf = ConfigurationManager.AppSettings["Log"];
         private string errorlogtf = ConfigurationManager.AppSettings["ErrorLog"];
-        ReportRepository objReportRepository;
         private int lPageSise = Convert.ToInt32(ConfigurationManager.AppSettings["reportPageSize"]);
         #region Declarations
         private static string _appName = ConfigurationManager.AppSettings["ApplicationName"].ToString();

@@ -11,7 +11,6 @@ using NORROFEN.Models.Report;
 using System.Configuration;
 using LoggingHelper;
 using NORROFEN.Models.FilterKendoGrid;
-using ReportAutomationHelper;
 using System.Data.OleDb;
 using ExcelHelper;
 

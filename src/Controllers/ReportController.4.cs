@@ -1,6 +1,4 @@
 using NORROFEN.Models.Ticket;
-using NORROFEN.Models.User;
-using NORROFEN.Models.Vocs;
 using NORROFEN.Models.Report;
 using LoggingHelper;
 using System;

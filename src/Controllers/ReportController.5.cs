@@ -1,9 +1,4 @@
-using NORROFEN.Models.ComplaintForQCourse;
-using NORROFEN.Models.Dealer;
-using NORROFEN.Models.Enforcement;
-using NORROFEN.Models.NYPC;
 using NORROFEN.Models.Report;
-using NORROFEN.Models.Mail;
 using LoggingHelper;
 using Newtonsoft.Json;
 using System;
@@ -11,13 +6,9 @@ using System.Collections.Generic;
 using System.Configuration;
 using System.Data;
 using System.Web.Mvc;
-using NORROFEN.Models.QualityCluster;
 using MvcApplication;
-using NORROFEN.Models.Common;
 using ExcelHelper;
 using NORROFEN.Models;
-using NORROFEN.Models.DealerThreeMark;
-using CkbiHelper;
 
 namespace NORROFEN.Controllers
 {

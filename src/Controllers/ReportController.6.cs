@@ -1,9 +1,4 @@
 using ExcelHelper;
-using NORROFEN.Models.ActiveCallCockpit;
-using NORROFEN.Models.CallStatus;
-using NORROFEN.Models.Common;
-using NORROFEN.Models.Sblovpv;
-using NORROFEN.Models.ServiceBooking;
 using LoggingHelper;
 using Newtonsoft.Json;
 using System;

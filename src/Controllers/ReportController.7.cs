@@ -13,17 +13,8 @@ using System.Web.Mvc;
 
 namespace NORROFEN.Controllers
 {
-    [MvcApplication.SessionExpire]
-    public class ReportController : Controller
+    public partial class ReportController : Controller
     {
-        ReportRepository objReportRepository;
-        LoggingUtility objLog = new LoggingUtility();
-        string path = ConfigurationManager.AppSettings["logPath"];
-        string logtf = "Info";
-        string errorlogtf = "Error";
-        static int _pageSize = Convert.ToInt32(ConfigurationManager.AppSettings["defaultExportRecordSize"]);
-        static string _exportLocation = ConfigurationManager.AppSettings["ExcelExportLocation"].ToString();
-        static string _excelExportPathOnServer = ConfigurationManager.AppSettings["ExcelExportPathOnServer"];
 
         #region Consolidated Report
 

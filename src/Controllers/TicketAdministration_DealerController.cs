@@ -8,8 +8,6 @@ using System.Linq;
 using System.Web;
 using System.Web.Mvc;
 using NORROFEN.Models.TicketAdministration_Dealer;
-using NORROFEN.Models.Common;
-using NORROFEN.Models.ExcelModels;
 using System.Web.Configuration;
 using NORROFEN.Models.DropDownData;
 

@@ -1,10 +1,6 @@
 using NORROFEN.Models;
-using NORROFEN.Models.SubModels;
 using NORROFEN.Models.Ticket;
-using NORROFEN.Models.MCommand;
-using NORROFEN.Models.MAntenna;
 using NORROFEN.Models.Notifications;
-using NORROFEN.Models.RFParameters;
 using LoggingHelper;
 using System;
 using System.Configuration;
@@ -13,17 +9,14 @@ using System.Web.Mvc;
 using Newtonsoft.Json.Linq;
 using MvcApplication;
 using ExcelHelper;
-using NORROFEN.Models.AlarmPortal;
 using System.Web.Configuration;
 using System.Security.Cryptography;
 using System.Net.Http;
 using System.Net.Http.Formatting;
 using System.Net.Http.Headers;
 using RestSharp;
-using NORROFEN.Models.User;
 using ClosedXML.Excel;
 using System.Data.SqlClient;
-using NORROFEN.Models.ReportGenerator;
 using System.Net.NetworkInformation;
 using Npgsql;
 

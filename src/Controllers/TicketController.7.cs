@@ -4,7 +4,6 @@ using System.Configuration;
 using System.Linq;
 using System.Web;
 using System.Web.Mvc;
-using NORROFEN.Models.Admin;
 using NORROFEN.Models.FilterKendoGrid;
 using NORROFEN.Models.Ticket;
 using NORROFEN.Models.UserInventory;

@@ -1,12 +1,6 @@
 using NORROFEN.App_Start;
-using NORROFEN.Models.Common;
-using NORROFEN.Models.DealerRegistration;
-using NORROFEN.Models.MobileTicket;
 using NORROFEN.Models.Ticket;
-using NORROFEN.Models.User;
-using GRCWeb.Models;
 using ClosedXML.Excel;
-using GRCWeb.Models.Ticket;
 using Kendo.Mvc;
 using Kendo.Mvc.Extensions;
 using Kendo.Mvc.UI;

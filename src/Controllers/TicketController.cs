@@ -7,10 +7,6 @@ using NORROFEN.Models;
 using NORROFEN.Models.Inventory;
 using NORROFEN.Models.UserInventory;
 using NORROFEN.Models.Ticket;
-using NORROFEN.Models.Services;
-using NORROFEN.Models.Schedulers;
-using NORROFEN.Models.MasterData.SLAMatrix;
-using NORROFEN.Notification;
 using NORROFEN.Models.Notifications;
 using ExcelHelper;
 using Microsoft.Win32.SafeHandles;
@@ -19,7 +15,6 @@ using NORROFEN.Models.DropDownData;
 using RestSharp;
 using System.Security.Cryptography;
 using LoggingHelper;
-using NORROFEN.Models.SuperVisoryActivity.InboundCallOutBoundCall;
 
 namespace NORROFEN.Controllers
 {

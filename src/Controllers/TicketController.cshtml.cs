@@ -2,30 +2,17 @@ using System;
 using System.Collections.Generic;
 using System.Web.Mvc;
 using System.Web.Security;
-using NORROFEN.Models.Attendance;
 using NORROFEN.Models.DropDownData;
-using NORROFEN.Models.Login;
-using NORROFEN.Models.Employee;
 using LoggingHelper;
-using NORROFEN.Models.Common;
 using NORROFEN.Models.Ticket;
 using System.Linq;
-using NORROFEN.Models.Claims;
 using System.Configuration;
-using NORROFEN.EosServices.Ticket;
-using EOS.Data;
 using Kendo.Mvc.UI;
 using Kendo.Mvc.Extensions;
-using Kendo.Mvc.UI.Fluent;
 using NORROFEN.Models;
-using NORROFEN.Models.TicketingClaims;
 using ExcelHelper;
-using static NORROFEN.Models.Claims.Claims;
 using ClosedXML.Excel;
-using EosParameter = NORROFEN.EosServices.Ticket.EosParameter;
 using System.Web.UI.WebControls;
-using NORROFEN.EosServices.TreadMill;
-using NORROFEN.Models.HoursList;
 
 namespace NORROFEN.Controllers
 {

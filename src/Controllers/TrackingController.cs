@@ -5,7 +5,6 @@ using System.Linq;
 using System.Web;
 using ExcelHelper;
 using ClosedXML.Excel;
-using NORROFEN.Models.User;
 using System.Data;
 using ExportToExcel;
 using System.Configuration;
@@ -17,7 +16,6 @@ using System.Web.Mvc;
 using System.Web.Security;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using NORROFEN.Util;
 
 namespace NORROFEN.Controllers
 {

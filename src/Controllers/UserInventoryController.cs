@@ -29,7 +29,7 @@ namespace NORROFEN.Controllers
         private static string _TimeZoneId = System.Configuration.ConfigurationManager.AppSettings["TimeZoneId"].ToString();
         private static string _RestClientUrl = System.Configuration.ConfigurationManager.AppSettings["RestfulApiUrl"].ToString();
         private LoggingUtility objLog = new LoggingUtility();
-        private string path = HttpContext.Current.Server.MapPath(ConfigurationManager.AppSettings["PathLog"]);
+        private string path = System.Web.HttpContext.Current.Server.MapPath(ConfigurationManager.AppSettings["PathLog"]);
         private string logtf = ConfigurationManager.AppSettings["Log"];
         private string errorlogtf = ConfigurationManager.AppSettings["ErrorLog"];
         #region User Management Actions
@@ -270,7 +270,7 @@ namespace NORROFEN.Controllers
                         NORROFEN.AuthenticationServices.LoginUserDetails loggedInUser = client.validateLoginDetails(
                         model.UserName, model.Password, _appName);
 
-                        client.UpdateUser(loggedInUser.userId, model.UserName, model.EmailId, true, _appName, false);
+                        client.UpdateUser(loggedInUser.UserId, model.UserName, model.EmailId, true, _appName, false);
 
                         if (model.VehicleTaggingList != null)
                         {
@@ -485,7 +485,7 @@ namespace NORROFEN.Controllers
                             NORROFEN.AuthenticationServices.LoginUserDetails loggedInUser = client.validateLoginDetails(
                             model.UserName, model.Password, _appName);
 
-                            client.UpdateUser(loggedInUser.userId, model.UserName, model.EmailId, true, _appName, false);
+                            client.UpdateUser(loggedInUser.UserId, model.UserName, model.EmailId, true, _appName, false);
 
                             objModel = objUserInventoryRepository.GetUserModel(model, "dealer");
                             objLog.AddLogFile("ManageDealerInventory_AddDealer_post", objModel, DateTime.Now.ToString(ConfigurationManager.AppSettings["dateTimeFormat"]), path, logtf);
@@ -876,7 +876,7 @@ namespace NORROFEN.Controllers
                         NORROFEN.AuthenticationServices.LoginUserDetails loggedInUser = client.validateLoginDetails(
                         model.UserName, model.Password, _appName);
 
-                        client.UpdateUser(loggedInUser.userId, model.UserName, model.EmailId, true, _appName, false);
+                        client.UpdateUser(loggedInUser.UserId, model.UserName, model.EmailId, true, _appName, false);
 
                         if (model.ChildDealerList != null)
                         {

@@ -1,8 +1,6 @@
 using System;
 using System.Linq;
 using System.Web;
-using NORROFEN.Common;
-using Common;
 
 namespace NORROFEN.Models.FilterKendoGrid
 {

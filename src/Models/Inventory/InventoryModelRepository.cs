@@ -5,8 +5,6 @@ using System.Linq;
 using System.Web;
 using RestSharp;
 using System.Configuration;
-using NORROFEN.Common;
-using Common;
 using DocumentFormat.OpenXml;
 using DocumentFormat.OpenXml.Packaging;
 using DocumentFormat.OpenXml.Spreadsheet;

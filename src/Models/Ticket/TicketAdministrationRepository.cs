@@ -864,6 +864,15 @@ namespace NORROFEN.Models.Ticket
                 throw ex;
             }
         }
+
+        /// <summary>
+        /// Reads escalation rows: one escalation by id, or all of them when escalationId is null.
+        /// Sends no matrix fields, no paging (Limit and Offset 0), no condition and no organization.
+        /// </summary>
+        public EscalationModel GetSetEditDeleteEscalationLevel(string escalationId, string action)
+        {
+            return GetSetEditDeleteEscalationLevel(escalationId, action, null, null, 0, 0, null, null);
+        }
         #endregion
 
         #region DealerListUserIdWise

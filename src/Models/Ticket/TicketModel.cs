@@ -5,7 +5,6 @@ using System.Web;
 using System.Web.Mvc;
 using System.ComponentModel.DataAnnotations;
 using System.Web.Security;
-using DAL;
 using ExcelHelper;
 
 namespace NORROFEN.Models.Ticket
@@ -236,6 +235,8 @@ namespace NORROFEN.Models.Ticket
 
         //For Creating Ticket
         public string TicketId { get; set; }
+
+        public string Activity_TicketActivityId { get; set; }
 
         
         public string Description { get; set; }
@@ -529,6 +530,8 @@ namespace NORROFEN.Models.Ticket
         public object Message { get; set; }
        
         public int UtcMinute { get; set; }
+
+        public int Archieve { get; set; }
     }
 
     public class CustomerModel
@@ -725,6 +728,7 @@ namespace NORROFEN.Models.Ticket
 
         public string RegistrationNumber { get; set; }
 
+        public int Archieve { get; set; }
 
     }
 
@@ -843,6 +847,10 @@ namespace NORROFEN.Models.Ticket
 
         public string udanVehicleProductId { get; set; }
         public string udanVehicleProductName { get; set; }
+
+        public string VehicleModelCode { get; set; }
+        public string VehicleTypeModelNumber { get; set; }
+        public int Archieve { get; set; }
     }
 
     public class VehicleTypeModel

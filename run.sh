@@ -1,0 +1,90 @@
+#!/usr/bin/env bash
+# Builds and starts the program on http://127.0.0.1:8080/ : the sign-in stand-in (5081),
+# fastcgi-mono-server4 (9000) and nginx (8080).
+#   ./run.sh          build, start, wait; Ctrl-C stops what it started
+#   ./run.sh start    build and start in the background (pids in run/)
+#   ./run.sh stop     stop what "start" started
+set -e
+ROOT="$(cd "$(dirname "$0")" && pwd)"
+RUN="$ROOT/run"
+APP_NAME=NORROFEN
+APP_ID=6f1c2a52-0d5e-4b8e-9a43-3d6b1f0c7a11
+
+stop() {
+    for f in "$RUN"/*.pid; do
+        [ -f "$f" ] || continue
+        pid="$(cat "$f")"
+        kill "$pid" 2>/dev/null || true
+        for _ in $(seq 1 50); do kill -0 "$pid" 2>/dev/null || break; sleep 0.1; done
+        kill -9 "$pid" 2>/dev/null || true
+        rm -f "$f"
+    done
+}
+
+wait_port() {
+    for _ in $(seq 1 120); do
+        if (exec 3<>"/dev/tcp/127.0.0.1/$1") 2>/dev/null; then return 0; fi
+        sleep 0.5
+    done
+    echo "port $1 did not open; see $RUN/*.log" >&2
+    return 1
+}
+
+build() {
+    dotnet build "$ROOT/src/NORROFEN.csproj" -nologo -v q
+    dotnet build "$ROOT/stubs/AuthService/AuthService.csproj" -nologo -v q
+}
+
+start() {
+    mkdir -p "$RUN/nginx" "$ROOT/src/Logs" "$ROOT/src/Export"
+    stop
+    mono "$ROOT/stubs/AuthService/bin/AuthService.exe" 5081 "$APP_NAME" "$APP_ID" >"$RUN/auth.log" 2>&1 &
+    echo $! >"$RUN/auth.pid"
+    fastcgi-mono-server4 /applications=/:"$ROOT/src" /socket=tcp:127.0.0.1:9000 >"$RUN/fastcgi.log" 2>&1 &
+    echo $! >"$RUN/fastcgi.pid"
+    cat >"$RUN/nginx/nginx.conf" <<CONF
+daemon off;
+pid $RUN/nginx/nginx.pid;
+error_log $RUN/nginx/error.log;
+events { worker_connections 256; }
+http {
+    access_log off;
+    client_body_temp_path $RUN/nginx/body;
+    fastcgi_temp_path $RUN/nginx/fastcgi;
+    proxy_temp_path $RUN/nginx/proxy;
+    uwsgi_temp_path $RUN/nginx/uwsgi;
+    scgi_temp_path $RUN/nginx/scgi;
+    client_max_body_size 20m;
+    server {
+        listen 127.0.0.1:8080;
+        root $ROOT/src;
+        location / {
+            fastcgi_pass 127.0.0.1:9000;
+            fastcgi_read_timeout 600;
+            include /etc/nginx/fastcgi_params;
+            fastcgi_param PATH_INFO "";
+            fastcgi_param SCRIPT_FILENAME \$document_root\$fastcgi_script_name;
+        }
+    }
+}
+CONF
+    nginx -c "$RUN/nginx/nginx.conf" >"$RUN/nginx.log" 2>&1 &
+    echo $! >"$RUN/nginx.pid"
+    wait_port 5081
+    wait_port 9000
+    wait_port 8080
+    # the first request compiles the views; make it here rather than in the first test
+    curl -s -o /dev/null --max-time 300 http://127.0.0.1:8080/Account/Login || true
+}
+
+case "${1:-}" in
+    start) build; start ;;
+    stop) stop ;;
+    *)
+        build
+        start
+        trap 'stop; exit 0' INT TERM
+        echo "NORROFEN is at http://127.0.0.1:8080/  (sign in as admin / Admin@123; Ctrl-C stops it)"
+        while true; do sleep 1; done
+        ;;
+esac

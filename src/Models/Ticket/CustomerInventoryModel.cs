@@ -1,0 +1,7 @@
+namespace NORROFEN.Models.Ticket
+{
+    public class CustomerInventoryModel
+    {
+        public string VModelNo { get; set; }
+    }
+}

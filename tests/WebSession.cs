@@ -1,0 +1,58 @@
+using System;
+using System.Collections.Generic;
+using System.Net;
+using System.Net.Http;
+
+namespace NORROFEN.Tests
+{
+    /// <summary>
+    /// A browser-like client of the started program (http://127.0.0.1:8080/): keeps the session
+    /// cookie, posts forms and reads pages.
+    /// </summary>
+    public class WebSession : IDisposable
+    {
+        public const string BaseUrl = "http://127.0.0.1:8080/";
+        public const string AdminName = "admin";
+        public const string AdminPassword = "Admin@123";
+
+        private readonly HttpClient _client;
+
+        public WebSession(bool followRedirects = true)
+        {
+            var handler = new HttpClientHandler { CookieContainer = new CookieContainer(), AllowAutoRedirect = followRedirects };
+            _client = new HttpClient(handler) { BaseAddress = new Uri(BaseUrl), Timeout = TimeSpan.FromMinutes(5) };
+        }
+
+        public static WebSession SignedIn(string userName = AdminName, string password = AdminPassword)
+        {
+            var session = new WebSession();
+            session.Post("Account/Login", new Dictionary<string, string> { { "UserName", userName }, { "Password", password } });
+            return session;
+        }
+
+        public HttpResponseMessage Get(string path)
+        {
+            return _client.GetAsync(path).Result;
+        }
+
+        public string GetText(string path)
+        {
+            return Get(path).Content.ReadAsStringAsync().Result;
+        }
+
+        public HttpResponseMessage Post(string path, IDictionary<string, string> form)
+        {
+            return _client.PostAsync(path, new FormUrlEncodedContent(form)).Result;
+        }
+
+        public string PostText(string path, IDictionary<string, string> form)
+        {
+            return Post(path, form).Content.ReadAsStringAsync().Result;
+        }
+
+        public void Dispose()
+        {
+            _client.Dispose();
+        }
+    }
+}

@@ -1,6 +1,6 @@
 #!/usr/bin/env bash
-# Builds and starts the program on http://127.0.0.1:8080/ : the sign-in stand-in (5081),
-# fastcgi-mono-server4 (9000) and nginx (8080).
+# Builds and starts the program on http://127.0.0.1:8080/ : the back-end replacement (5080), the
+# sign-in stand-in (5081), fastcgi-mono-server4 (9000) and nginx (8080).
 #   ./run.sh          build, start, wait; Ctrl-C stops what it started
 #   ./run.sh start    build and start in the background (pids in run/)
 #   ./run.sh stop     stop what "start" started
@@ -9,6 +9,7 @@ ROOT="$(cd "$(dirname "$0")" && pwd)"
 RUN="$ROOT/run"
 APP_NAME=NORROFEN
 APP_ID=6f1c2a52-0d5e-4b8e-9a43-3d6b1f0c7a11
+TOKEN="$(sed -n 's/.*key="RESTfulSecurityToken" value="\([^"]*\)".*/\1/p' "$ROOT/src/Web.config")"
 
 stop() {
     for f in "$RUN"/*.pid; do
@@ -33,11 +34,14 @@ wait_port() {
 build() {
     dotnet build "$ROOT/src/NORROFEN.csproj" -nologo -v q
     dotnet build "$ROOT/stubs/AuthService/AuthService.csproj" -nologo -v q
+    dotnet build "$ROOT/stubs/BackEnd/BackEnd.csproj" -nologo -v q
 }
 
 start() {
     mkdir -p "$RUN/nginx" "$ROOT/src/Logs" "$ROOT/src/Export"
     stop
+    dotnet "$ROOT/stubs/BackEnd/bin/BackEnd.dll" --urls http://127.0.0.1:5080 --Token="$TOKEN" >"$RUN/backend.log" 2>&1 &
+    echo $! >"$RUN/backend.pid"
     mono "$ROOT/stubs/AuthService/bin/AuthService.exe" 5081 "$APP_NAME" "$APP_ID" >"$RUN/auth.log" 2>&1 &
     echo $! >"$RUN/auth.pid"
     fastcgi-mono-server4 /applications=/:"$ROOT/src" /socket=tcp:127.0.0.1:9000 >"$RUN/fastcgi.log" 2>&1 &
@@ -70,6 +74,7 @@ http {
 CONF
     nginx -c "$RUN/nginx/nginx.conf" >"$RUN/nginx.log" 2>&1 &
     echo $! >"$RUN/nginx.pid"
+    wait_port 5080
     wait_port 5081
     wait_port 9000
     wait_port 8080

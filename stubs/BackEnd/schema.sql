@@ -1,0 +1,99 @@
+-- Schema and seed of the back-end replacement's scratch database, made fresh at each start.
+-- Table and column names follow those that the application's grid filters name in the SQL
+-- condition they send (organization_organization.organization_name, _dealer.dealer_name, ...).
+
+CREATE TABLE region (region_id INTEGER PRIMARY KEY, region_name TEXT NOT NULL);
+INSERT INTO region VALUES (1, 'North'), (2, 'West'), (3, 'South'), (4, 'East');
+
+CREATE TABLE state (state_id INTEGER PRIMARY KEY, state_alias TEXT NOT NULL, region_id INTEGER REFERENCES region);
+INSERT INTO state VALUES
+ (1, 'Delhi', 1), (2, 'Uttar Pradesh', 1), (3, 'Maharashtra', 2), (4, 'Gujarat', 2),
+ (5, 'Karnataka', 3), (6, 'Tamil Nadu', 3), (7, 'West Bengal', 4);
+
+CREATE TABLE city (city_id INTEGER PRIMARY KEY, city_name TEXT NOT NULL, state_id INTEGER REFERENCES state);
+INSERT INTO city VALUES
+ (1, 'New Delhi', 1), (2, 'Lucknow', 2), (3, 'Kanpur', 2), (4, 'Agra', 2), (5, 'Mumbai', 3), (6, 'Pune', 3),
+ (7, 'Nagpur', 3), (8, 'Ahmedabad', 4), (9, 'Surat', 4), (10, 'Bengaluru', 5), (11, 'Mysuru', 5),
+ (12, 'Chennai', 6), (13, 'Coimbatore', 6), (14, 'Kolkata', 7);
+
+-- Organisations form a tree through parent_id; path is the chain of ids from the root.
+CREATE TABLE organization_organization (
+ id INTEGER PRIMARY KEY, organization_name TEXT NOT NULL, alias TEXT, city TEXT, state TEXT, country TEXT,
+ description TEXT, path TEXT, depth INTEGER, color TEXT, region TEXT, parent_id INTEGER);
+INSERT INTO organization_organization VALUES
+ (1, 'Norrofen India', 'NI', 'New Delhi', 'Delhi', 'India', 'Head office', '1', 0, '#1f4e79', NULL, NULL),
+ (2, 'North Zone', 'NZ', 'Lucknow', 'Uttar Pradesh', 'India', 'Zone office', '1.2', 1, '#2e75b6', 'North', 1),
+ (3, 'West Zone', 'WZ', 'Mumbai', 'Maharashtra', 'India', 'Zone office', '1.3', 1, '#2e75b6', 'West', 1),
+ (4, 'South Zone', 'SZ', 'Bengaluru', 'Karnataka', 'India', 'Zone office', '1.4', 1, '#2e75b6', 'South', 1);
+
+CREATE TABLE language (id INTEGER PRIMARY KEY, language_name TEXT NOT NULL, language_alias TEXT);
+INSERT INTO language VALUES (1, 'English', 'EN'), (2, 'Hindi', 'HI'), (3, 'Marathi', 'MR'), (4, 'Tamil', 'TA'),
+ (5, 'Kannada', 'KN'), (6, 'Bengali', 'BN'), (7, 'Gujarati', 'GU');
+
+-- One table holds the many short lists (toll-free sources, warranty types, reasons, ...), each a type.
+CREATE TABLE reason_type (type_id INTEGER PRIMARY KEY, type_alias TEXT NOT NULL);
+INSERT INTO reason_type VALUES
+ (1, 'TollFree'), (2, 'warranty'), (3, 'OpportunityLost'), (4, 'ClosedTicketReason'),
+ (5, 'delayedreasonmorethan24hrs'), (6, 'Reasonfordealer'), (7, 'Vehicletype'), (8, 'feedback'),
+ (9, 'suggestion'), (10, 'reason_list'), (11, 'callstatus'), (12, '24hrs'), (13, 'customer_feedback'),
+ (14, 'customer_not_satisfied_questions');
+
+CREATE TABLE reason (id INTEGER PRIMARY KEY, reason_name TEXT NOT NULL, reason_alias TEXT,
+ type_id INTEGER REFERENCES reason_type, is_deleted INTEGER NOT NULL DEFAULT 0);
+INSERT INTO reason (reason_name, reason_alias, type_id) VALUES
+ ('Newspaper', 'NP', 1), ('Dealer board', 'DB', 1), ('Vehicle sticker', 'VS', 1), ('Radio', 'RD', 1),
+ ('Warranty', 'W', 2), ('AMC', 'AMC', 2), ('Out of warranty', 'OW', 2),
+ ('Customer arranged own mechanic', 'OM', 3), ('Vehicle towed away', 'TA', 3),
+ ('Repaired on site', 'RS', 4), ('Towed to workshop', 'TW', 4),
+ ('Spare part not available', 'SP', 5), ('Van breakdown', 'VB', 5),
+ ('Van not available', 'VN', 6), ('Outside service area', 'OS', 6),
+ ('Bus', 'BUS', 7), ('Truck', 'TRK', 7), ('Tipper', 'TIP', 7),
+ ('Good service', 'GS', 8), ('Late arrival', 'LA', 8),
+ ('More vans on highways', 'MV', 9),
+ ('Engine', 'ENG', 10), ('Tyre', 'TYR', 10), ('Electrical', 'ELE', 10),
+ ('Call connected', 'CC', 11), ('Call not answered', 'CN', 11),
+ ('Spare part delay', 'SD', 12), ('Major repair', 'MR', 12),
+ ('Satisfied', 'SAT', 13), ('Not satisfied', 'NS', 13),
+ ('Was the van late?', 'Q1', 14), ('Was the problem left unsolved?', 'Q2', 14);
+
+CREATE TABLE ticket_status (id INTEGER PRIMARY KEY, alias TEXT NOT NULL, status_name TEXT, sequence_no INTEGER);
+INSERT INTO ticket_status VALUES
+ (1, 'New', 'Created', 1), (2, 'Assigned', 'Assigned', 2), (3, 'Van Reached', 'In progress', 3),
+ (4, 'Repair Started', 'In progress', 4), (5, 'Repaired', 'Closed', 5), (6, 'Declined', 'Reassign', 6),
+ (7, 'Not Repaired', 'Closed', 7), (8, 'Not Raised', 'Reassign to admin', 8), (9, 'Closed', 'Closed (paid)', 9);
+
+-- Vehicle models (products): the model code, its name and its product variant (tagging).
+CREATE TABLE vehicle_model (vehicle_type_id TEXT PRIMARY KEY, vehicle_type_name TEXT NOT NULL,
+ vehicle_type_tagging TEXT, default_sla INTEGER, is_deleted INTEGER NOT NULL DEFAULT 0,
+ udan_vehicle_product_id TEXT, udan_vehicle_product_name TEXT);
+INSERT INTO vehicle_model VALUES
+ ('M1612', 'Falcon 1612 Bus', 'HD Bus', 4, 0, 'P1612', 'FALCON 1612'),
+ ('M3718', 'Hauler 3718', 'HD Truck', 6, 0, 'P3718', 'HAULER 3718'),
+ ('M0909', 'Partner 909', 'LMD', 4, 0, 'P0909', 'PARTNER 909');
+
+CREATE TABLE route (id INTEGER PRIMARY KEY, name TEXT NOT NULL, alias TEXT, tagging TEXT, sla_time INTEGER,
+ archieve INTEGER NOT NULL DEFAULT 0);
+INSERT INTO route (name, alias, tagging, sla_time) VALUES
+ ('Delhi - Agra', 'NH19', 'Highway', 4), ('Mumbai - Pune', 'NH48', 'Highway', 4), ('Bengaluru city', 'BLR', 'City', 2);
+
+CREATE TABLE _dealer (id INTEGER PRIMARY KEY, dealer_id TEXT UNIQUE, dealer_name TEXT NOT NULL,
+ organization_id INTEGER REFERENCES organization_organization, city TEXT, state TEXT,
+ latitude TEXT, longitude TEXT, contact_no TEXT, contact_no2 TEXT, is_deleted INTEGER NOT NULL DEFAULT 0);
+INSERT INTO _dealer (dealer_id, dealer_name, organization_id, city, state, latitude, longitude, contact_no) VALUES
+ ('S1001', 'Central Motors', 2, 'Lucknow', 'Uttar Pradesh', '26.8467', '80.9462', '9810000001'),
+ ('S2001', 'Western Auto Care', 3, 'Pune', 'Maharashtra', '18.5204', '73.8567', '9820000001');
+
+CREATE TABLE service_engineer (id INTEGER PRIMARY KEY, alias TEXT, name TEXT, contact_number TEXT,
+ imei_number TEXT, license_key TEXT, mobile_application_blocked INTEGER NOT NULL DEFAULT 0, device_alias INTEGER);
+INSERT INTO service_engineer (alias, name, contact_number, imei_number, license_key, device_alias) VALUES
+ ('SE1', 'Ravi Kumar', '9811100001', '356000000000001', 'LK-0001', 101),
+ ('SE2', 'Amit Singh', '9811100002', '356000000000002', 'LK-0002', 102),
+ ('SE3', 'Sunil Patil', '9822200001', '356000000000003', 'LK-0003', 103);
+
+CREATE TABLE van (id INTEGER PRIMARY KEY, dealer_id INTEGER REFERENCES _dealer, alias TEXT, registration_no TEXT UNIQUE,
+ model_name TEXT, city TEXT, state TEXT, latitude TEXT, longitude TEXT, service_engineer_id INTEGER REFERENCES service_engineer,
+ visited_inter_state INTEGER NOT NULL DEFAULT 0, is_deleted INTEGER NOT NULL DEFAULT 0);
+INSERT INTO van (dealer_id, alias, registration_no, model_name, city, state, latitude, longitude, service_engineer_id) VALUES
+ (1, 'V-LKO-1', 'UP32AB1001', 'Partner 909', 'Lucknow', 'Uttar Pradesh', '26.85', '80.95', 1),
+ (1, 'V-LKO-2', 'UP32AB1002', 'Partner 909', 'Kanpur', 'Uttar Pradesh', '26.45', '80.33', 2),
+ (2, 'V-PUN-1', 'MH12CD2001', 'Partner 909', 'Pune', 'Maharashtra', '18.52', '73.86', 3);

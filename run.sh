@@ -9,6 +9,8 @@ ROOT="$(cd "$(dirname "$0")" && pwd)"
 RUN="$ROOT/run"
 APP_NAME=NORROFEN
 APP_ID=6f1c2a52-0d5e-4b8e-9a43-3d6b1f0c7a11
+# Other ports (a second checkout beside this one) also need the addresses in src/Web.config changed.
+WEB_PORT="${WEB_PORT:-8080}"; FCGI_PORT="${FCGI_PORT:-9000}"; BACKEND_PORT="${BACKEND_PORT:-5080}"; AUTH_PORT="${AUTH_PORT:-5081}"
 TOKEN="$(sed -n 's/.*key="RESTfulSecurityToken" value="\([^"]*\)".*/\1/p' "$ROOT/src/Web.config")"
 
 stop() {
@@ -40,11 +42,11 @@ build() {
 start() {
     mkdir -p "$RUN/nginx" "$ROOT/src/Logs" "$ROOT/src/Export"
     stop
-    dotnet "$ROOT/stubs/BackEnd/bin/BackEnd.dll" --urls http://127.0.0.1:5080 --Token="$TOKEN" >"$RUN/backend.log" 2>&1 &
+    dotnet "$ROOT/stubs/BackEnd/bin/BackEnd.dll" --urls http://127.0.0.1:$BACKEND_PORT --Token="$TOKEN" >"$RUN/backend.log" 2>&1 &
     echo $! >"$RUN/backend.pid"
-    mono "$ROOT/stubs/AuthService/bin/AuthService.exe" 5081 "$APP_NAME" "$APP_ID" >"$RUN/auth.log" 2>&1 &
+    mono "$ROOT/stubs/AuthService/bin/AuthService.exe" "$AUTH_PORT" "$APP_NAME" "$APP_ID" >"$RUN/auth.log" 2>&1 &
     echo $! >"$RUN/auth.pid"
-    fastcgi-mono-server4 /applications=/:"$ROOT/src" /socket=tcp:127.0.0.1:9000 >"$RUN/fastcgi.log" 2>&1 &
+    fastcgi-mono-server4 /applications=/:"$ROOT/src" /socket=tcp:127.0.0.1:$FCGI_PORT >"$RUN/fastcgi.log" 2>&1 &
     echo $! >"$RUN/fastcgi.pid"
     cat >"$RUN/nginx/nginx.conf" <<CONF
 daemon off;
@@ -60,10 +62,10 @@ http {
     scgi_temp_path $RUN/nginx/scgi;
     client_max_body_size 20m;
     server {
-        listen 127.0.0.1:8080;
+        listen 127.0.0.1:$WEB_PORT;
         root $ROOT/src;
         location / {
-            fastcgi_pass 127.0.0.1:9000;
+            fastcgi_pass 127.0.0.1:$FCGI_PORT;
             fastcgi_read_timeout 600;
             include /etc/nginx/fastcgi_params;
             fastcgi_param PATH_INFO "";
@@ -74,12 +76,12 @@ http {
 CONF
     nginx -c "$RUN/nginx/nginx.conf" >"$RUN/nginx.log" 2>&1 &
     echo $! >"$RUN/nginx.pid"
-    wait_port 5080
-    wait_port 5081
-    wait_port 9000
-    wait_port 8080
+    wait_port "$BACKEND_PORT"
+    wait_port "$AUTH_PORT"
+    wait_port "$FCGI_PORT"
+    wait_port "$WEB_PORT"
     # the first request compiles the views; make it here rather than in the first test
-    curl -s -o /dev/null --max-time 300 http://127.0.0.1:8080/Account/Login || true
+    curl -s -o /dev/null --max-time 300 http://127.0.0.1:$WEB_PORT/Account/Login || true
 }
 
 case "${1:-}" in
@@ -89,7 +91,7 @@ case "${1:-}" in
         build
         start
         trap 'stop; exit 0' INT TERM
-        echo "NORROFEN is at http://127.0.0.1:8080/  (sign in as admin / Admin@123; Ctrl-C stops it)"
+        echo "NORROFEN is at http://127.0.0.1:$WEB_PORT/  (sign in as admin / Admin@123; Ctrl-C stops it)"
         while true; do sleep 1; done
         ;;
 esac

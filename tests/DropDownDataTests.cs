@@ -59,6 +59,8 @@ namespace NORROFEN.Tests
             }
         }
 
+        private static readonly int BackEndPort = int.Parse(Environment.GetEnvironmentVariable("BACKEND_PORT") ?? "5080");
+
         // Restarts the back-end replacement that ./run.sh started, with the given token.
         private static void RestartBackEnd(string token)
         {
@@ -66,13 +68,13 @@ namespace NORROFEN.Tests
             string pidFile = Path.Combine(root, "run", "backend.pid");
             try { Process.GetProcessById(int.Parse(File.ReadAllText(pidFile).Trim())).Kill(); } catch (ArgumentException) { }
             Thread.Sleep(500);
-            string command = "exec dotnet '" + Path.Combine(root, "stubs", "BackEnd", "bin", "BackEnd.dll") + "' --urls http://127.0.0.1:5080 --Token=" + token
+            string command = "exec dotnet '" + Path.Combine(root, "stubs", "BackEnd", "bin", "BackEnd.dll") + "' --urls http://127.0.0.1:" + BackEndPort + " --Token=" + token
                 + " >>'" + Path.Combine(root, "run", "backend.log") + "' 2>&1 </dev/null";
             var start = new ProcessStartInfo("/bin/sh", "-c \"" + command + "\"") { UseShellExecute = false };
             File.WriteAllText(pidFile, Process.Start(start).Id.ToString());
             for (int i = 0; i < 100; i++)
             {
-                try { using (new TcpClient("127.0.0.1", 5080)) return; }
+                try { using (new TcpClient("127.0.0.1", BackEndPort)) return; }
                 catch (SocketException) { Thread.Sleep(200); }
             }
         }

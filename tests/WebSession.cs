@@ -11,7 +11,7 @@ namespace NORROFEN.Tests
     /// </summary>
     public class WebSession : IDisposable
     {
-        public const string BaseUrl = "http://127.0.0.1:8080/";
+        public static readonly string BaseUrl = Environment.GetEnvironmentVariable("NORROFEN_URL") ?? "http://127.0.0.1:8080/";
         public const string AdminName = "admin";
         public const string AdminPassword = "Admin@123";
 

@@ -18,7 +18,9 @@ public static class Program
         var app = builder.Build();
         Db.Open(Path.Combine(AppContext.BaseDirectory, "schema.sql"));
         Routes.Token = app.Configuration["Token"] ?? "local-dev-token";
-        GlobalEndpoints.Register();
+        // Each family of endpoints is a static class named *Endpoints with a Register method.
+        foreach (var type in typeof(Program).Assembly.GetTypes().Where(t => t.Name.EndsWith("Endpoints")))
+            type.GetMethod("Register")?.Invoke(null, null);
         app.Run(Routes.Dispatch);
         app.Run();
     }

@@ -49,7 +49,7 @@ namespace NORROFEN.Controllers
                 string whereCondition = null;
                 if (request.Filters.Count > 0)
                 {
-                    whereCondition = FilterKendoGrid.CreateFilterQueryEscalation(System.Web.HttpContext.Current.Request.Params[6]);
+                    whereCondition = FilterKendoGrid.CreateFilterQueryEscalation(System.Web.HttpContext.Current.Request.Params["filter"]);
                 }
                 objTicketAdministrationRepository = new TicketAdministrationRepository();
                 List<EscalationMatrix> objEsclation = objTicketAdministrationRepository.GetSetEditDeleteEscalationLevel(null, ConfigurationManager.AppSettings["GetAll"], null, null, request.PageSize, (request.PageSize * (request.Page - 1)), whereCondition, stateId).EscalationMatrixList;

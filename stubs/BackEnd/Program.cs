@@ -102,8 +102,17 @@ public static class Routes
             return;
         }
         object result;
-        lock (Db.Lock)
-            result = route.handler(req);
+        try
+        {
+            lock (Db.Lock)
+                result = route.handler(req);
+        }
+        catch (Exception ex)
+        {
+            Console.Error.WriteLine(key + ": " + ex);
+            context.Response.StatusCode = 500;
+            result = new { Status = "0", Message = ex.Message };
+        }
         await context.Response.WriteAsync(JsonSerializer.Serialize(result));
     }
 }

@@ -97,3 +97,10 @@ INSERT INTO van (dealer_id, alias, registration_no, model_name, city, state, lat
  (1, 'V-LKO-1', 'UP32AB1001', 'Partner 909', 'Lucknow', 'Uttar Pradesh', '26.85', '80.95', 1),
  (1, 'V-LKO-2', 'UP32AB1002', 'Partner 909', 'Kanpur', 'Uttar Pradesh', '26.45', '80.33', 2),
  (2, 'V-PUN-1', 'MH12CD2001', 'Partner 909', 'Pune', 'Maharashtra', '18.52', '73.86', 3);
+
+-- Escalation matrix: who is alerted for a dealer (dealer_name holds its S-code) and product variants.
+CREATE TABLE alarm_escalation_escalationlevel (id INTEGER PRIMARY KEY, manager_name TEXT, region_name TEXT,
+ organization_id INTEGER REFERENCES organization_organization, city TEXT, state TEXT, dealer_name TEXT,
+ manager_level TEXT, blind_spot TEXT, emails TEXT, phones TEXT, van_type TEXT, alarm_age INTEGER,
+ notification_type TEXT, alarm_age_sla_not_met INTEGER, alarm_age_ticket_not_closed INTEGER,
+ alarm_age_van_not_live INTEGER, alarm_age_lanbetia_promise_48hrs INTEGER);

@@ -104,3 +104,22 @@ CREATE TABLE alarm_escalation_escalationlevel (id INTEGER PRIMARY KEY, manager_n
  manager_level TEXT, blind_spot TEXT, emails TEXT, phones TEXT, van_type TEXT, alarm_age INTEGER,
  notification_type TEXT, alarm_age_sla_not_met INTEGER, alarm_age_ticket_not_closed INTEGER,
  alarm_age_van_not_live INTEGER, alarm_age_lanbetia_promise_48hrs INTEGER);
+
+-- Tickets: columns are named after the fields the application sends and reads back. TicketId is
+-- the internal id, TicketIdAlias the number shown (it holds a P for an EPS ticket); CreatedAt and
+-- ClosedAt are sortable copies of the times. Statuses 5, 7 and 9 close a ticket.
+CREATE TABLE ticket (TicketId INTEGER PRIMARY KEY, TicketIdAlias TEXT UNIQUE, IsEPS INTEGER NOT NULL DEFAULT 0, EngineNumber TEXT,
+ Description TEXT, AssignedTo TEXT, ReportedVia TEXT, TicketStatus INTEGER, Priority INTEGER, CustomerScore TEXT, CreatedBy TEXT,
+ CreationTime TEXT, CreatedAt TEXT, LastModifiedBy TEXT, LastModifiedTime TEXT, BreakdownLocation TEXT, BreakdownLongitude TEXT,
+ BreakdownLattitude TEXT, AssignedToUserId TEXT, AssignedToUserLattitude TEXT, AssignedToUserLongitude TEXT, IsDeclined TEXT,
+ EstimatedTimeForJobCompletion TEXT, TotalTicketLifecycleTimeSla INTEGER, EstimatedTimeForJobCompletionSubmitTime TEXT,
+ VehicleRegisterNumber TEXT, BreakdownLocationLandmark TEXT, RouteId INTEGER, CustomerContactNo TEXT, RepairCost TEXT,
+ DefaultSlaTime INTEGER, SlaMissedReason TEXT, SuggestionComment TEXT, JobCompleteResponseTime TEXT, DefaultCol2 TEXT,
+ DefaultCol3 TEXT, StateName TEXT, CityName TEXT, ChassisNo TEXT, CallerLanguage TEXT, Warranty TEXT, TollFreeeNoSource TEXT,
+ VehicleTagging TEXT, KmCovered TEXT, UtcMinute INTEGER, OpportunityLost TEXT, _24HrsReason TEXT, EstimateDistance TEXT,
+ OtherRemarks TEXT, positionDateTime TEXT, EPS_prod_type TEXT, OdometerReading TEXT, PreviousOdometerReading TEXT,
+ VehicleType TEXT, TicketClosedReason TEXT, VanReachedTime TEXT, ClosedAt TEXT);
+
+-- What happened to a ticket, one row per status change.
+CREATE TABLE ticket_activity (Id INTEGER PRIMARY KEY, TicketId INTEGER REFERENCES ticket, TicketStatus INTEGER,
+ Remarks TEXT, CreatedBy TEXT, CreationTime TEXT, CreatedAt TEXT);

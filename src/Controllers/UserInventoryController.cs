@@ -1073,7 +1073,7 @@ namespace NORROFEN.Controllers
 
                 //State
                 objTicketAdministrationRepository = new NORROFEN.Models.Ticket.TicketAdministrationRepository();
-                List<StateModel> stList = objTicketAdministrationRepository.GetStateListRegionWise(organizationId);
+                List<StateModel> stList = objUserInventoryRepository.GetStateList();
                 List<SelectListItem> selectStList = new List<SelectListItem>();
 
                 foreach (StateModel m in stList)
@@ -1320,7 +1320,7 @@ namespace NORROFEN.Controllers
                 ViewBag.OrganizationList = selectOrgname.OrderBy(o => o.Text);
 
                 objTicketAdministrationRepository = new NORROFEN.Models.Ticket.TicketAdministrationRepository();
-                List<StateModel> StList = objTicketAdministrationRepository.GetStateListRegionWise(organizationId);
+                List<StateModel> StList = objUserInventoryRepository.GetStateList();
                 List<SelectListItem> selectStList = new List<SelectListItem>();
                 foreach (StateModel m in StList)
                 {

@@ -17,6 +17,30 @@ namespace AuthService
     {
         [OperationContract(Action = "http://tempuri.org/IUser/validateLoginDetails", ReplyAction = "http://tempuri.org/IUser/validateLoginDetailsResponse")]
         LoginUserDetails validateLoginDetails(string userName, string password, string applicationName);
+
+        [OperationContract(Action = "http://tempuri.org/IUser/GetUser", ReplyAction = "http://tempuri.org/IUser/GetUserResponse")]
+        UserModel[] GetUser();
+
+        [OperationContract(Action = "http://tempuri.org/IUser/GetApplicationUser", ReplyAction = "http://tempuri.org/IUser/GetApplicationUserResponse")]
+        UserModel[] GetApplicationUser(Guid applicationId);
+
+        [OperationContract(Action = "http://tempuri.org/IUser/CreateUserWithRole", ReplyAction = "http://tempuri.org/IUser/CreateUserWithRoleResponse")]
+        bool CreateUserWithRole(string userName, string password, string email, string passwordQuestion, string passwordAnswer, bool isApprovedstring, string applicationName, string role);
+
+        [OperationContract(Action = "http://tempuri.org/IUser/UpdateUser", ReplyAction = "http://tempuri.org/IUser/UpdateUserResponse")]
+        bool UpdateUser(Guid userId, string userName, string email, bool isApproved, string applicationName, bool isLockedOut);
+
+        [OperationContract(Action = "http://tempuri.org/IUser/DeleteUser", ReplyAction = "http://tempuri.org/IUser/DeleteUserResponse")]
+        bool DeleteUser(Guid userId, Guid applicationId);
+
+        [OperationContract(Action = "http://tempuri.org/IUser/UnlockUser", ReplyAction = "http://tempuri.org/IUser/UnlockUserResponse")]
+        bool UnlockUser(Guid userId);
+
+        [OperationContract(Action = "http://tempuri.org/IUser/ChangePassword", ReplyAction = "http://tempuri.org/IUser/ChangePasswordResponse")]
+        bool ChangePassword(string userName, string oldPassword, string newPassword);
+
+        [OperationContract(Action = "http://tempuri.org/IUser/ForgotPassword", ReplyAction = "http://tempuri.org/IUser/ForgotPasswordResponse")]
+        string ForgotPassword(string mailId);
     }
 
     [ServiceContract(Name = "IRole", Namespace = "http://tempuri.org/")]
@@ -24,6 +48,9 @@ namespace AuthService
     {
         [OperationContract(Action = "http://tempuri.org/IRole/GetUserRoleByAppIdAndUserName", ReplyAction = "http://tempuri.org/IRole/GetUserRoleByAppIdAndUserNameResponse")]
         List<RoleModel> GetUserRoleByAppIdAndUserName(string applicationName, string userName);
+
+        [OperationContract(Action = "http://tempuri.org/IRole/GetAppRoleByAppId", ReplyAction = "http://tempuri.org/IRole/GetAppRoleByAppIdResponse")]
+        List<RoleModel> GetAppRoleByAppId(Guid applicationId);
     }
 
     public class Account
@@ -45,11 +72,28 @@ namespace AuthService
         public static readonly object Lock = new object();
         public static readonly List<Account> Accounts = new List<Account>();
         public static readonly List<RoleModel> Roles = new List<RoleModel>();
+        // The one application the stand-in serves: its name and id.
+        public static string ApplicationName;
+        public static Guid ApplicationId;
 
         public static Account Find(string userName, string applicationName)
         {
             return Accounts.FirstOrDefault(a => string.Equals(a.UserName, userName, StringComparison.OrdinalIgnoreCase)
                 && string.Equals(a.ApplicationName, applicationName, StringComparison.OrdinalIgnoreCase));
+        }
+
+        public static Account Find(Guid userId)
+        {
+            return Accounts.FirstOrDefault(a => a.UserId == userId);
+        }
+
+        public static UserModel Model(Account a)
+        {
+            return new UserModel
+            {
+                UserId = a.UserId, ProviderUserKey = a.UserId, UserName = a.UserName, Email = a.Email, IsApproved = a.IsApproved, IsLockedOut = a.IsLockedOut,
+                ApplicationName = a.ApplicationName, ApplicationId = string.Equals(a.ApplicationName, ApplicationName, StringComparison.OrdinalIgnoreCase) ? ApplicationId : Guid.Empty
+            };
         }
     }
 
@@ -76,6 +120,89 @@ namespace AuthService
                 return new LoginUserDetails { UserId = account.UserId, UserName = account.UserName, Email = account.Email };
             }
         }
+
+        public UserModel[] GetUser()
+        {
+            lock (Store.Lock)
+                return Store.Accounts.Select(Store.Model).ToArray();
+        }
+
+        public UserModel[] GetApplicationUser(Guid applicationId)
+        {
+            lock (Store.Lock)
+                return Store.Accounts.Select(Store.Model).Where(u => u.ApplicationId == applicationId).ToArray();
+        }
+
+        public bool CreateUserWithRole(string userName, string password, string email, string passwordQuestion, string passwordAnswer, bool isApprovedstring, string applicationName, string role)
+        {
+            lock (Store.Lock)
+            {
+                if (string.IsNullOrWhiteSpace(userName) || string.IsNullOrEmpty(password) || Store.Find(userName, applicationName) != null
+                    || !Store.Roles.Any(r => r.RoleName == role))
+                    return false;
+                Store.Accounts.Add(new Account { UserName = userName, Password = password, Email = email, ApplicationName = applicationName, Role = role, IsApproved = isApprovedstring });
+                return true;
+            }
+        }
+
+        public bool UpdateUser(Guid userId, string userName, string email, bool isApproved, string applicationName, bool isLockedOut)
+        {
+            lock (Store.Lock)
+            {
+                Account account = Store.Find(userId);
+                if (account == null)
+                    return false;
+                account.UserName = userName;
+                account.Email = email;
+                account.IsApproved = isApproved;
+                account.IsLockedOut = isLockedOut;
+                return true;
+            }
+        }
+
+        public bool DeleteUser(Guid userId, Guid applicationId)
+        {
+            lock (Store.Lock)
+                return Store.Accounts.RemoveAll(a => a.UserId == userId && Store.Model(a).ApplicationId == applicationId) > 0;
+        }
+
+        public bool UnlockUser(Guid userId)
+        {
+            lock (Store.Lock)
+            {
+                Account account = Store.Find(userId);
+                if (account == null)
+                    return false;
+                account.IsLockedOut = false;
+                account.FailedAttempts = 0;
+                return true;
+            }
+        }
+
+        public bool ChangePassword(string userName, string oldPassword, string newPassword)
+        {
+            lock (Store.Lock)
+            {
+                Account account = Store.Find(userName, Store.ApplicationName);
+                if (account == null || account.Password != oldPassword || string.IsNullOrEmpty(newPassword))
+                    return false;
+                account.Password = newPassword;
+                return true;
+            }
+        }
+
+        // Gives the account of that e-mail address a new random password and returns it.
+        public string ForgotPassword(string mailId)
+        {
+            lock (Store.Lock)
+            {
+                Account account = Store.Accounts.FirstOrDefault(a => string.Equals(a.Email, mailId, StringComparison.OrdinalIgnoreCase));
+                if (account == null)
+                    return null;
+                account.Password = Guid.NewGuid().ToString("N").Substring(0, 10);
+                return account.Password;
+            }
+        }
     }
 
     [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single, ConcurrencyMode = ConcurrencyMode.Multiple)]
@@ -89,6 +216,12 @@ namespace AuthService
                 return Store.Roles.Where(r => account != null && r.RoleName == account.Role).ToList();
             }
         }
+
+        public List<RoleModel> GetAppRoleByAppId(Guid applicationId)
+        {
+            lock (Store.Lock)
+                return Store.Roles.Where(r => r.ApplicationId == applicationId).ToList();
+        }
     }
 
     public static class Program
@@ -99,6 +232,8 @@ namespace AuthService
             string port = args.Length > 0 ? args[0] : "5081";
             string applicationName = args.Length > 1 ? args[1] : "NORROFEN";
             Guid applicationId = args.Length > 2 ? new Guid(args[2]) : Guid.NewGuid();
+            Store.ApplicationName = applicationName;
+            Store.ApplicationId = applicationId;
             foreach (string role in new[] { "Admin", "Dealer", "Viewer", "Call Centre Agent", "Supervisor", "KAM", "Fleet Manager" })
                 Store.Roles.Add(new RoleModel { RoleId = Guid.NewGuid(), RoleName = role, ApplicationId = applicationId });
             Store.Accounts.Add(new Account { UserName = "admin", Password = "Admin@123", Email = "admin@example.com", ApplicationName = applicationName, Role = "Admin" });

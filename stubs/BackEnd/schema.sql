@@ -97,3 +97,20 @@ INSERT INTO van (dealer_id, alias, registration_no, model_name, city, state, lat
  (1, 'V-LKO-1', 'UP32AB1001', 'Partner 909', 'Lucknow', 'Uttar Pradesh', '26.85', '80.95', 1),
  (1, 'V-LKO-2', 'UP32AB1002', 'Partner 909', 'Kanpur', 'Uttar Pradesh', '26.45', '80.33', 2),
  (2, 'V-PUN-1', 'MH12CD2001', 'Partner 909', 'Pune', 'Maharashtra', '18.52', '73.86', 3);
+
+-- Users
+-- The application's user profiles (the accounts and passwords are the sign-in service's); state and
+-- city are kept by name, as the forms send them. object_id is the dealer (or principal dealer) id of
+-- a dealer user.
+CREATE TABLE app_user (user_id INTEGER PRIMARY KEY, auth_engine_id TEXT, user_name TEXT NOT NULL, first_name TEXT,
+ last_name TEXT, designation TEXT, object_id TEXT, organization_id INTEGER REFERENCES organization_organization,
+ city TEXT, state TEXT, region TEXT, language TEXT, time_zone_id INTEGER, vehicle_tagging TEXT,
+ is_deleted INTEGER NOT NULL DEFAULT 0);
+INSERT INTO app_user (auth_engine_id, user_name, first_name, last_name, designation, organization_id, city, state, region, language, time_zone_id)
+ VALUES ('admin', 'admin', 'Administrator', '', 'Admin', 1, 'New Delhi', 'Delhi', 'North', 'English', 1);
+
+-- Principal (group) dealers, each with a login of role Viewer, and the dealers under them.
+CREATE TABLE principal_dealer (id INTEGER PRIMARY KEY, dealer_id TEXT UNIQUE, dealer_name TEXT,
+ organization_id INTEGER REFERENCES organization_organization, city TEXT, state TEXT, contact_no TEXT,
+ is_deleted INTEGER NOT NULL DEFAULT 0);
+CREATE TABLE principal_dealer_child (principal_id INTEGER REFERENCES principal_dealer, dealer_id TEXT);

@@ -101,7 +101,7 @@ namespace NORROFEN.Controllers
                 }
                 else
                 {
-                    return Json(new { success = true, ID = objInventoryModel.Id, message = Common.GetMessage(objIM.Status) });
+                    return Json(new { success = true, ID = objIM.Id, message = Common.GetMessage(objIM.Status) });
                 }
 
 
@@ -181,6 +181,8 @@ namespace NORROFEN.Controllers
             {
                 this.objUserInventoryRepository = new UserInventoryRepository();
                 List<StateModel> StateList = this.objUserInventoryRepository.GetStateList();
+                // An empty state id (no state chosen) reads as 0, so the list below stays empty.
+                if (sStateIdNo == "") sStateIdNo = null;
                 List<CityModel> CityList = objUserInventoryRepository.GetCityList(Convert.ToInt32(sStateIdNo));
 
                 sState = StateList.Where(w => w.StateId.Equals(sStateIdNo)).Select(s => s.StateAlias).FirstOrDefault();
@@ -477,7 +479,7 @@ namespace NORROFEN.Controllers
             List<ManageOwner> tick = objInventoryModelRepository.GetOwnerList(State, Value, lPageSise + 1, (dsr.Page - 1) * lPageSise);
             ViewData["State"] = State;
             ViewData["Value"] = Value;
-            ResultRow = dsr.Page * tick.Count();
+            ResultRow = (dsr.Page - 1) * lPageSise + tick.Count();
 
             if (tick.Count > lPageSise)
             {
@@ -495,6 +497,8 @@ namespace NORROFEN.Controllers
             }
 
 
+            // The one row past the page only tells that there is a next page.
+            if (tick.Count > lPageSise) tick.RemoveAt(lPageSise);
             var result = new DataSourceResult
             {
                 Data = tick,

@@ -22,8 +22,10 @@ public static class GlobalEndpoints
         Routes.Add("POST", "Api/Global", "Language", false, _ => Db.Query(
             "SELECT id AS Id, language_name AS LanguageName, language_alias AS LanguageAlias FROM language ORDER BY id"));
 
-        // The typed short lists: Type names the list (TollFree, warranty, Reasonfordealer, ...).
-        Routes.Add("POST", "Api/Global", "Type", false, req => Db.Query(
+        // The typed short lists: Type names the list (TollFree, warranty, Reasonfordealer, ...); all
+        // gives every reason and dropdown the reason types.
+        Routes.Add("POST", "Api/Global", "Type", false, req => req["Type"].ToLowerInvariant() == "all" ? InventoryEndpoints.Reasons()
+            : req["Type"].ToLowerInvariant() == "dropdown" ? InventoryEndpoints.ReasonTypes() : Db.Query(
             "SELECT r.id AS Id, r.reason_name AS ReasonName, r.reason_alias AS ReasonAlias, CAST(r.type_id AS TEXT) AS TypeId, t.type_alias AS TypeAlias " +
             "FROM reason r JOIN reason_type t ON t.type_id = r.type_id WHERE lower(t.type_alias) = lower(@p0) AND r.is_deleted = 0 ORDER BY r.id", req["Type"]));
     }

@@ -24,7 +24,8 @@ INSERT INTO organization_organization VALUES
  (1, 'Norrofen India', 'NI', 'New Delhi', 'Delhi', 'India', 'Head office', '1', 0, '#1f4e79', NULL, NULL),
  (2, 'North Zone', 'NZ', 'Lucknow', 'Uttar Pradesh', 'India', 'Zone office', '1.2', 1, '#2e75b6', 'North', 1),
  (3, 'West Zone', 'WZ', 'Mumbai', 'Maharashtra', 'India', 'Zone office', '1.3', 1, '#2e75b6', 'West', 1),
- (4, 'South Zone', 'SZ', 'Bengaluru', 'Karnataka', 'India', 'Zone office', '1.4', 1, '#2e75b6', 'South', 1);
+ (4, 'South Zone', 'SZ', 'Bengaluru', 'Karnataka', 'India', 'Zone office', '1.4', 1, '#2e75b6', 'South', 1),
+ (5, 'Pune Area', 'PA', 'Pune', 'Maharashtra', 'India', 'Area office', '1.3.5', 2, '#9dc3e6', 'West', 3);
 
 CREATE TABLE language (id INTEGER PRIMARY KEY, language_name TEXT NOT NULL, language_alias TEXT);
 INSERT INTO language VALUES (1, 'English', 'EN'), (2, 'Hindi', 'HI'), (3, 'Marathi', 'MR'), (4, 'Tamil', 'TA'),
@@ -84,7 +85,8 @@ INSERT INTO _dealer (dealer_id, dealer_name, organization_id, city, state, latit
  ('S2001', 'Western Auto Care', 3, 'Pune', 'Maharashtra', '18.5204', '73.8567', '9820000001');
 
 CREATE TABLE service_engineer (id INTEGER PRIMARY KEY, alias TEXT, name TEXT, contact_number TEXT,
- imei_number TEXT, license_key TEXT, mobile_application_blocked INTEGER NOT NULL DEFAULT 0, device_alias INTEGER);
+ imei_number TEXT, license_key TEXT, mobile_application_blocked INTEGER NOT NULL DEFAULT 0, device_alias INTEGER,
+ is_deleted INTEGER NOT NULL DEFAULT 0);
 INSERT INTO service_engineer (alias, name, contact_number, imei_number, license_key, device_alias) VALUES
  ('SE1', 'Ravi Kumar', '9811100001', '356000000000001', 'LK-0001', 101),
  ('SE2', 'Amit Singh', '9811100002', '356000000000002', 'LK-0002', 102),
@@ -97,3 +99,14 @@ INSERT INTO van (dealer_id, alias, registration_no, model_name, city, state, lat
  (1, 'V-LKO-1', 'UP32AB1001', 'Partner 909', 'Lucknow', 'Uttar Pradesh', '26.85', '80.95', 1),
  (1, 'V-LKO-2', 'UP32AB1002', 'Partner 909', 'Kanpur', 'Uttar Pradesh', '26.45', '80.33', 2),
  (2, 'V-PUN-1', 'MH12CD2001', 'Partner 909', 'Pune', 'Maharashtra', '18.52', '73.86', 3);
+
+-- Inventory: customers (vehicle owners, and the drivers or other customers of a vehicle), vehicles
+-- (number_plate is the chassis number, model_number a vehicle_model code) and who is on which
+-- vehicle (is_owner: as its owner, or as one of its customers).
+CREATE TABLE customer (customer_id INTEGER PRIMARY KEY, customer_name TEXT NOT NULL, customer_alias TEXT,
+ mobile_number1 TEXT, mobile_number2 TEXT, mobile_number3 TEXT, address TEXT, email_id TEXT, city TEXT, state TEXT,
+ customer_type TEXT, is_owner INTEGER NOT NULL DEFAULT 0, is_kam_user INTEGER NOT NULL DEFAULT 0, is_deleted INTEGER NOT NULL DEFAULT 0);
+CREATE TABLE vehicle (vehicle_id INTEGER PRIMARY KEY, registration_number TEXT NOT NULL, number_plate TEXT, model_number TEXT,
+ vehicle_type TEXT, installation_date TEXT, is_deleted INTEGER NOT NULL DEFAULT 0);
+CREATE TABLE customer_vehicle (customer_id INTEGER REFERENCES customer, vehicle_id INTEGER REFERENCES vehicle,
+ is_owner INTEGER NOT NULL DEFAULT 0, PRIMARY KEY (customer_id, vehicle_id, is_owner));

@@ -360,7 +360,7 @@ namespace NORROFEN.Models.Inventory
 		{
 			try
 			{
-				((IEnumerable)objVehicleModel.VehicleTypeName).Cast<object>().Select(x => x != null ? x.ToString() : x).ToArray();
+				((IEnumerable)(objVehicleModel.VehicleTypeName ?? "")).Cast<object>().Select(x => x != null ? x.ToString() : x).ToArray();
 				var client = new RestClient(_RestClientUrl);
 				var request = new RestRequest("Api/Global/?Global=tt&VehicleType=", Method.POST);
 				request.AddParameter("Token", _securityToken);

@@ -80,8 +80,12 @@ public static class Routes
         verb.ToUpperInvariant() + " " + path.Trim('/').ToLowerInvariant() + "?" + string.Join("&", keys.Select(k => k.ToLowerInvariant()).OrderBy(k => k, StringComparer.Ordinal));
 
     /// <summary>Registers a handler; token says whether the caller always sends the Token field.</summary>
-    public static void Add(string verb, string path, string keys, bool token, Func<Req, object> handler) =>
-        Table[Key(verb, path, keys.Split('&', StringSplitOptions.RemoveEmptyEntries))] = (token, handler);
+    public static void Add(string verb, string path, string keys, bool token, Func<Req, object> handler)
+    {
+        var key = Key(verb, path, keys.Split('&', StringSplitOptions.RemoveEmptyEntries));
+        if (!Table.TryAdd(key, (token, handler)))
+            throw new InvalidOperationException("Two handlers for " + key);
+    }
 
     public static async Task Dispatch(HttpContext context)
     {

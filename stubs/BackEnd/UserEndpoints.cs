@@ -26,7 +26,7 @@ public static class UserEndpoints
     private const string ChildSelect =
         "SELECT dealer_id AS DealerId, CAST(organization_id AS TEXT) AS DealerOrganizationId, dealer_name AS DealerName, city AS DealerCity, state AS DealerState, ";
 
-    /// <summary>The handlers of POST Api/Dealer?DealerDetail={value}, by value.</summary>
+    /// <summary>The principal-dealer handlers of POST Api/Dealer?DealerDetail={value}, by value (see InventoryEndpoints).</summary>
     public static readonly Dictionary<string, Func<Req, object>> DealerDetail = new(StringComparer.OrdinalIgnoreCase);
 
     public static void Register()
@@ -36,11 +36,6 @@ public static class UserEndpoints
             "SELECT id AS Id, organization_name AS OrganizationName, alias AS Alias, city AS City, state AS State, country AS Country, description AS Description, " +
             "path AS Path, depth AS Depth, color AS Color, region AS Region FROM organization_organization ORDER BY path"));
         Routes.Add("GET", "Api/global", "", false, _ => Db.Query("SELECT DISTINCT region AS RegionName FROM organization_organization"));
-
-        // The dealers, narrowed to a state and a city when they are given.
-        Routes.Add("POST", "Api/Global", "dealer&dealer1&dealer2&dealer3", true, req => Bools(Db.Query(DealerSelect +
-            "WHERE (@p0 = '' OR lower(d.state) = lower(@p0)) AND (@p1 = '' OR lower(d.city) = lower(@p1)) ORDER BY d.dealer_name",
-            req["DealerStateParam"], req["DealerCityParam"]), "IsDeleted"));
 
         // Dealers that have no dealer user yet.
         Routes.Add("POST", "Api/User", "Dealer&NonUser", true, _ => Db.Query(DealerSelect + "WHERE d.is_deleted = 0 AND NOT EXISTS " +
@@ -62,24 +57,6 @@ public static class UserEndpoints
         DealerDetail["principledealer"] = SavePrincipal;
         DealerDetail["getprincipaldealerdetails"] = req => Principal(req["DealerId"], false);
         DealerDetail["getchilddealers"] = req => Principal(req["DealerId"], true);
-        DealerDetail["get"] = req =>
-        {
-            var dealer = Bools(Db.Query(DealerSelect + "WHERE d.dealer_id = @p0", req["DealerId"]), "IsDeleted").FirstOrDefault();
-            if (dealer == null)
-                return new { Status = "0", Message = "No dealer " + req["DealerId"] };
-            dealer["VanList"] = Bools(Db.Query(
-                "SELECT CAST(v.id AS TEXT) AS VanId, v.alias AS VanAlias, v.latitude AS VanDefaultLatitude, v.longitude AS VanDefaultLongitude, " +
-                "v.model_name AS VanModelName, v.registration_no AS VanRegistrationNo, v.city AS VanCity, v.state AS VanState, " +
-                "CAST(e.id AS TEXT) AS ServiceEngineerId, e.name AS ServiceEngineerName, e.alias AS ServiceEngineerAlias, e.imei_number AS ServiceEngineerImeiNumber, " +
-                "e.contact_number AS ServiceEngineerContactNumber, e.license_key AS ServiceEngineerApplicationLicenseKey, " +
-                "COALESCE(e.mobile_application_blocked, 0) AS ServiceEngineerMobileApplicationBlocked, v.visited_inter_state AS VanIsVisitedInterState, " +
-                "v.is_deleted AS IsDeletedVan FROM van v JOIN _dealer d ON d.id = v.dealer_id LEFT JOIN service_engineer e ON e.id = v.service_engineer_id " +
-                "WHERE d.dealer_id = @p0 ORDER BY v.alias", req["DealerId"]),
-                "ServiceEngineerMobileApplicationBlocked", "VanIsVisitedInterState", "IsDeletedVan");
-            return dealer;
-        };
-        Routes.Add("POST", "Api/Dealer", "DealerDetail", true, req => DealerDetail.TryGetValue(req["DealerDetail"], out var handler)
-            ? handler(req) : new { Status = "0", Message = "Unknown DealerDetail " + req["DealerDetail"] });
     }
 
     private static bool Exists(string userName) =>

@@ -374,7 +374,7 @@ namespace NORROFEN.Controllers
                 if (ticketStatusId == 5 || ticketStatusId == 7) //close
                 {
                         resultticketstatus.RemoveRange(0, 4);
-                        resultticketstatus.RemoveAt(2);
+                        resultticketstatus.RemoveAt(1); // Declined: the ids by sequence are 5, 6, 7, 9 here
                         if (ticketStatusId == 5)
                         {
                             resultticketstatus.RemoveAt(1);

@@ -82,6 +82,14 @@ namespace AuthService
                 && string.Equals(a.ApplicationName, applicationName, StringComparison.OrdinalIgnoreCase));
         }
 
+        // An account's id is made from its user name, so that the back-end replacement, which keeps
+        // profiles by user name, knows the user the application sends by this id (UserId, AuthEngineId).
+        public static Guid NameGuid(string userName)
+        {
+            using (var md5 = System.Security.Cryptography.MD5.Create())
+                return new Guid(md5.ComputeHash(System.Text.Encoding.UTF8.GetBytes(userName.ToLowerInvariant())));
+        }
+
         public static Account Find(Guid userId)
         {
             return Accounts.FirstOrDefault(a => a.UserId == userId);
@@ -140,7 +148,7 @@ namespace AuthService
                 if (string.IsNullOrWhiteSpace(userName) || string.IsNullOrEmpty(password) || Store.Find(userName, applicationName) != null
                     || !Store.Roles.Any(r => r.RoleName == role))
                     return false;
-                Store.Accounts.Add(new Account { UserName = userName, Password = password, Email = email, ApplicationName = applicationName, Role = role, IsApproved = isApprovedstring });
+                Store.Accounts.Add(new Account { UserId = Store.NameGuid(userName), UserName = userName, Password = password, Email = email, ApplicationName = applicationName, Role = role, IsApproved = isApprovedstring });
                 return true;
             }
         }
@@ -236,7 +244,7 @@ namespace AuthService
             Store.ApplicationId = applicationId;
             foreach (string role in new[] { "Admin", "Dealer", "Viewer", "Call Centre Agent", "Supervisor", "KAM", "Fleet Manager" })
                 Store.Roles.Add(new RoleModel { RoleId = Guid.NewGuid(), RoleName = role, ApplicationId = applicationId });
-            Store.Accounts.Add(new Account { UserName = "admin", Password = "Admin@123", Email = "admin@example.com", ApplicationName = applicationName, Role = "Admin" });
+            Store.Accounts.Add(new Account { UserId = Store.NameGuid("admin"), UserName = "admin", Password = "Admin@123", Email = "admin@example.com", ApplicationName = applicationName, Role = "Admin" });
 
             var userHost = new ServiceHost(typeof(UserService), new Uri("http://127.0.0.1:" + port + "/User.svc"));
             userHost.AddServiceEndpoint(typeof(IUser), new BasicHttpBinding(), "");

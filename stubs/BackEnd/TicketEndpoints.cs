@@ -81,7 +81,9 @@ public static class TicketEndpoints
             return new { Status = "2", Message = "Ticket " + req["TicketId"] + " not found" };
         if (Db.Scalar("SELECT ClosedAt FROM ticket WHERE TicketId = @p0", id) is string)
             return new { Status = "5", Message = "Ticket " + req["TicketIdAlias"] + " is already closed" };
-        var fields = Fields.Where(f => f != "CreatedBy" && f != "CreationTime" && req.Has(f == "VehicleRegisterNumber" ? "VehicleRegistrationNumber" : f)).ToArray();
+        // The dealer side (the caller that sends no TicketPrevStatusAliasId) sends empty the fields its page has no value for: those keep what the ticket holds.
+        var fields = Fields.Where(f => f != "CreatedBy" && f != "CreationTime" && req.Has(f == "VehicleRegisterNumber" ? "VehicleRegistrationNumber" : f)
+            && (req.Has("TicketPrevStatusAliasId") || Value(req, f) != null)).ToArray();
         var values = fields.Select(f => (object)Value(req, f)).Append(id).ToArray();
         Db.Exec("UPDATE ticket SET " + string.Join(", ", fields.Select((f, i) => f + " = @p" + i)) + " WHERE TicketId = @p" + fields.Length, values);
         var status = req.Long("TicketStatus") ?? 0;

@@ -151,3 +151,6 @@ CREATE TABLE vehicle (vehicle_id INTEGER PRIMARY KEY, registration_number TEXT N
  vehicle_type TEXT, installation_date TEXT, is_deleted INTEGER NOT NULL DEFAULT 0);
 CREATE TABLE customer_vehicle (customer_id INTEGER REFERENCES customer, vehicle_id INTEGER REFERENCES vehicle,
  is_owner INTEGER NOT NULL DEFAULT 0, PRIMARY KEY (customer_id, vehicle_id, is_owner));
+-- Dealer side: whether a user may raise EPS tickets (Api/EPS); the administrator may.
+ALTER TABLE app_user ADD COLUMN eps_allowed INTEGER NOT NULL DEFAULT 0;
+UPDATE app_user SET eps_allowed = 1 WHERE user_name = 'admin';

@@ -87,6 +87,7 @@ public static class TicketEndpoints
         var status = req.Long("TicketStatus") ?? 0;
         if (ClosedStatuses.Contains(status))
             Db.Exec("UPDATE ticket SET ClosedAt = @p0 WHERE TicketId = @p1", Iso(req["LastModifiedTime"]), id);
+        TrackingEndpoints.Record(req, id.Value);
         var remarks = req["OtherRemarks"].Trim() != "" ? req["OtherRemarks"] : req["Description"];
         AddActivity(id.Value, status, remarks, req["LastModifiedBy"], req["LastModifiedTime"]);
         return new { Status = "1", TicketId = req["TicketId"], TicketStatus = status, Message = "Ticket updated" };

@@ -123,3 +123,21 @@ CREATE TABLE ticket (TicketId INTEGER PRIMARY KEY, TicketIdAlias TEXT UNIQUE, Is
 -- What happened to a ticket, one row per status change.
 CREATE TABLE ticket_activity (Id INTEGER PRIMARY KEY, TicketId INTEGER REFERENCES ticket, TicketStatus INTEGER,
  Remarks TEXT, CreatedBy TEXT, CreationTime TEXT, CreatedAt TEXT);
+
+-- Closed tickets of past dates (the program creates tickets only today): SLA met, not met, met.
+INSERT INTO ticket (TicketId, TicketIdAlias, Description, AssignedTo, AssignedToUserId, TicketStatus, CreatedBy, CreationTime, CreatedAt,
+ LastModifiedTime, ClosedAt, VehicleRegisterNumber, CustomerContactNo, RouteId, DefaultSlaTime, StateName, CityName, VehicleTagging,
+ BreakdownLattitude, BreakdownLongitude) VALUES
+ (1, 'TICKETID-000001', 'Engine overheating', 'van', '1', 9, 'admin', '05-Nov-2026 10:00:00', '2026-11-05 10:00:00', '05-Nov-2026 12:30:00',
+  '2026-11-05 12:30:00', 'UP80SD0001', '9900000001', 1, 4, 'Uttar Pradesh', 'Agra', 'LMD', '27.1767', '78.0081'),
+ (2, 'TICKETID-000002', 'Tyre burst', 'dealer', 'S1001', 9, 'admin', '12-Nov-2026 09:00:00', '2026-11-12 09:00:00', '12-Nov-2026 18:00:00',
+  '2026-11-12 18:00:00', 'UP80SD0002', '9900000002', 1, 4, 'Uttar Pradesh', 'Agra', 'HD Bus', '27.0500', '78.5000'),
+ (3, 'TICKETID-000003', 'Battery dead', 'van', '3', 9, 'admin', '20-Nov-2026 14:00:00', '2026-11-20 14:00:00', '20-Nov-2026 16:00:00',
+  '2026-11-20 16:00:00', 'MH14SD0003', '9900000003', 2, 4, 'Maharashtra', 'Pune', 'HD Truck', '18.6000', '73.7000');
+
+-- GPS points sent by the engineers' devices (device_alias of service_engineer); ticket updates add the van positions they send.
+CREATE TABLE gps_point (id INTEGER PRIMARY KEY, device_alias INTEGER, latitude REAL, longitude REAL, log_time TEXT, battery INTEGER);
+INSERT INTO gps_point (device_alias, latitude, longitude, log_time, battery) VALUES
+ (101, 26.8500, 80.9500, '2026-11-05 10:05:00', 90), (101, 27.0000, 79.5000, '2026-11-05 10:40:00', 84), (101, 27.1700, 78.0100, '2026-11-05 11:20:00', 77),
+ (102, 26.4500, 80.3300, '2026-11-10 09:00:00', 65), (102, 26.4800, 80.2900, '2026-11-10 09:30:00', 61),
+ (103, 18.5200, 73.8600, '2026-11-20 14:10:00', 95), (103, 18.6000, 73.7000, '2026-11-20 14:50:00', 88);

@@ -55,7 +55,9 @@ namespace AuthService
 
     public class Account
     {
-        public Guid UserId = Guid.NewGuid();
+        // The id is made from the name, so that the back-end replacement can tell which profile a
+        // signed-in user's id (Session UserId) belongs to.
+        public Guid UserId => new Guid(System.Security.Cryptography.MD5.Create().ComputeHash(System.Text.Encoding.UTF8.GetBytes(UserName.ToLowerInvariant())));
         public string UserName;
         public string Password;
         public string Email;

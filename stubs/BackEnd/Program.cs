@@ -131,6 +131,9 @@ public static class Db
     {
         _connection = new SqliteConnection("Data Source=:memory:");
         _connection.Open();
+        // name_guid(user name): the id the sign-in stand-in gives that user (Session UserId).
+        _connection.CreateFunction("name_guid", (string name) => name == null ? null
+            : new Guid(System.Security.Cryptography.MD5.HashData(System.Text.Encoding.UTF8.GetBytes(name.ToLowerInvariant()))).ToString());
         Exec(File.ReadAllText(schemaFile));
     }
 

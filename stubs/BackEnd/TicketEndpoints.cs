@@ -70,6 +70,7 @@ public static class TicketEndpoints
         var alias = "TICKETID-" + (eps ? "P" : "") + id.ToString("D6");
         Db.Exec("UPDATE ticket SET TicketIdAlias = @p0 WHERE TicketId = @p1", alias, id);
         AddActivity(id, req.Long("TicketStatus") ?? 1, req["Description"], req["LastModifiedBy"], req["CreationTime"]);
+        NotificationEndpoints.Notify(id, true, req["LastModifiedBy"], req["CreationTime"]);
         return new { Status = "1", TicketId = alias, Message = "Ticket " + alias + " created" };
     }
 
@@ -81,6 +82,7 @@ public static class TicketEndpoints
             return new { Status = "2", Message = "Ticket " + req["TicketId"] + " not found" };
         if (Db.Scalar("SELECT ClosedAt FROM ticket WHERE TicketId = @p0", id) is string)
             return new { Status = "5", Message = "Ticket " + req["TicketIdAlias"] + " is already closed" };
+        var assignee = Db.Scalar("SELECT AssignedToUserId FROM ticket WHERE TicketId = @p0", id) as string;
         var fields = Fields.Where(f => f != "CreatedBy" && f != "CreationTime" && req.Has(f == "VehicleRegisterNumber" ? "VehicleRegistrationNumber" : f)).ToArray();
         var values = fields.Select(f => (object)Value(req, f)).Append(id).ToArray();
         Db.Exec("UPDATE ticket SET " + string.Join(", ", fields.Select((f, i) => f + " = @p" + i)) + " WHERE TicketId = @p" + fields.Length, values);
@@ -90,6 +92,7 @@ public static class TicketEndpoints
         TrackingEndpoints.Record(req, id.Value);
         var remarks = req["OtherRemarks"].Trim() != "" ? req["OtherRemarks"] : req["Description"];
         AddActivity(id.Value, status, remarks, req["LastModifiedBy"], req["LastModifiedTime"]);
+        NotificationEndpoints.Notify(id.Value, req["AssignedToUserId"].Trim() is var to && to != "" && to != assignee, req["LastModifiedBy"], req["LastModifiedTime"]);
         return new { Status = "1", TicketId = req["TicketId"], TicketStatus = status, Message = "Ticket updated" };
     }
 

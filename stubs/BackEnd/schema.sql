@@ -169,3 +169,8 @@ INSERT INTO gps_point (device_alias, latitude, longitude, log_time, battery) VAL
  (101, 26.8500, 80.9500, '2026-11-05 10:05:00', 90), (101, 27.0000, 79.5000, '2026-11-05 10:40:00', 84), (101, 27.1700, 78.0100, '2026-11-05 11:20:00', 77),
  (102, 26.4500, 80.3300, '2026-11-10 09:00:00', 65), (102, 26.4800, 80.2900, '2026-11-10 09:30:00', 61),
  (103, 18.5200, 73.8600, '2026-11-20 14:10:00', 95), (103, 18.6000, 73.7000, '2026-11-20 14:50:00', 88);
+
+-- Notifications of ticket changes: for the call centre (audience callcentre) and for the dealer
+-- that owns the assignee (audience dealer, dealer_id its S-code), until marked seen.
+CREATE TABLE notification (NotificationId INTEGER PRIMARY KEY, TicketId INTEGER REFERENCES ticket, TicketStatus INTEGER,
+ audience TEXT NOT NULL, dealer_id TEXT, CreatedBy TEXT, CreationTime TEXT, seen INTEGER NOT NULL DEFAULT 0);

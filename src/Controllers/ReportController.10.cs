@@ -164,10 +164,10 @@ namespace NORROFEN.Controllers
                     // A null field becomes an empty string here, so the IndexOf calls below never
                     // see null. A non-null value is wrapped as a one-item ordered list, and each
                     // comma is then turned into an item boundary. For example "a,b" becomes
-                    // "<ol><li>a</li><li>b</li></ol>". Commas inside a single entry split it too,
-                    // and the text is not HTML-encoded.
-                    item.complaints = item.complaints == null ? "" : "<ol><li>" + item.complaints + "</li></ol>";
-                    item.suggestion = item.suggestion == null ? "" : "<ol><li>" + item.suggestion + "</li></ol>";
+                    // "<ol><li>a</li><li>b</li></ol>". Commas inside a single entry split it too;
+                    // the text is HTML-encoded first, as in the other consolidated actions.
+                    item.complaints = item.complaints == null ? "" : "<ol><li>" + HttpUtility.HtmlEncode(item.complaints) + "</li></ol>";
+                    item.suggestion = item.suggestion == null ? "" : "<ol><li>" + HttpUtility.HtmlEncode(item.suggestion) + "</li></ol>";
 
                     if (item.complaints.IndexOf(",") != -1)
                     {

@@ -34,7 +34,7 @@ namespace NORROFEN.Controllers
                 string startdatetime = startDate + " " + DateTime.Now.ToString(ConfigurationManager.AppSettings["startTimeFormat"]);
 
                 string enddatetime = endDate + " " + DateTime.Now.ToString(ConfigurationManager.AppSettings["endTimeFormat"]);
-                string strfilter = null;
+                string strfilter = FilterKendoGrid.CreateFilterQuery(filterdata(regionTag, dealerTag, emmisionTag, vehicleTag, customerTag, tstatus));
                 List<ReportOpenTicketModel> objOpenTicketReports = objReportRepository.GetOpenTicketsList(userId, startdatetime, enddatetime, _pageSize, 0, ticketStatus, strfilter, TicketType);
                 List<TicketList> objOpenTicketList = new List<TicketList>();
                 foreach (ReportOpenTicketModel ticket in objOpenTicketReports)
@@ -44,7 +44,7 @@ namespace NORROFEN.Controllers
                 strfilter = filterdata(regionTag, dealerTag, emmisionTag, vehicleTag, customerTag, tstatus);
                 strfilter = FilterKendoGrid.CreateFilterQuery(strfilter);
 
-                List<ReportOpenTicketModel> objOpenTicketCount = objReportRepository.GetOpenTicketsList(userId, startDate, endDate, _pageSize, 0, "count", strfilter, TicketType);
+                List<ReportOpenTicketModel> objOpenTicketCount = objReportRepository.GetOpenTicketsList(userId, startdatetime, enddatetime, _pageSize, 0, "count", strfilter, TicketType);
                 int totalCount = 0;
                 foreach (ReportOpenTicketModel ticket in objOpenTicketCount)
                 {

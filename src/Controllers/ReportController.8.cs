@@ -35,7 +35,7 @@ namespace NORROFEN.Controllers
                 ticketCount = consolidatedReport.FirstOrDefault().TicketCount;
 
 
-                ReportOpenTicketModel consolidatedData = objReportRepository.GetConsolidatedDataForDownloadCSV(UserId, newStartDate, newEndDate, ticketCount, 0, "data", null, organization, vehicleTagging);
+                ReportOpenTicketModel consolidatedData = objReportRepository.GetConsolidatedDataForDownloadCSV(UserId, newStartDate, newEndDate, ticketCount, 0, "data", null, organization, vehicleTagging, filterType);
 
                 List<ConsolidatedReportModel> consolidatedReportDataForExcel = new List<ConsolidatedReportModel>();
                 consolidatedReportDataForExcel = consolidatedData.ConsolidatedReportModelList;

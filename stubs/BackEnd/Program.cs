@@ -31,6 +31,9 @@ public class Req
 {
     public readonly Dictionary<string, string> Fields = new(StringComparer.OrdinalIgnoreCase);
 
+    /// <summary>The query-string fields alone, for a key the form body also sends under the same name.</summary>
+    public readonly Dictionary<string, string> QueryFields = new(StringComparer.OrdinalIgnoreCase);
+
     public string this[string key] => Fields.TryGetValue(key, out var value) ? value : "";
 
     public bool Has(string key) => Fields.ContainsKey(key);
@@ -43,7 +46,7 @@ public class Req
     {
         var req = new Req();
         foreach (var pair in request.Query)
-            req.Fields[pair.Key] = pair.Value.ToString();
+            req.Fields[pair.Key] = req.QueryFields[pair.Key] = pair.Value.ToString();
         if (request.ContentLength is null or 0 && !request.Headers.ContainsKey("Transfer-Encoding"))
             return req;
         var body = await new StreamReader(request.Body).ReadToEndAsync();

@@ -116,9 +116,11 @@ public static class TicketEndpoints
             " LEFT JOIN ticket_activity a ON a.TicketId = x.TicketId ORDER BY a.Id", Find(req["TicketId"]), closed);
     }
 
-    // Open or closed tickets matching the registration number, the mobile number or the ticket number.
+    // Open or closed tickets matching the registration number, the mobile number or the ticket number. Selected
+    // from a subquery, as Details does, so that IsDeclined and Isdeclined do not both reach the caller, which
+    // reads names without regard to case and fails on the pair.
     private static object History(Req req, bool closed) => Db.Query(
-        DetailColumns + " WHERE (t.ClosedAt IS NOT NULL) = @p0 AND ((@p1 <> '' AND upper(t.VehicleRegisterNumber) = upper(@p1))" +
+        "SELECT * FROM (" + DetailColumns + " WHERE (t.ClosedAt IS NOT NULL) = @p0 AND ((@p1 <> '' AND upper(t.VehicleRegisterNumber) = upper(@p1))" +
         " OR (@p2 <> '' AND t.CustomerContactNo = @p2) OR (@p3 <> '' AND (upper(t.TicketIdAlias) = upper(@p3) OR CAST(t.TicketId AS TEXT) = @p3)))" +
-        " ORDER BY t.TicketId DESC", closed, req["VehicleRegisterNumber"].Trim(), req["CustomerContactNo"].Trim(), req["TicketId"].Trim());
+        " ORDER BY t.TicketId DESC)", closed, req["VehicleRegisterNumber"].Trim(), req["CustomerContactNo"].Trim(), req["TicketId"].Trim());
 }

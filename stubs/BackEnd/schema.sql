@@ -139,3 +139,100 @@ CREATE TABLE principal_dealer (id INTEGER PRIMARY KEY, dealer_id TEXT UNIQUE, de
  organization_id INTEGER REFERENCES organization_organization, city TEXT, state TEXT, contact_no TEXT,
  is_deleted INTEGER NOT NULL DEFAULT 0);
 CREATE TABLE principal_dealer_child (principal_id INTEGER REFERENCES principal_dealer, dealer_id TEXT);
+
+-- Ticket reports
+-- The vehicle's AMC, emission norms and sales date, as the reports and their tag filters read them.
+ALTER TABLE ticket ADD COLUMN vehicle_amc TEXT;
+ALTER TABLE ticket ADD COLUMN vehicle_emission_norms TEXT;
+ALTER TABLE ticket ADD COLUMN vehicle_sales_date TEXT;
+
+-- Call feedback on a ticket, columns named after the fields the feedback form sends.
+CREATE TABLE ticket_feedback (Id INTEGER PRIMARY KEY, TicketId INTEGER REFERENCES ticket, ReasonMoreThan24Hrs TEXT, CallStatus TEXT,
+ Complaint TEXT, SuggestionComplaint TEXT, FeedBackEaseOfGettingCall TEXT, FeedBackResponseOfCallCenter TEXT,
+ FeedBackTimelyUpdationByDealer TEXT, FeedBackTotalRepairTime TEXT, FeedBackEosCharges TEXT, FeedBackOverAllExperience TEXT,
+ OtherRemark TEXT, FeedBackagent TEXT, CreationTime TEXT, CreatedAt TEXT, IsCustomerSatisfied TEXT, SelectedOption TEXT, SelectedReason TEXT);
+
+-- Tickets of past days (the application only creates tickets now), some closed, with their activities and feedback.
+INSERT INTO ticket (TicketId, TicketIdAlias, Description, AssignedTo, ReportedVia, TicketStatus, CreatedBy, CreationTime, CreatedAt, LastModifiedBy,
+ BreakdownLocation, BreakdownLattitude, BreakdownLongitude, AssignedToUserId, VehicleRegisterNumber, RouteId, CustomerContactNo, DefaultSlaTime,
+ StateName, CityName, ChassisNo, CallerLanguage, Warranty, TollFreeeNoSource, VehicleTagging, OdometerReading, ClosedAt, vehicle_emission_norms) VALUES
+ (900001, 'TICKETID-900001', 'Engine overheating', 'van', 'Phone', 9, 'seed', '04-Mar-2024 09:15:00', '2024-03-04 09:15:00', 'admin', 'NH19 km 12', '26.90', '80.90', '1', 'UP32XY0001', 1, '9900000001', 4, 'Uttar Pradesh', 'Lucknow', 'CH900001', 'Hindi', 'Warranty', 'Radio', 'HD Bus', '120500', '2024-03-04 16:10:00', 'BS-IV'),
+ (900002, 'TICKETID-900002', 'Flat tyre', 'dealer', 'Phone', 2, 'seed', '04-Mar-2024 11:40:00', '2024-03-04 11:40:00', 'admin', 'Pune bypass', '18.55', '73.80', 'S2001', 'MH12XY0002', 2, '9900000002', 4, 'Maharashtra', 'Pune', 'CH900002', 'Marathi', 'AMC', 'Newspaper', 'LMD', '40200', NULL, 'BS-VI'),
+ (900003, 'TICKETID-900003', 'Gearbox noise', 'van', 'Phone', 9, 'seed', '04-Mar-2024 15:05:00', '2024-03-04 15:05:00', 'admin', 'Mumbai - Pune km 80', '18.70', '73.40', '3', 'MH12XY0003', 2, '9900000003', 6, 'Maharashtra', 'Pune', 'CH900003', 'English', 'Warranty', 'Dealer board', 'HD Truck', '250000', '2024-03-05 10:00:00', 'BS-VI'),
+ (900004, 'TICKETID-900004', 'Battery dead', 'van', 'Phone', 3, 'seed', '05-Mar-2024 08:30:00', '2024-03-05 08:30:00', 'admin', 'Kanpur ring road', '26.46', '80.30', '2', 'UP78XY0004', 1, '9900000004', 6, 'Uttar Pradesh', 'Kanpur', 'CH900004', 'Hindi', 'Out of warranty', 'Radio', 'HD Truck', '310000', NULL, 'BS-IV'),
+ (900005, 'TICKETID-900005', 'Clutch failure', 'dealer', 'Phone', 9, 'seed', '05-Mar-2024 13:20:00', '2024-03-05 13:20:00', 'admin', 'Lucknow city', '26.84', '80.94', 'S1001', 'UP32XY0005', 1, '9900000005', 4, 'Uttar Pradesh', 'Lucknow', 'CH900005', 'English', 'Warranty', 'Vehicle sticker', 'HD Bus', '98000', '2024-03-05 21:00:00', 'BS-VI'),
+ (900006, 'TICKETID-900006', 'Brake jam', 'van', 'Phone', 1, 'seed', '06-Mar-2024 19:45:00', '2024-03-06 19:45:00', 'admin', 'Agra road', '27.10', '78.00', '1', 'UP32XY0006', 1, '9900000006', 4, 'Uttar Pradesh', 'Agra', 'CH900006', 'Hindi', 'AMC', 'Radio', 'LMD', '15000', NULL, 'BS-IV'),
+ (900007, 'TICKETID-900007', 'Fuel leak', 'van', 'Phone', 9, 'seed', '06-Mar-2024 22:10:00', '2024-03-06 22:10:00', 'admin', 'Pune station', '18.52', '73.87', '3', 'MH14XY0007', 2, '9900000007', 4, 'Maharashtra', 'Pune', 'CH900007', 'Marathi', 'Warranty', 'Newspaper', 'HD Bus', '77000', '2024-03-07 09:30:00', 'BS-VI'),
+ (900008, 'TICKETID-900008', 'Starter motor', 'van', 'Phone', 5, 'seed', '06-Mar-2024 10:00:00', '2024-03-06 10:00:00', 'admin', 'Lucknow bypass', '26.80', '80.99', '1', 'UP32XY0008', 1, '9900000008', 4, 'Uttar Pradesh', 'Lucknow', 'CH900008', 'Hindi', 'Warranty', 'Radio', 'HD Truck', '56000', '2024-03-06 18:00:00', 'BS-IV');
+INSERT INTO ticket_activity (TicketId, TicketStatus, Remarks, CreatedBy, CreationTime, CreatedAt) VALUES
+ (900001, 1, 'Engine overheating', 'admin', '04-Mar-2024 09:15:00', '2024-03-04 09:15:00'),
+ (900001, 3, 'Van reached the bus', 'admin', '04-Mar-2024 11:05:00', '2024-03-04 11:05:00'),
+ (900001, 9, 'Radiator hose replaced', 'admin', '04-Mar-2024 16:10:00', '2024-03-04 16:10:00'),
+ (900002, 1, 'Flat tyre', 'admin', '04-Mar-2024 11:40:00', '2024-03-04 11:40:00'),
+ (900002, 2, 'Assigned to the dealer', 'admin', '04-Mar-2024 11:50:00', '2024-03-04 11:50:00'),
+ (900003, 1, 'Gearbox noise', 'admin', '04-Mar-2024 15:05:00', '2024-03-04 15:05:00'),
+ (900003, 9, 'Gearbox oil topped up', 'admin', '05-Mar-2024 10:00:00', '2024-03-05 10:00:00'),
+ (900004, 1, 'Battery dead', 'admin', '05-Mar-2024 08:30:00', '2024-03-05 08:30:00'),
+ (900004, 3, 'Van at the truck', 'admin', '05-Mar-2024 10:10:00', '2024-03-05 10:10:00'),
+ (900005, 1, 'Clutch failure', 'admin', '05-Mar-2024 13:20:00', '2024-03-05 13:20:00'),
+ (900005, 9, 'Clutch plate changed at the dealer', 'admin', '05-Mar-2024 21:00:00', '2024-03-05 21:00:00'),
+ (900006, 1, 'Brake jam', 'admin', '06-Mar-2024 19:45:00', '2024-03-06 19:45:00'),
+ (900007, 1, 'Fuel leak', 'admin', '06-Mar-2024 22:10:00', '2024-03-06 22:10:00'),
+ (900007, 9, 'Fuel line clamped', 'admin', '07-Mar-2024 09:30:00', '2024-03-07 09:30:00'),
+ (900008, 1, 'Starter motor', 'admin', '06-Mar-2024 10:00:00', '2024-03-06 10:00:00'),
+ (900008, 5, 'Starter motor repaired', 'admin', '06-Mar-2024 18:00:00', '2024-03-06 18:00:00');
+INSERT INTO ticket_feedback (TicketId, CallStatus, Complaint, SuggestionComplaint, FeedBackEaseOfGettingCall, FeedBackResponseOfCallCenter,
+ FeedBackTimelyUpdationByDealer, FeedBackTotalRepairTime, FeedBackEosCharges, FeedBackOverAllExperience, OtherRemark, FeedBackagent, CreationTime, CreatedAt) VALUES
+ (900001, 'Call connected', 'Late arrival', 'More vans on highways', '4', '5', '3', '4', '5', '4', 'Driver happy with the repair', 'admin', '04-Mar-2024 17:00:00', '2024-03-04 17:00:00'),
+ (900003, 'Call not answered', '', '', '', '', '', '', '', '', 'No answer', 'admin', '05-Mar-2024 12:00:00', '2024-03-05 12:00:00');
+
+-- The open and closed tickets report: one row per ticket, columns named as the report's rows
+-- (TicketList) and its grid filter name them.
+CREATE VIEW ticket_report AS SELECT t.TicketId AS TicketKey, t.CreatedAt, t.ClosedAt, o.path AS OrgPath, o.organization_name AS organization_name,
+ CAST(t.TicketId AS TEXT) AS Id, t.TicketIdAlias AS ticketid_alias, s.alias AS TicketStatusAlias, CAST(t.TicketStatus AS TEXT) AS TicketStatus,
+ strftime('%d-', t.CreatedAt) || substr('JanFebMarAprMayJunJulAugSepOctNovDec', strftime('%m', t.CreatedAt) * 3 - 2, 3) || strftime('-%Y %H:%M:%S', t.CreatedAt) AS CreationTime,
+ t.CustomerContactNo AS CustomeContact_no, t.VehicleRegisterNumber AS VehicleRegistrationNo, t.VehicleTagging, COALESCE(t.DefaultSlaTime, 0) AS DefaultSlaTime,
+ CAST(round((julianday(COALESCE(t.ClosedAt, datetime('now', 'localtime'))) - julianday(t.CreatedAt)) * 1440) AS INTEGER) AS TotalTicketLifeCycleTimeSlab,
+ e.name || ' / ' || v.registration_no AS ServiceEngineerName, w.dealer_name AS DealerDealerName, COALESCE(e.contact_number, w.contact_no) AS ServiceEngineerContactNumber,
+ t.CallerLanguage AS caller_language, t.DefaultCol2, f.CallStatus AS feedback_call_status, f.CallStatus, '0' AS reopen_count, t.ChassisNo,
+ COALESCE(CAST(t.OdometerReading AS REAL), 0) AS OdometerReading, t.VanReachedTime AS VanReachedPunchTime, t.BreakdownLattitude AS BreakdownLocationLatitude,
+ t.BreakdownLongitude AS BreakdownLocationLongitude, t.Warranty AS vehicle_warranty, t.vehicle_amc, t.vehicle_emission_norms, t.vehicle_sales_date,
+ t.TicketClosedReason, t.LastModifiedTime, t.Description, t.AssignedTo, t.ReportedVia, t.CreatedBy, t.LastModifiedBy, t.BreakdownLocation,
+ t.AssignedToUserId, t.BreakdownLocationLandmark, w.dealer_id AS DealerId, w.city AS DealerCity, w.state AS DealerState, CAST(v.id AS TEXT) AS VanId,
+ v.alias AS VanAlias, v.registration_no AS VanRegistrationNumber, o.organization_name AS DealerVanOrganizationName, CAST(t.RouteId AS TEXT) AS RouteId,
+ t.VehicleType, t.RepairCost, t.SlaMissedReason, t.SuggestionComment, t.DefaultCol3, t.EstimateDistance AS EstimatedDistance, t.StateName, t.CityName,
+ t.TollFreeeNoSource, t.OpportunityLost, t.KmCovered, t.OtherRemarks, t.Warranty,
+ round((julianday(COALESCE(t.ClosedAt, datetime('now', 'localtime'))) - julianday(t.CreatedAt)) * 24, 1) AS Age
+ FROM ticket t JOIN ticket_status s ON s.id = t.TicketStatus
+ LEFT JOIN van v ON t.AssignedTo = 'van' AND CAST(v.id AS TEXT) = t.AssignedToUserId
+ LEFT JOIN service_engineer e ON e.id = v.service_engineer_id
+ LEFT JOIN _dealer w ON w.id = v.dealer_id OR (t.AssignedTo <> 'van' AND w.dealer_id = t.AssignedToUserId)
+ LEFT JOIN organization_organization o ON o.id = w.organization_id
+ LEFT JOIN ticket_feedback f ON f.Id = (SELECT MAX(Id) FROM ticket_feedback WHERE TicketId = t.TicketId);
+
+-- The consolidated report: the same tickets, columns named as ConsolidatedReportModel and its grid filter name them.
+CREATE VIEW consolidated_report AS SELECT r.TicketKey, r.CreatedAt, r.ClosedAt, r.OrgPath, r.VehicleTagging, r.ticketid_alias, r.AssignedTo AS call_assigned_to,
+ (SELECT a.CreatedBy FROM ticket_activity a WHERE a.TicketId = r.TicketKey ORDER BY a.Id LIMIT 1) AS created_by, replace(r.CreationTime, '-', ' ') AS creation_time,
+ r.CustomeContact_no AS customer_contact_no, r.organization_name AS organization, r.StateName AS state, r.CityName AS city, r.caller_language AS language_name,
+ r.VehicleRegistrationNo AS customer_vehicle_regn_no, r.VehicleType AS vehicle_type, r.ChassisNo AS chassis_number, r.BreakdownLocation AS breakdown_location,
+ r.BreakdownLocationLandmark AS landmark, r.Warranty AS warranty, r.TollFreeeNoSource AS how_did_you_come_to_know_of_eos, r.Description AS nature_of_problem,
+ r.DealerId AS dealer_code, r.DealerDealerName AS dealer_name, r.ServiceEngineerContactNumber AS dealer_contact_no, r.ServiceEngineerName AS eos_team_member_and_van,
+ CAST(r.TotalTicketLifeCycleTimeSlab / 60 AS TEXT) AS open_call_hrs,
+ (SELECT a.CreationTime FROM ticket_activity a WHERE a.TicketId = r.TicketKey AND a.TicketStatus = 1 ORDER BY a.Id LIMIT 1) AS time_stamps_status_1,
+ (SELECT a.CreationTime FROM ticket_activity a WHERE a.TicketId = r.TicketKey AND a.TicketStatus = 2 ORDER BY a.Id LIMIT 1) AS time_stamps_status_2,
+ (SELECT a.CreationTime FROM ticket_activity a WHERE a.TicketId = r.TicketKey AND a.TicketStatus = 3 ORDER BY a.Id LIMIT 1) AS time_stamps_status_3,
+ (SELECT a.CreationTime FROM ticket_activity a WHERE a.TicketId = r.TicketKey AND a.TicketStatus = 4 ORDER BY a.Id LIMIT 1) AS time_stamps_status_4,
+ (SELECT a.CreationTime FROM ticket_activity a WHERE a.TicketId = r.TicketKey AND a.TicketStatus IN (5, 7, 9) ORDER BY a.Id LIMIT 1) AS time_stamps_status_5,
+ CASE WHEN r.ClosedAt IS NULL THEN 'Open' ELSE r.TicketStatusAlias END AS call_closure_status, r.KmCovered,
+ CASE WHEN f.Id IS NULL THEN 'No' ELSE 'Yes' END AS feedback_taken, f.FeedBackEaseOfGettingCall AS feedback_ease_of_getting_call,
+ f.FeedBackResponseOfCallCenter AS feedback_response_of_call_center, f.FeedBackTimelyUpdationByDealer AS feedback_timely_updation_by_dealer,
+ f.FeedBackTotalRepairTime AS feedback_total_repair_time, f.FeedBackEosCharges AS feedback_eos_charges, f.FeedBackOverAllExperience AS feedback_over_all_experience,
+ CASE WHEN r.ClosedAt IS NULL THEN NULL ELSE (SELECT a.Remarks FROM ticket_activity a WHERE a.TicketId = r.TicketKey ORDER BY a.Id DESC LIMIT 1) END AS closure_remarks,
+ CAST(r.TotalTicketLifeCycleTimeSlab AS TEXT) AS response, (SELECT CAST(COUNT(*) AS TEXT) FROM ticket_feedback WHERE TicketId = r.TicketKey) AS feedback_count,
+ f.CallStatus AS call_status, f.Complaint AS complaints, f.SuggestionComplaint AS suggestion, f.FeedBackagent AS feedback_agent, r.OtherRemarks AS other_remarks,
+ r.EstimatedDistance AS estimated_distance, r.OpportunityLost AS opportunity_loss, 0 AS reopen_count, r.ChassisNo, r.OdometerReading,
+ CASE WHEN r.ClosedAt IS NULL THEN NULL WHEN r.TotalTicketLifeCycleTimeSlab <= 1440 THEN 'Yes' ELSE 'No' END AS _call_closed_within_24_hours,
+ CAST(r.DefaultSlaTime AS TEXT) AS default_sla_time, r.Id AS ticket_id, r.LastModifiedTime AS last_Updated_Time, r.vehicle_warranty, r.vehicle_amc,
+ r.vehicle_emission_norms, r.vehicle_sales_date, r.VanReachedPunchTime AS van_reached_punch_time, r.TicketClosedReason AS ticket_closed_reason,
+ r.VehicleTagging AS product_variant_name, substr('JanFebMarAprMayJunJulAugSepOctNovDec', strftime('%m', r.CreatedAt) * 3 - 2, 3) AS month_name
+ FROM ticket_report r LEFT JOIN ticket_feedback f ON f.Id = (SELECT MAX(Id) FROM ticket_feedback WHERE TicketId = r.TicketKey);

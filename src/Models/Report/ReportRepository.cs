@@ -485,7 +485,7 @@ namespace NORROFEN.Models.Report
                 throw ex;
             }
         }
-        public ReportOpenTicketModel GetConsolidatedDataForDownloadCSV(string userId, string startDate, string endDate, int limit, int offset, string queryType, string query, string organization, string vehicleTagging)
+        public ReportOpenTicketModel GetConsolidatedDataForDownloadCSV(string userId, string startDate, string endDate, int limit, int offset, string queryType, string query, string organization, string vehicleTagging, string filterType)
         {
             try
             {
@@ -503,6 +503,7 @@ namespace NORROFEN.Models.Report
                 request.AddParameter("Condition", query);
                 request.AddParameter("VehicleType", vehicleTagging);
                 request.AddParameter("Organization", organization);
+                request.AddParameter("TicketType", filterType);
                 IRestResponse<ReportOpenTicketModel> response = objClient.Execute<ReportOpenTicketModel>(request);
                 return response.Data;
             }

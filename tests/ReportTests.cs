@@ -1,0 +1,143 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using ClosedXML.Excel;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace NORROFEN.Tests
+{
+    // J32-J34: the open and closed tickets report, the drill-down on one ticket, the consolidated
+    // report. Tickets of 4-6 March 2024 come from the back end's seed; the tests add today's.
+    public class ReportTests
+    {
+        private readonly string _tag = Guid.NewGuid().ToString("N").Substring(0, 6).ToUpperInvariant();
+
+        private static string[] Tickets(string page)
+        {
+            return Regex.Matches(page, "<td>(TICKETID-\\d+)</td>").Cast<Match>().Select(m => m.Groups[1].Value).ToArray();
+        }
+
+        private static int Total(string page)
+        {
+            return int.Parse(Regex.Match(page, "id=\"total\">(\\d+)<").Groups[1].Value);
+        }
+
+        private static string[] ExportedTickets(WebSession web, string action, Dictionary<string, string> form)
+        {
+            string download = web.PostText("Report/" + action, form);
+            using (var workbook = new XLWorkbook(new MemoryStream(web.Get(download.TrimStart('/')).Content.ReadAsByteArrayAsync().Result)))
+                return workbook.Worksheet(1).RowsUsed().Skip(1).Select(r => r.Cell(1).GetString()).ToArray();
+        }
+
+        // A ticket created now for a van; closed (status 9) when asked. Answers its number.
+        private string Ticket(WebSession web, bool close)
+        {
+            string number = (string)JObject.Parse(web.PostText("Ticket/TicketAdministration_CreateTicket", new Dictionary<string, string>
+            {
+                { "VehicleRegisterNumber", "RT" + _tag }, { "AssignedTo", "van" }, { "AssignedToUserId", "1" }, { "TicketStatus", "1" },
+                { "Description", "Report " + _tag }, { "RouteId", "1" }, { "CustomerContactNo", "98" + _tag }, { "VehicleTagging", "HD Bus" },
+            }))["NewTicketNumber"];
+            if (close)
+                web.PostText("Ticket/TicketAdministration_UpdateTicketOpenClose", new Dictionary<string, string>
+                {
+                    { "TicketId", number }, { "TicketIdAlias", number }, { "TicketStatus", "9" }, { "AssignedTo", "van" }, { "AssignedToUserId", "1" },
+                    { "VehicleRegisterNumber", "RT" + _tag }, { "RouteId", "1" }, { "OtherRemarks", "Closed " + _tag },
+                });
+            return number;
+        }
+
+        private static string CloseGrid(WebSession web, string from, string to, string dealerTag = "")
+        {
+            return web.GetText("Report/Ticket_Close_Grid?userId=u&ticketStatus=close&tstatus=Closed&startDate=" + from + "&endDate=" + to + "&dealerTag=" + Uri.EscapeDataString(dealerTag));
+        }
+
+        [Fact]
+        public void Closed_tickets_of_a_date_range_are_paged_filtered_by_dealer_and_exported()
+        {
+            using (var web = WebSession.SignedIn())
+            {
+                string mine = Ticket(web, true), today = DateTime.Now.ToString("yyyy-MM-dd");
+                string march = CloseGrid(web, "2024-03-04", "2024-03-05");
+                Assert.Equal(new[] { "TICKETID-900001", "TICKETID-900003", "TICKETID-900005" }, Tickets(march));
+                Assert.Equal(3, Total(march));
+                Assert.Contains(mine, Tickets(CloseGrid(web, today, today)));
+
+                JObject second = JObject.Parse(web.PostText("Report/Ticket_Close_Pager", new Dictionary<string, string>
+                {
+                    { "userId", "u" }, { "startDate", "2024-03-04 00:00:00" }, { "endDate", "2024-03-05 23:59:59" }, { "ticketStatus", "close" },
+                    { "total", "3" }, { "tstatus", "Closed" }, { "page", "2" }, { "pageSize", "2" }, { "filter", "TicketStatusAlias~eq~'Closed'" },
+                }));
+                Assert.Equal("TICKETID-900005", (string)second["Data"].Single()["ticketid_alias"]);
+
+                string central = CloseGrid(web, "2024-03-04", "2024-03-05", "Central Motors");
+                Assert.Equal(new[] { "TICKETID-900001", "TICKETID-900005" }, Tickets(central));
+                Assert.Equal(2, Total(central));
+
+                Assert.Equal(Tickets(march), ExportedTickets(web, "Ticket_Close_Open_ExportToExcel", new Dictionary<string, string>
+                {
+                    { "UserId", "u" }, { "startDate", "2024-03-04" }, { "endDate", "2024-03-05" }, { "ticketStatus", "close" },
+                }));
+            }
+        }
+
+        [Fact]
+        public void The_drill_down_shows_a_tickets_details_activities_and_feedback()
+        {
+            using (var web = WebSession.SignedIn())
+            {
+                string id = Ticket(web, true).Substring("TICKETID-".Length);
+                string details = web.GetText("Report/Ticket_GetOpencloseTicketFullDetails?ticketStatus=close&ticketId=" + id);
+                Assert.Contains("Ticket TICKETID-" + id, details);
+                Assert.Contains("<td id=\"route\">Delhi - Agra</td>", details);
+                string activities = web.GetText("Report/Ticket_GetOpencloseTicketActivities?ticketStatus=close&ticketId=" + id);
+                Assert.Matches("New</td><td>Report " + _tag + "<(.|\\n)*Closed</td><td>Closed " + _tag + "<", activities);
+
+                string feedback = web.GetText("Report/Ticket_Feedback?selectTicketId=900001&ticketCreationTime=04-Mar-2024+09:15:00&isMoreThan24Hrs=1");
+                Assert.Contains("<th>Complaint</th><td>Late arrival</td>", feedback);
+                Assert.Contains("<th>Overall experience</th><td>4</td>", feedback);
+                Assert.Contains("<td>Call connected</td><td>Driver happy with the repair</td>", feedback);
+            }
+        }
+
+        [Fact]
+        public void The_consolidated_grid_and_its_exports_agree_on_rows_and_count()
+        {
+            using (var web = WebSession.SignedIn())
+            {
+                var form = new Dictionary<string, string>
+                {
+                    { "startDate", "2024-03-04" }, { "endDate", "2024-03-05" }, { "organization", "2" }, { "vehicleTagging", "" }, { "filterType", "" },
+                };
+                string grid = web.GetText("Report/ConsolidatedReport_Grid?userId=u&consolidate_type=old&" + string.Join("&", form.Select(f => f.Key + "=" + f.Value)));
+                Assert.Equal(new[] { "TICKETID-900001", "TICKETID-900004", "TICKETID-900005" }, Tickets(grid));
+                Assert.Equal(3, Total(grid));
+                Assert.Equal(Tickets(grid), ExportedTickets(web, "ConsolidatedReport_ExportToExcel", form));
+
+                form["filterType"] = "close";
+                Assert.Equal(new[] { "TICKETID-900001", "TICKETID-900005" }, ExportedTickets(web, "ConsolidatedReport_ExportToCSV_New", form));
+                string chart = web.GetText("Report/ConsolidatedReport_Chart?userId=u&" + string.Join("&", form.Select(f => f.Key + "=" + f.Value)));
+                Assert.Contains("<td>8:00 to 10:00</td><td>1</td>", chart);
+                Assert.Contains("<td>12:00 to 14:00</td><td>1</td>", chart);
+            }
+        }
+
+        [Fact]
+        public void An_empty_date_spans_every_open_ticket_and_an_open_ticket_is_not_found_as_closed()
+        {
+            using (var web = WebSession.SignedIn())
+            {
+                string all = web.GetText("Report/Ticket_Open_Grid?userId=u&ticketStatus=open&startDate=&endDate=");
+                Assert.Contains("TICKETID-900002", Tickets(all));
+                Assert.Contains("TICKETID-900006", Tickets(all));
+
+                string id = Ticket(web, false).Substring("TICKETID-".Length);
+                Assert.Contains("No closed ticket " + id, web.GetText("Report/Ticket_GetOpencloseTicketFullDetails?ticketStatus=close&ticketId=" + id));
+                Assert.Contains("\"success\":true", web.GetText("Report/CheckIfTicketExistInOpen?ticketStatus=close&ticketId=" + id));
+                Assert.Contains("\"success\":false", web.GetText("Report/CheckIfTicketExistInOpen?ticketStatus=close&ticketId=900001"));
+            }
+        }
+    }
+}

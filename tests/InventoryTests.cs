@@ -10,11 +10,11 @@ namespace NORROFEN.Tests
     // J19-J22: master data (reasons, vehicle models, organisation chart, dealers and vans, owners).
     public class InventoryTests
     {
-        private static string Unique() => Guid.NewGuid().ToString("N").Substring(0, 8).ToUpperInvariant();
+        internal static string Unique() => Guid.NewGuid().ToString("N").Substring(0, 8).ToUpperInvariant();
 
-        private static string Digits() => "9" + (Guid.NewGuid().GetHashCode() & 0x7fffffff).ToString("D9").Substring(0, 9);
+        internal static string Digits() => "9" + (Guid.NewGuid().GetHashCode() & 0x7fffffff).ToString("D9").Substring(0, 9);
 
-        private static Dictionary<string, string> Form(params string[] pairs)
+        internal static Dictionary<string, string> Form(params string[] pairs)
         {
             var form = new Dictionary<string, string>();
             for (int i = 0; i < pairs.Length; i += 2)

@@ -122,11 +122,8 @@ namespace NORROFEN.Controllers
                     {
                         ViewBag.CustomerContactNo = VMobileNo;
                     }
-                    // #1416-Dropdown for Mobile Number- Assinging CustomerModel with a dummy data.
-                    liCustomerModel = new List<CustomerModel>{
-new CustomerModel() { VehicleModelNumber = "PRO 6031", VehicleNumberPlate = "up24"},                    
-new CustomerModel() { VehicleModelNumber = "PRO 6031", VehicleNumberPlate = "up24"}
-};
+                    // #1416-Dropdown for Mobile Number- the customers of the vehicle, mobile number or ticket searched.
+                    liCustomerModel = objTicketAdministrationRepository.GetCustomerDetails(registrationNo, mobileNo, VComplaintNo);
 
                     liOpenTicketHistory = new List<TicketModel>();
                     liOpenTicketHistory = objTicketAdministrationRepository.GetOpenTicketHistory(registrationNo, mobileNo, VComplaintNo);
@@ -139,10 +136,9 @@ new CustomerModel() { VehicleModelNumber = "PRO 6031", VehicleNumberPlate = "up2
 
                     liSaveTicketHistory = new List<DummyOpenTicketDetail>();
                     liSaveTicketHistory = objTicketAdministrationRepository.GetSaveTicketHistory(registrationNo, mobileNo, VComplaintNo);
-                    // Fixed two-row list handed to the view as CloseTicketList1; it is not read
-                    // from the repository.
-                    List<TicketModel> liCloseTicketHistory1 = new List<TicketModel> { new TicketModel() { VehicleRegisterNumber = "PRO 6031", ChassisNo = "up24"}, 
-                                                        new TicketModel() { VehicleRegisterNumber = "PRO 6031", ChassisNo = "up24"}};
+                    // The closed tickets found, handed to the view as CloseTicketList1 too (their
+                    // registration and chassis numbers).
+                    List<TicketModel> liCloseTicketHistory1 = liCloseTicketHistory;
 
                     // Count is read straight off the repository result, so a null return from
                     // GetOpenTicketHistory throws here and reaches the catch block.

@@ -151,7 +151,8 @@ public static class Db
         var rows = new List<Dictionary<string, object>>();
         while (reader.Read())
         {
-            var row = new Dictionary<string, object>();
+            // Names differing only in case are one (a later column wins): RestSharp refuses a body that holds both.
+            var row = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
             for (int i = 0; i < reader.FieldCount; i++)
                 row[reader.GetName(i)] = reader.IsDBNull(i) ? null : reader.GetValue(i);
             rows.Add(row);

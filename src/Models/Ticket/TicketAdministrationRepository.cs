@@ -407,6 +407,10 @@ namespace NORROFEN.Models.Ticket
                 restRequest.AddParameter("UserId", _LoginUserId);
                 restRequest.AddParameter("StateName", StateName);
                 restRequest.AddParameter("Limit", Limit);
+                // The breakdown point of the request, from which the service orders the vans and
+                // dealers by distance.
+                restRequest.AddParameter("BreakdownLattitude", HttpContext.Current.Request["BreakdownLattitude"]);
+                restRequest.AddParameter("BreakdownLongitude", HttpContext.Current.Request["BreakdownLongitude"]);
                 var response = restClient.Execute<List<VanDealerModel>>(restRequest);
                 return response.Data;
             }

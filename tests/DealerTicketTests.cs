@@ -38,11 +38,11 @@ namespace NORROFEN.Tests
         private static Dictionary<string, string> Form(string fields) =>
             fields.Split('&').Select(f => f.Split('=')).ToDictionary(f => f[0], f => f[1]);
 
-        private string Ticket(string assignedTo, string assignee)
+        private string Ticket(string assignedTo, string assignee, string registration = null, string mobile = "9876500001")
         {
-            var answer = JObject.Parse(_admin.PostText("Ticket/TicketAdministration_CreateTicket", Form("VehicleRegisterNumber=R" + _id + assignee +
+            var answer = JObject.Parse(_admin.PostText("Ticket/TicketAdministration_CreateTicket", Form("VehicleRegisterNumber=" + (registration ?? "R" + _id + assignee) +
                 "&AssignedTo=" + assignedTo + "&AssignedToUserId=" + assignee + "&TicketStatus=2&Description=Engine stalled&StateName=Maharashtra&CityName=Pune" +
-                "&RouteId=2&CustomerContactNo=9876500001&Priority=1&DefaultSlaTime=4&TotalTicketLifecycleTimeSla=240&ChassisNo=C" + _id)));
+                "&RouteId=2&CustomerContactNo=" + mobile + "&Priority=1&DefaultSlaTime=4&TotalTicketLifecycleTimeSla=240&ChassisNo=C" + _id + "&VehicleTagging=HD Truck")));
             return (string)answer["NewTicketNumber"];
         }
 
@@ -78,13 +78,24 @@ namespace NORROFEN.Tests
         }
 
         [Fact]
-        public void J13_details_show_the_ticket_with_its_route_assignee_and_dealer()
+        public void J13_details_show_the_ticket_with_its_route_assignee_dealer_owner_driver_vehicle_and_escalation_members()
         {
-            string details = Details(Ticket("van", _vans[1]));
+            string reg = "MH" + _id, mobile = "9" + (Math.Abs(_id.GetHashCode()) % 1000000000).ToString("D9"), owner = "8" + mobile.Substring(1);
+            Assert.Contains("\"Flag\":true", _admin.PostText("Ticket_CustomerInventory/Create", Form("VehicleRegistrationNumber=" + reg + "&VehicleNumberPlate=C" + _id +
+                "&VehicleModelNumber=M3718&CustomerVehicleModelTagging=HD Truck&VehicleType=Truck&Engine_no=E" + _id + "&nature_of_problem_creation_eps=Engine&CustomerOwnerName=Owner " + _id + "&CustomerOwnerMobileNo1=" + owner +
+                "&CustomerOwnerState=3&CustomerOwnerStateName=Maharashtra&CustomerOwnerCity=Pune&CustomerCustomerName=Driver " + _id + "&CustomerMobileNumber1=" + mobile +
+                "&CustomerStateName=Maharashtra&CustomerCity=Pune&CustomerType=Driver")));
+            Assert.Contains("\"status\":true", _admin.PostText("Ticket/CreateEscalation", Form("organization_id=3&manager_name=Manager " + _id +
+                "&manager_level=L1&StateName=Maharashtra&city=Pune&dealer_name=S" + _id + "&emails=m@example.com&EmailType=Email&phones=9811100000&VehicleTaggingList=HD Truck&alarm_age=30")));
+            string ticket = Ticket("van", _vans[1], reg, mobile), details = Details(ticket);
             Assert.Contains("<tr><th>Route</th><td>Mumbai - Pune</td></tr>", details);
             Assert.Contains("<tr><th>Assigned to</th><td>van Second " + _id + " (" + _vans[1] + ")", details);
             Assert.Contains("<tr><th>Dealer</th><td>Deccan " + _id + " (S" + _id + "), Pune, Maharashtra</td></tr>", details);
-            Assert.Contains("<tr><th>Customer contact no.</th><td>9876500001</td></tr>", details);
+            string full = _dealer.GetText(Path + "TicketAdministrationDealer_GetTicketDetails_Old?ticketId=" + ticket + "&ticketStatus=open");
+            Assert.Contains("<tr><td>Owner " + _id + "</td><td>" + owner + "</td>", full);
+            Assert.Contains("<tr><td>" + reg + "</td><td>C" + _id + "</td><td>M3718</td><td>Truck</td></tr>", full);
+            Assert.Contains("<tr><td>Driver " + _id + "</td><td>" + mobile + "</td></tr>", full);
+            Assert.Contains("<td>Manager " + _id + "</td><td>L1</td>", _dealer.GetText(Path + "TicketAdministrationDealer_GetOpencloseTicketEscalationMembersDetails?dealer_id=S" + _id + "&vehicle_tagging=HD Truck"));
         }
 
         [Fact]

@@ -1,22 +1,11 @@
-using System.Security.Cryptography;
-using System.Text;
-
 namespace BackEnd;
 
 /// <summary>Api/Dealer (a dealer's open and closed tickets, its own vans) and Api/EPS (whether a user may raise EPS tickets).</summary>
 public static class DealerTicketEndpoints
 {
-    /// <summary>
-    /// The id the sign-in stand-in gives the account of a user name (stubs/AuthService, Store.NameGuid): the
-    /// application sends it as UserId or AuthEngineId, and the profiles keep the user name.
-    /// </summary>
-    public static string NameGuid(string userName) =>
-        new Guid(MD5.HashData(Encoding.UTF8.GetBytes(userName.ToLowerInvariant()))).ToString();
-
-    /// <summary>The profile of the signed-in user sent as UserId or AuthEngineId, or null.</summary>
+    /// <summary>The profile of the signed-in user sent as UserId or AuthEngineId (the sign-in id made from the user name), or null.</summary>
     public static Dictionary<string, object> User(string id) => Db.Query(
-        "SELECT user_name, auth_engine_id, object_id, eps_allowed FROM app_user WHERE is_deleted = 0")
-        .FirstOrDefault(u => id.Trim() != "" && (id.Trim() == (string)u["auth_engine_id"] || id.Trim() == NameGuid((string)u["user_name"])));
+        "SELECT user_name, object_id, eps_allowed FROM app_user WHERE is_deleted = 0 AND name_guid(user_name) = @p0", id.Trim()).FirstOrDefault();
 
     public static void Register()
     {

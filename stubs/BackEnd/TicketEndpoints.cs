@@ -70,6 +70,7 @@ public static class TicketEndpoints
         var alias = "TICKETID-" + (eps ? "P" : "") + id.ToString("D6");
         Db.Exec("UPDATE ticket SET TicketIdAlias = @p0 WHERE TicketId = @p1", alias, id);
         AddActivity(id, req.Long("TicketStatus") ?? 1, req["Description"], req["LastModifiedBy"], req["CreationTime"]);
+        NotificationEndpoints.Notify(id, true, req["LastModifiedBy"], req["CreationTime"]);
         return new { Status = "1", TicketId = alias, Message = "Ticket " + alias + " created" };
     }
 
@@ -81,6 +82,7 @@ public static class TicketEndpoints
             return new { Status = "2", Message = "Ticket " + req["TicketId"] + " not found" };
         if (Db.Scalar("SELECT ClosedAt FROM ticket WHERE TicketId = @p0", id) is string)
             return new { Status = "5", Message = "Ticket " + req["TicketIdAlias"] + " is already closed" };
+        var assignee = Db.Scalar("SELECT AssignedToUserId FROM ticket WHERE TicketId = @p0", id) as string;
         // The dealer side (the caller that sends no TicketPrevStatusAliasId) sends empty the fields its page has no value for: those keep what the ticket holds.
         var fields = Fields.Where(f => f != "CreatedBy" && f != "CreationTime" && req.Has(f == "VehicleRegisterNumber" ? "VehicleRegistrationNumber" : f)
             && (req.Has("TicketPrevStatusAliasId") || Value(req, f) != null)).ToArray();
@@ -89,8 +91,10 @@ public static class TicketEndpoints
         var status = req.Long("TicketStatus") ?? 0;
         if (ClosedStatuses.Contains(status))
             Db.Exec("UPDATE ticket SET ClosedAt = @p0 WHERE TicketId = @p1", Iso(req["LastModifiedTime"]), id);
+        TrackingEndpoints.Record(req, id.Value);
         var remarks = req["OtherRemarks"].Trim() != "" ? req["OtherRemarks"] : req["Description"];
         AddActivity(id.Value, status, remarks, req["LastModifiedBy"], req["LastModifiedTime"]);
+        NotificationEndpoints.Notify(id.Value, req["AssignedToUserId"].Trim() is var to && to != "" && to != assignee, req["LastModifiedBy"], req["LastModifiedTime"]);
         return new { Status = "1", TicketId = req["TicketId"], TicketStatus = status, Message = "Ticket updated" };
     }
 
@@ -118,9 +122,11 @@ public static class TicketEndpoints
             " LEFT JOIN ticket_activity a ON a.TicketId = x.TicketId ORDER BY a.Id", Find(req["TicketId"]), closed);
     }
 
-    // Open or closed tickets matching the registration number, the mobile number or the ticket number.
+    // Open or closed tickets matching the registration number, the mobile number or the ticket number. Selected
+    // from a subquery, as Details does, so that IsDeclined and Isdeclined do not both reach the caller, which
+    // reads names without regard to case and fails on the pair.
     private static object History(Req req, bool closed) => Db.Query(
-        DetailColumns + " WHERE (t.ClosedAt IS NOT NULL) = @p0 AND ((@p1 <> '' AND upper(t.VehicleRegisterNumber) = upper(@p1))" +
+        "SELECT * FROM (" + DetailColumns + " WHERE (t.ClosedAt IS NOT NULL) = @p0 AND ((@p1 <> '' AND upper(t.VehicleRegisterNumber) = upper(@p1))" +
         " OR (@p2 <> '' AND t.CustomerContactNo = @p2) OR (@p3 <> '' AND (upper(t.TicketIdAlias) = upper(@p3) OR CAST(t.TicketId AS TEXT) = @p3)))" +
-        " ORDER BY t.TicketId DESC", closed, req["VehicleRegisterNumber"].Trim(), req["CustomerContactNo"].Trim(), req["TicketId"].Trim());
+        " ORDER BY t.TicketId DESC)", closed, req["VehicleRegisterNumber"].Trim(), req["CustomerContactNo"].Trim(), req["TicketId"].Trim());
 }

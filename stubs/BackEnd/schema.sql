@@ -271,3 +271,20 @@ CREATE VIEW consolidated_report AS SELECT r.TicketKey, r.CreatedAt, r.ClosedAt, 
  r.vehicle_emission_norms, r.vehicle_sales_date, r.VanReachedPunchTime AS van_reached_punch_time, r.TicketClosedReason AS ticket_closed_reason,
  r.VehicleTagging AS product_variant_name, substr('JanFebMarAprMayJunJulAugSepOctNovDec', strftime('%m', r.CreatedAt) * 3 - 2, 3) AS month_name
  FROM ticket_report r LEFT JOIN ticket_feedback f ON f.Id = (SELECT MAX(Id) FROM ticket_feedback WHERE TicketId = r.TicketKey);
+
+-- Ticket requests that key-account managers (KAM users) raise from their own app, which is not part
+-- of this program: rows seeded here stand for them. The call centre sees each as a notification
+-- (NotificationId = KamTicketId) until it raises the ticket (TicketId) or denies the request.
+CREATE TABLE kam_ticket (KamTicketId INTEGER PRIMARY KEY, KamName TEXT, Description TEXT, CreationTime TEXT, CreatedAt TEXT,
+ BreakdownLocation TEXT, BreakdownLattitude TEXT, BreakdownLongitude TEXT, BreakdownLocationState TEXT, BreakdownLocationCity TEXT,
+ RouteId INTEGER, VehicleRegisterNumber TEXT, CustomerContactNo TEXT, CustomerCustomerName TEXT, ChassisNo TEXT, Vehicle_tagging TEXT,
+ CallerLanguage TEXT, Warrenty TEXT, TollFreeNoSource TEXT, seen INTEGER NOT NULL DEFAULT 0, denied_by TEXT, TicketId INTEGER REFERENCES ticket);
+INSERT INTO kam_ticket (KamName, Description, CreationTime, CreatedAt, BreakdownLocation, BreakdownLattitude, BreakdownLongitude,
+ BreakdownLocationState, BreakdownLocationCity, RouteId, VehicleRegisterNumber, CustomerContactNo, CustomerCustomerName, ChassisNo,
+ Vehicle_tagging, CallerLanguage, Warrenty, TollFreeNoSource) VALUES
+ ('Kiran Fleet KAM', 'Bus stalled, no power', '14-Dec-2026 08:10:00', '2026-12-14 08:10:00', 'Agra bypass', '27.15', '78.05', 'Uttar Pradesh', 'Agra', 1,
+  'UP80KM0001', '9810011111', 'Metro Travels', 'CHKM0001', 'HD Bus', 'Hindi', 'Warranty', 'Dealer board'),
+ ('Kiran Fleet KAM', 'Truck overheating', '14-Dec-2026 08:40:00', '2026-12-14 08:40:00', 'Pune ring road', '18.55', '73.90', 'Maharashtra', 'Pune', 2,
+  'MH12KM0002', '9820022222', 'Deccan Logistics', 'CHKM0002', 'HD Truck', 'Marathi', 'AMC', 'Radio'),
+ ('Nisha Accounts KAM', 'Van tyre burst', '14-Dec-2026 09:05:00', '2026-12-14 09:05:00', 'Lucknow airport', '26.76', '80.89', 'Uttar Pradesh', 'Lucknow', 1,
+  'UP32KM0003', '9810033333', 'City Cabs', 'CHKM0003', 'LMD', 'Hindi', 'Warranty', 'Newspaper');

@@ -1,0 +1,39 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace NORROFEN.Tests
+{
+    // J18: the ticket requests of key-account managers (seeded: 1 UP80KM0001, 2 MH12KM0002, 3 UP32KM0003).
+    public class KamTests
+    {
+        private static string[] Listed(WebSession web) =>
+            Regex.Matches(web.GetText("Notifications/KamNotifications"), "kamTicketId=(\\d+)\">").Cast<Match>().Select(m => m.Groups[1].Value).ToArray();
+
+        [Fact]
+        public void A_request_is_listed_prefills_a_ticket_and_leaves_the_list_when_raised_or_denied()
+        {
+            using (var web = WebSession.SignedIn())
+            {
+                Assert.Contains("1", Listed(web));
+                JObject details = JObject.Parse(web.GetText("Ticket/GetKamTicketDetails?kamTicketId=1"));
+                Assert.Equal("UP80KM0001", (string)details["data"]["VehicleRegisterNumber"]);
+                Assert.Equal("Agra bypass", (string)details["data"]["BreakdownLocation"]);
+
+                Assert.Contains("\"status\":true", web.PostText("Ticket/TicketAdministration_CreateTicket", new Dictionary<string, string>
+                {
+                    { "CreatedBy", "1" }, { "VehicleRegisterNumber", "UP80KM0001" }, { "TicketStatus", "1" }, { "AssignedTo", "dealer" }, { "AssignedToUserId", "S1001" },
+                }));
+                Assert.Contains("3", Listed(web));
+                Assert.DoesNotContain("1", Listed(web));
+
+                Assert.Contains("\"Success\":true", web.PostText("Notifications/RemoveKamTicket", new Dictionary<string, string> { { "kamTicketId", "3" }, { "notificationId", "3" } }));
+                Assert.DoesNotContain("3", Listed(web));
+                Assert.False((bool)JObject.Parse(web.GetText("Ticket/GetKamTicketDetails?kamTicketId=3"))["status"]);
+                Assert.Contains("\"Success\":false", web.PostText("Notifications/RemoveKamTicket", new Dictionary<string, string> { { "kamTicketId", "1" }, { "notificationId", "1" } }));
+            }
+        }
+    }
+}

@@ -288,3 +288,6 @@ INSERT INTO kam_ticket (KamName, Description, CreationTime, CreatedAt, Breakdown
   'MH12KM0002', '9820022222', 'Deccan Logistics', 'CHKM0002', 'HD Truck', 'Marathi', 'AMC', 'Radio'),
  ('Nisha Accounts KAM', 'Van tyre burst', '14-Dec-2026 09:05:00', '2026-12-14 09:05:00', 'Lucknow airport', '26.76', '80.89', 'Uttar Pradesh', 'Lucknow', 1,
   'UP32KM0003', '9810033333', 'City Cabs', 'CHKM0003', 'LMD', 'Hindi', 'Warranty', 'Newspaper');
+-- Dealer side: whether a user may raise EPS tickets (Api/EPS); the administrator may.
+ALTER TABLE app_user ADD COLUMN eps_allowed INTEGER NOT NULL DEFAULT 0;
+UPDATE app_user SET eps_allowed = 1 WHERE user_name = 'admin';

@@ -30,7 +30,7 @@ namespace NORROFEN.Tests
             return form;
         }
 
-        private static void Update(WebSession web, Dictionary<string, string> form, string status)
+        internal static void Update(WebSession web, Dictionary<string, string> form, string status)
         {
             form["TicketStatus"] = status;
             Assert.Contains("\"success\":true", web.PostText("Ticket/TicketAdministration_UpdateTicketOpenClose", form));

@@ -91,7 +91,7 @@ namespace NORROFEN.Controllers
                     ticketList.AddRange(item.TicketScoreList);
                 }
 
-                List<ReportOpenTicketModel> countResults = objReportRepository.GetOpenTicketsList(userId, startDateTime, endDateTime, _pageSize, 0, "count", null, null);
+                List<ReportOpenTicketModel> countResults = objReportRepository.GetOpenTicketsList(userId, startDateTime, endDateTime, _pageSize, 0, "count", null, ticketStatus);
 
                 int count = 0;
                 foreach (var item in countResults)
@@ -127,7 +127,7 @@ namespace NORROFEN.Controllers
                 string gridFilter = null;
                 if (request.Filters.Count > 0)
                 {
-                    gridFilter = Models.FilterKendoGrid.FilterKendoGrid.CreateFilterQuery(System.Web.HttpContext.Current.Request.Params[9]);
+                    gridFilter = Models.FilterKendoGrid.FilterKendoGrid.CreateFilterQuery(System.Web.HttpContext.Current.Request.Params["filter"]);
                 }
                 objReportRepository = new ReportRepository();
 
@@ -139,7 +139,7 @@ namespace NORROFEN.Controllers
                     ticketList.AddRange(item.TicketScoreList);
                 }
 
-                List<ReportOpenTicketModel> countResults = objReportRepository.GetOpenTicketsList(userId, startDate, endDate, request.PageSize, (request.PageSize * (request.Page - 1)), "count", gridFilter, null);
+                List<ReportOpenTicketModel> countResults = objReportRepository.GetOpenTicketsList(userId, startDate, endDate, request.PageSize, (request.PageSize * (request.Page - 1)), "count", gridFilter, ticketStatus);
 
                 int count = 0;
                 foreach (var item in countResults)

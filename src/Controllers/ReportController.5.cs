@@ -36,9 +36,9 @@ namespace NORROFEN.Controllers
 
                 //filter
                 DateTime fDate = new DateTime(fromDate, 1, 1);
-                // Only the year in fromDate sets the range, so 2023 gives 1 Jan 2023 00:00 to 31
-                // Dec 2023 00:00.
-                DateTime tDate = new DateTime(fromDate, 12, 31);
+                // As in ShowEosCallCount, the range runs from 1 Jan of fromDate to 31 Dec of toDate,
+                // so 2023 to 2024 gives 1 Jan 2023 00:00 to 31 Dec 2024 00:00.
+                DateTime tDate = new DateTime(toDate, 12, 31);
 
                 #region Get table data
 

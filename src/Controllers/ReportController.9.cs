@@ -155,7 +155,7 @@ namespace NORROFEN.Controllers
                 string queryString = null;
                 if (request.Filters.Count > 0)
                 {
-                    queryString = FilterKendoGrid.CreateFilterQuery(System.Web.HttpContext.Current.Request.Params[9]);
+                    queryString = FilterKendoGrid.CreateFilterQuery(System.Web.HttpContext.Current.Request.Params["filter"]);
                 }
 
                 objReportRepository = new ReportRepository();

@@ -44,7 +44,7 @@ public static class ReportEndpoints
 
     // Tickets created between FromDate and ToDate, open or closed ones when asked, and the grid
     // filter's Condition applied as given, as the service the application was written against did.
-    private static (string where, List<object> args) Where(Req req, string openOrClose)
+    public static (string where, List<object> args) Where(Req req, string openOrClose)
     {
         var where = " WHERE CreatedAt BETWEEN @p0 AND @p1";
         if (openOrClose == "open")
@@ -56,7 +56,7 @@ public static class ReportEndpoints
         return (where, new List<object> { TicketEndpoints.Iso(req["FromDate"]), TicketEndpoints.Iso(req["ToDate"]) });
     }
 
-    private static List<Dictionary<string, object>> Rows(string view, Req req, string where, List<object> args)
+    public static List<Dictionary<string, object>> Rows(string view, Req req, string where, List<object> args)
     {
         args.Add(req.Long("Limit") is long limit && limit > 0 ? limit : -1);
         args.Add(req.Long("Offset") ?? 0);

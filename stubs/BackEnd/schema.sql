@@ -291,3 +291,70 @@ INSERT INTO kam_ticket (KamName, Description, CreationTime, CreatedAt, Breakdown
 -- Dealer side: whether a user may raise EPS tickets (Api/EPS); the administrator may.
 ALTER TABLE app_user ADD COLUMN eps_allowed INTEGER NOT NULL DEFAULT 0;
 UPDATE app_user SET eps_allowed = 1 WHERE user_name = 'admin';
+-- Yearly, KAM and score reports
+-- The 23 biggest cities of the call centre's reach, which the EOS call count reports apart from the others.
+ALTER TABLE city ADD COLUMN top23 INTEGER NOT NULL DEFAULT 0;
+UPDATE city SET top23 = 1 WHERE city_name IN ('New Delhi', 'Lucknow', 'Kanpur', 'Mumbai', 'Pune', 'Ahmedabad', 'Bengaluru', 'Chennai', 'Kolkata');
+INSERT INTO reason (reason_name, reason_alias, type_id) VALUES
+ ('Service book', 'SB', 1), ('Already aware', 'AA', 1), ('Owner', 'OW', 1), ('SMS', 'SMS', 1), ('Co-driver', 'CD', 1), ('Manager', 'MG', 1),
+ ('Internet', 'IN', 1), ('Local technician came', 'LT', 3), ('Dealer taking too much time', 'DT', 3), ('EOS charges high', 'CH', 3),
+ ('Major', 'MJ', 5), ('FIP', 'FIP', 5), ('Major differential problem', 'MD', 5), ('Major engine problem', 'ME', 5), ('Payment approval', 'PA', 5),
+ ('Technician not available', 'TN', 5), ('Gear box problem', 'GB', 5);
+
+-- Who declined a ticket (status 6): the assignee the ticket had when the decline was recorded.
+CREATE TABLE ticket_decline (Id INTEGER PRIMARY KEY, TicketId INTEGER REFERENCES ticket, AssignedTo TEXT, AssignedToUserId TEXT, Reason TEXT, CreatedAt TEXT);
+CREATE TRIGGER ticket_declined AFTER INSERT ON ticket_activity WHEN NEW.TicketStatus = 6 BEGIN
+ INSERT INTO ticket_decline (TicketId, AssignedTo, AssignedToUserId, Reason, CreatedAt)
+ SELECT TicketId, AssignedTo, AssignedToUserId, NEW.Remarks, NEW.CreatedAt FROM ticket WHERE TicketId = NEW.TicketId; END;
+
+-- A dealer in Gujarat with a van, and its calls of June and July 2024 (and one of July 2023): closures within
+-- and beyond 24 hours with their reasons, toll-free sources, opportunity losses, feedback and a decline.
+INSERT INTO _dealer (dealer_id, dealer_name, organization_id, city, state, latitude, longitude, contact_no) VALUES
+ ('S3001', 'Gujarat Motors', 3, 'Ahmedabad', 'Gujarat', '23.0225', '72.5714', '9830000001');
+INSERT INTO service_engineer (alias, name, contact_number, imei_number, license_key, device_alias) VALUES ('SE4', 'Kiran Shah', '9833300001', '356000000000004', 'LK-0004', 104);
+INSERT INTO van (dealer_id, alias, registration_no, model_name, city, state, latitude, longitude, service_engineer_id)
+ SELECT d.id, 'V-AMD-1', 'GJ01AB3001', 'Partner 909', 'Ahmedabad', 'Gujarat', '23.03', '72.58', e.id FROM _dealer d, service_engineer e WHERE d.dealer_id = 'S3001' AND e.alias = 'SE4';
+INSERT INTO ticket (TicketId, TicketIdAlias, Description, AssignedTo, AssignedToUserId, TicketStatus, CreatedBy, CreatedAt, ClosedAt, VehicleRegisterNumber,
+ CustomerContactNo, DefaultSlaTime, StateName, CityName, VehicleTagging, TollFreeeNoSource, OpportunityLost, _24HrsReason) VALUES
+ (800001, 'TICKETID-800001', 'Engine overheating', 'van', 'GJ', 9, 'seed', '2024-06-03 09:00:00', '2024-06-03 15:00:00', 'GJ01SD0001', '9900080001', 4, 'Gujarat', 'Ahmedabad', 'HD Bus', 'Vehicle sticker', NULL, NULL),
+ (800002, 'TICKETID-800002', 'Axle noise', 'dealer', 'S3001', 9, 'seed', '2024-06-10 11:00:00', '2024-06-12 13:00:00', 'GJ05SD0002', '9900080002', 6, 'Gujarat', 'Surat', 'HD Truck', 'Dealer board', NULL, 'Spare part not available'),
+ (800003, 'TICKETID-800003', 'Fuel pump failure', 'van', 'GJ', 7, 'seed', '2024-06-20 08:00:00', '2024-06-20 12:00:00', 'GJ01SD0003', '9900080003', 4, 'Gujarat', 'Ahmedabad', 'LMD', 'Internet', 'Lost-Local technician came', NULL),
+ (800004, 'TICKETID-800004', 'Gearbox jam', 'van', 'GJ', 9, 'seed', '2024-07-02 10:00:00', '2024-07-03 20:00:00', 'GJ05SD0004', '9900080004', 4, 'Gujarat', 'Surat', 'HD Bus', 'Vehicle sticker', NULL, 'Gear box problem'),
+ (800005, 'TICKETID-800005', 'Battery dead', 'van', 'GJ', 9, 'seed', '2024-07-15 14:00:00', '2024-07-15 17:00:00', 'GJ01SD0005', '9900080005', 4, 'Gujarat', 'Ahmedabad', 'HD Truck', 'SMS', NULL, NULL),
+ (800006, 'TICKETID-800006', 'Differential noise', 'dealer', 'S3001', 9, 'seed', '2024-07-25 09:00:00', '2024-07-29 10:00:00', 'GJ01SD0006', '9900080006', 4, 'Gujarat', 'Ahmedabad', 'LMD', 'Co-driver', NULL, 'Payment approval'),
+ (800007, 'TICKETID-800007', 'Brake failure', 'van', 'GJ', 7, 'seed', '2024-07-28 18:00:00', '2024-07-28 20:00:00', 'GJ05SD0007', '9900080007', 4, 'Gujarat', 'Surat', 'HD Bus', 'Owner', '-EOS charges high', NULL),
+ (800008, 'TICKETID-800008', 'Tyre burst', 'van', 'GJ', 9, 'seed', '2023-07-10 10:00:00', '2023-07-10 13:00:00', 'GJ01SD0008', '9900080008', 4, 'Gujarat', 'Ahmedabad', 'HD Bus', 'Vehicle sticker', NULL, NULL);
+-- 800006 is declined by the dealer, then given to the van.
+INSERT INTO ticket_activity (TicketId, TicketStatus, Remarks, CreatedBy, CreatedAt) VALUES (800006, 6, 'Van not available', 'S3001', '2024-07-25 09:30:00');
+UPDATE ticket SET AssignedTo = 'van', AssignedToUserId = 'GJ' WHERE TicketId = 800006;
+UPDATE ticket SET AssignedToUserId = (SELECT CAST(id AS TEXT) FROM van WHERE registration_no = 'GJ01AB3001') WHERE AssignedToUserId = 'GJ';
+INSERT INTO ticket_activity (TicketId, TicketStatus, Remarks, CreatedBy, CreatedAt) VALUES
+ (800001, 3, 'Van reached', 'seed', '2024-06-03 10:30:00'), (800004, 3, 'Van reached', 'seed', '2024-07-02 13:00:00'),
+ (800005, 3, 'Van reached', 'seed', '2024-07-15 15:00:00'), (800006, 3, 'Van reached', 'seed', '2024-07-25 11:00:00');
+INSERT INTO ticket_feedback (TicketId, CallStatus, FeedBackEaseOfGettingCall, FeedBackResponseOfCallCenter, FeedBackTimelyUpdationByDealer,
+ FeedBackTotalRepairTime, FeedBackEosCharges, FeedBackOverAllExperience, FeedBackagent, CreatedAt) VALUES
+ (800001, 'Call connected', '5', '5', '4', '5', '4', '5', 'admin', '2024-06-04 10:00:00'), (800002, 'Call connected', '3', '2', '2', '1', '3', '2', 'admin', '2024-06-13 10:00:00'),
+ (800004, 'Call connected', '4', '3', '3', '2', '4', '3', 'admin', '2024-07-04 10:00:00'), (800005, 'Call connected', '4', '4', '5', '4', '4', '4', 'admin', '2024-07-16 10:00:00'),
+ (800008, 'Call connected', '4', '4', '4', '4', '4', '4', 'admin', '2023-07-11 10:00:00');
+UPDATE ticket SET CreationTime = strftime('%d-', CreatedAt) || substr('JanFebMarAprMayJunJulAugSepOctNovDec', strftime('%m', CreatedAt) * 3 - 2, 3) || strftime('-%Y %H:%M:%S', CreatedAt),
+ LastModifiedTime = strftime('%d-', ClosedAt) || substr('JanFebMarAprMayJunJulAugSepOctNovDec', strftime('%m', ClosedAt) * 3 - 2, 3) || strftime('-%Y %H:%M:%S', ClosedAt)
+ WHERE TicketId BETWEEN 800001 AND 800099;
+UPDATE ticket_activity SET CreationTime = strftime('%d-', CreatedAt) || substr('JanFebMarAprMayJunJulAugSepOctNovDec', strftime('%m', CreatedAt) * 3 - 2, 3) || strftime('-%Y %H:%M:%S', CreatedAt)
+ WHERE TicketId BETWEEN 800001 AND 800099;
+
+-- The KAM and fleet-manager tickets: those raised from a KAM user's request, and those of a vehicle one of whose
+-- customers (its owner first) is flagged a KAM user.
+CREATE VIEW kam_ticket_report AS SELECT r.*, CAST(q.KamTicketId AS TEXT) AS KamId, COALESCE(k.customer_name, q.KamName) AS CustomerName,
+ k.mobile_number1 AS OwnerContact_no FROM ticket_report r LEFT JOIN kam_ticket q ON q.KamTicketId = (SELECT MIN(KamTicketId) FROM kam_ticket WHERE TicketId = r.TicketKey)
+ LEFT JOIN customer k ON k.customer_id = (SELECT c.customer_id FROM vehicle v JOIN customer_vehicle cv ON cv.vehicle_id = v.vehicle_id
+ JOIN customer c ON c.customer_id = cv.customer_id WHERE upper(v.registration_number) = upper(r.VehicleRegistrationNo) AND v.is_deleted = 0
+ AND c.is_deleted = 0 AND c.is_kam_user = 1 ORDER BY cv.is_owner DESC, c.customer_id LIMIT 1) WHERE q.KamTicketId IS NOT NULL OR k.customer_id IS NOT NULL;
+
+-- The score of a closed ticket: 60 when closed within its SLA hours (its route's, else its own DefaultSlaTime), 20 when
+-- closed within 24 hours, and 4 for each point of the overall experience its last feedback gave (1 to 5).
+CREATE VIEW ticket_score AS SELECT r.*, CASE WHEN r.ClosedAt IS NULL THEN NULL ELSE CAST(
+ CASE WHEN julianday(r.ClosedAt) < julianday(r.CreatedAt) + COALESCE(rt.sla_time, NULLIF(r.DefaultSlaTime, 0), 0) / 24.0 THEN 60 ELSE 0 END
+ + CASE WHEN julianday(r.ClosedAt) - julianday(r.CreatedAt) <= 1 THEN 20 ELSE 0 END
+ + 4 * COALESCE(CAST(NULLIF(f.FeedBackOverAllExperience, '') AS INTEGER), 0) AS TEXT) END AS Score
+ FROM ticket_report r LEFT JOIN route rt ON CAST(rt.id AS TEXT) = r.RouteId
+ LEFT JOIN ticket_feedback f ON f.Id = (SELECT MAX(Id) FROM ticket_feedback WHERE TicketId = r.TicketKey);

@@ -18,9 +18,10 @@ namespace ExportToExcel
                 {
                     foreach (DataTable table in ds.Tables)
                     {
-                        IXLWorksheet worksheet = workbook.Worksheets.Add(table.TableName);
+                        // A sheet name holds at most 31 characters; a header is text even when it reads as a date.
+                        IXLWorksheet worksheet = workbook.Worksheets.Add(table.TableName.Length > 31 ? table.TableName.Substring(0, 31) : table.TableName);
                         for (int column = 0; column < table.Columns.Count; column++)
-                            worksheet.Cell(1, column + 1).Value = table.Columns[column].ColumnName;
+                            worksheet.Cell(1, column + 1).SetValue(table.Columns[column].ColumnName);
                         worksheet.Cell(2, 1).InsertData(table);
                     }
                     workbook.SaveAs(excelFilename);

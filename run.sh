@@ -40,7 +40,7 @@ build() {
 }
 
 start() {
-    mkdir -p "$RUN/nginx" "$ROOT/src/Logs" "$ROOT/src/Export"
+    mkdir -p "$RUN/nginx" "$ROOT/src/Logs" "$ROOT/src/Export" "$ROOT/src/Uploads"
     stop
     dotnet "$ROOT/stubs/BackEnd/bin/BackEnd.dll" --urls http://127.0.0.1:$BACKEND_PORT --Token="$TOKEN" >"$RUN/backend.log" 2>&1 &
     echo $! >"$RUN/backend.pid"

@@ -99,16 +99,18 @@ namespace NORROFEN.Controllers
                             return "Missing required column(s): Chassis_No, Reg_No, VALRETRA_KAM_Manager,VALRETRA_KAM_Manager_Contact_No,Fleet_Manager_Name,Fleet_Manager_Number";
                         }
 
+                        // Each value is read from the column of its header, in whatever order the columns come.
+                        var column = requiredHeaders.Select(rh => headers.FindIndex(h => string.Equals(h, rh, StringComparison.OrdinalIgnoreCase)) + 1).ToArray();
                         foreach (var row in worksheet.RangeUsed().RowsUsed().Skip(1))
                         {
                             PreClosureList.Add(new PreClosureModel
                             {
-                                Chassis_No = row.Cell(1).GetString().Trim(),
-                                Reg_No = row.Cell(2).GetString().Trim(),
-                                VALRETRA_KAM_Manager = row.Cell(3).GetString().Trim(),
-                                VALRETRA_KAM_Manager_Contact_No = row.Cell(4).GetString().Trim(),
-                                Fleet_Manager_Name = row.Cell(5).GetString(),
-                                Fleet_Manager_Number = row.Cell(6).GetString(),
+                                Chassis_No = row.Cell(column[0]).GetString().Trim(),
+                                Reg_No = row.Cell(column[1]).GetString().Trim(),
+                                VALRETRA_KAM_Manager = row.Cell(column[2]).GetString().Trim(),
+                                VALRETRA_KAM_Manager_Contact_No = row.Cell(column[3]).GetString().Trim(),
+                                Fleet_Manager_Name = row.Cell(column[4]).GetString(),
+                                Fleet_Manager_Number = row.Cell(column[5]).GetString(),
 
                             });
                         }

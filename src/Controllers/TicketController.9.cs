@@ -157,7 +157,12 @@ namespace NORROFEN.Controllers
                 objTicketAdministrationRepository = new TicketAdministrationRepository();
 
                 VanReachedTimeModel obj = new VanReachedTimeModel();
-                objTicketAdministrationRepository.DateTimeOfVanReached(model);
+                obj = objTicketAdministrationRepository.DateTimeOfVanReached(model);
+                // Any Status but "1" reports the back end's message (no answer at all throws below).
+                if (obj.Status != "1")
+                {
+                    return Json(new { success = false, vanReachedTime = "", message = obj.Message });
+                }
 
                 // The time sent back is the one posted in the model, not a value read back after
                 // the save.

@@ -105,6 +105,7 @@ public static class TicketEndpoints
         " COALESCE(e.contact_number, d.contact_no) AS DealerOrServiceEnggContactNumber, owner.dealer_name AS Dealerdealer_name, owner.dealer_id AS Dealer_Id," +
         " owner.contact_no AS DealerContactNumber1, owner.city AS DealerCity, owner.state AS DealerState, t.ChassisNo AS ChassisNumber," +
         " t.VehicleTagging AS Vehicle_tagging, t.OdometerReading AS OdoMeter, e.device_alias AS Device_Alias, t.TollFreeeNoSource AS TollFreeNoSource," +
+        " t.VanReachedTime AS van_reached_punched_time," +
         " t.Warranty AS vehicle_warranty, (julianday('now', 'localtime') - julianday(t.CreatedAt)) * 24 > 24 AS CreationTimeMorethan24Hrs" +
         " FROM ticket t JOIN ticket_status s ON s.id = t.TicketStatus" +
         " LEFT JOIN van v ON t.AssignedTo = 'van' AND CAST(v.id AS TEXT) = t.AssignedToUserId" +

@@ -174,3 +174,26 @@ INSERT INTO gps_point (device_alias, latitude, longitude, log_time, battery) VAL
 -- that owns the assignee (audience dealer, dealer_id its S-code), until marked seen.
 CREATE TABLE notification (NotificationId INTEGER PRIMARY KEY, TicketId INTEGER REFERENCES ticket, TicketStatus INTEGER,
  audience TEXT NOT NULL, dealer_id TEXT, CreatedBy TEXT, CreationTime TEXT, seen INTEGER NOT NULL DEFAULT 0);
+
+-- Ticket follow-up. Draft ("dummy") tickets saved before they are raised, and why one was cancelled.
+CREATE TABLE draft_ticket (DummyTicketId INTEGER PRIMARY KEY, Description TEXT, AssignedTo TEXT, ReportedVia TEXT, TicketStatus INTEGER,
+ Priority INTEGER, CreatedBy TEXT, CreationTime TEXT, CreatedAt TEXT, LastModifiedBy TEXT, BreakdownLocation TEXT, BreakdownLattitude TEXT,
+ BreakdownLongitude TEXT, BreakdownLocationLandmark TEXT, AssignedToUserId TEXT, VehicleRegisterNumber TEXT, RouteId INTEGER,
+ CustomerContactNo TEXT, DefaultSlaTime INTEGER, StateName TEXT, CityName TEXT, CallerLanguage TEXT, Warranty TEXT, TollFreeeNoSource TEXT,
+ VehicleTagging TEXT, OtherRemarks TEXT, CancelReason TEXT, CancelRemark TEXT, CancelledAt TEXT);
+INSERT INTO reason_type VALUES (15, 'DraftCancel'), (16, 'EstimateCost');
+INSERT INTO reason (reason_name, reason_alias, type_id) VALUES
+ ('Duplicate call', 'DUP', 15), ('Customer not reachable', 'NR', 15), ('Resolved on call', 'ROC', 15), ('Others', 'OTH', 15),
+ ('Up to 5,000', 'C1', 16), ('5,000 to 20,000', 'C2', 16), ('Above 20,000', 'C3', 16);
+
+-- Feedback on a ticket, one row per submission: kind call (ratings, call status, complaints, suggestions, or only the
+-- reason for a closure beyond 24 hours) or customer (satisfied or not, the option and reason chosen).
+CREATE TABLE feedback (id INTEGER PRIMARY KEY, TicketId INTEGER REFERENCES ticket, kind TEXT NOT NULL, ReasonMoreThan24Hrs TEXT,
+ CallStatus TEXT, Complaint TEXT, SuggestionComplaint TEXT, FeedBackEaseOfGettingCall TEXT, FeedBackResponseOfCallCenter TEXT,
+ FeedBackTimelyUpdationByDealer TEXT, FeedBackTotalRepairTime TEXT, FeedBackEosCharges TEXT, FeedBackOverAllExperience TEXT, OtherRemark TEXT,
+ FeedBackagent TEXT, IsCustomerSatisfied TEXT, SelectedOption TEXT, SelectedReason TEXT, CreationTime TEXT);
+
+-- The pre-closure list: the KAM and fleet manager contacts of a vehicle, uploaded in bulk.
+CREATE TABLE pre_closure (Chassis_No TEXT PRIMARY KEY, Reg_No TEXT, VALRETRA_KAM_Manager TEXT, VALRETRA_KAM_Manager_Contact_No TEXT,
+ Fleet_Manager_Name TEXT, Fleet_Manager_Number TEXT, Status INTEGER);
+INSERT INTO reason (reason_name, reason_alias, type_id) VALUES ('Faster call pickup', 'FP', 9);

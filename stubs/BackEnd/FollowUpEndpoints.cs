@@ -2,8 +2,8 @@ using System.Text.Json;
 
 namespace BackEnd;
 
-/// <summary>Ticket follow-up: drafts (Api/OpenTicket?dummy..., Api/Ticket?dummy...), escalation members, the van-reached time,
-/// repair-cost ranges, call and customer feedback (Api/FeedBack) and the pre-closure list (api/save).</summary>
+/// <summary>Ticket follow-up: drafts (Api/OpenTicket?dummy..., Api/Ticket?dummy...), the van-reached time,
+/// repair-cost ranges, call and customer feedback (Api/FeedBack, added to the report drill-down's) and the pre-closure list (api/save).</summary>
 public static class FollowUpEndpoints
 {
     // The fields of a draft, stored under the names the save sends (VehicleRegistrationNumber is kept as VehicleRegisterNumber).
@@ -24,7 +24,7 @@ public static class FollowUpEndpoints
         "SELECT d.DummyTicketId AS DraftTicketId, d.VehicleRegisterNumber AS VehicleRegistrationNumber, d.Description AS Comments, d.CustomerContactNo AS ContactNumber," +
         " d.TollFreeeNoSource AS TollFreeNoSource, d.CancelReason AS TicketCancelReason, d.CancelRemark AS TicketCancelRemark,";
 
-    // Call feedback: each field's latest value among the ticket's submissions.
+    // The call feedback fields a submission sends (ticket_feedback).
     private static readonly string[] FeedbackFields =
     {
         "ReasonMoreThan24Hrs", "CallStatus", "Complaint", "SuggestionComplaint", "FeedBackEaseOfGettingCall", "FeedBackResponseOfCallCenter",
@@ -66,29 +66,14 @@ public static class FollowUpEndpoints
                 " FROM draft_ticket d WHERE d.CancelledAt IS NOT NULL ORDER BY d.CancelledAt DESC, d.DummyTicketId DESC") },
         });
 
-        // The escalation members of a dealer (its S-code) for a product variant (one of the level's comma-separated van types).
-        Routes.Add("POST", "Api/Ticket", "operation", true, req => req["operation"].ToLowerInvariant() != "getescalationlevels" ? Answer("0", "Unknown operation") : new
-        {
-            Status = "1", Message = "",
-            EscalationLevelList = Db.Query(
-                "SELECT dealer_name AS DelaerId, manager_name AS ManagerName, manager_level AS ManagerLevel, phones AS ManagerPhoneNo, van_type AS VehicleType" +
-                " FROM alarm_escalation_escalationlevel WHERE dealer_name = @p0 AND ',' || replace(van_type, ', ', ',') || ',' LIKE '%,' || @p1 || ',%'" +
-                " ORDER BY manager_level, id", req["DelerId"].Trim(), req["VehicleType"].Trim()),
-        });
-
         Routes.Add("POST", "Api/OpenTicket", "vanReached&vanReached1&vanReached2&vanReached3&vanReached4&vanReached5", true, VanReached);
 
         Routes.Add("GET", "Api/Global", "EstimateCost&EstimateCost1", false, _ => Db.Query(
             "SELECT r.id AS Id, r.reason_name AS CostRange FROM reason r JOIN reason_type t ON t.type_id = r.type_id WHERE t.type_alias = 'EstimateCost' AND r.is_deleted = 0 ORDER BY r.id"));
 
-        Routes.Add("POST", "Api/FeedBack", "type", true, req => req["type"].ToLowerInvariant() switch
-        {
-            "get" => Feedback(req),
-            "insert" => AddFeedback(req),
-            "gethistory" => History(req, "call"),
-            "getcustomerfeedbackhistory" => History(req, "customer"),
-            _ => Answer("0", "Unknown type " + req["type"]),
-        });
+        // Api/FeedBack?type=get and gethistory are the report drill-down's (ReportEndpoints).
+        ReportEndpoints.FeedBack["insert"] = AddFeedback;
+        ReportEndpoints.FeedBack["getCustomerFeedbackHistory"] = CustomerHistory;
         Routes.Add("POST", "Api/FeedBack", "type&type2", true, AddCustomerFeedback);
 
         Routes.Add("POST", "api/save", "", false, SavePreClosure);
@@ -140,17 +125,8 @@ public static class FollowUpEndpoints
         return Result("1", "Van reached " + req["TicketIdAlias"] + " at " + req["VanReachedTime"].Trim());
     }
 
-    private static object Feedback(Req req)
-    {
-        var id = TicketEndpoints.Find(req["TicketId"]);
-        var row = Db.Query("SELECT " + string.Join(", ", FeedbackFields.Select(f =>
-            "COALESCE((SELECT " + f + " FROM feedback WHERE TicketId = @p0 AND kind = 'call' AND " + f + " IS NOT NULL ORDER BY id DESC LIMIT 1), '') AS " + f)), id)[0];
-        row["Status"] = id == null ? "2" : "1";
-        row["TicketId"] = req["TicketId"];
-        return row;
-    }
-
-    // Call feedback, or (sent with no agent) only the reason for a closure beyond 24 hours, which is then required.
+    // Call feedback, or (sent with no agent) only the reason for a closure beyond 24 hours, which is then required. Each submission
+    // is a new row holding the ticket's feedback as it now stands: the fields left empty keep their latest values.
     private static object AddFeedback(Req req)
     {
         var id = TicketEndpoints.Find(req["TicketId"]);
@@ -158,9 +134,11 @@ public static class FollowUpEndpoints
             return Answer("2", "Ticket " + req["TicketId"] + " not found");
         if (req["FeedBackagent"].Trim() == "" && req["ReasonMoreThan24Hrs"].Trim() == "")
             return Answer("0", "A reason is required");
-        var values = FeedbackFields.Select(f => (object)(req[f].Trim() == "" ? null : req[f].Trim())).Concat(new object[] { id, Now() }).ToArray();
-        Db.Exec("INSERT INTO feedback (" + string.Join(", ", FeedbackFields) + ", TicketId, CreationTime, kind) VALUES ("
-            + string.Join(", ", values.Select((_, i) => "@p" + i)) + ", 'call')", values);
+        var values = FeedbackFields.Select(f => (object)(req[f].Trim() == "" ? null : req[f].Trim())).Concat(new object[] { id, Now(), DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") }).ToArray();
+        string ticket = "@p" + FeedbackFields.Length;
+        Db.Exec("INSERT INTO ticket_feedback (" + string.Join(", ", FeedbackFields) + ", TicketId, CreationTime, CreatedAt) SELECT "
+            + string.Join(", ", FeedbackFields.Select((f, i) => "COALESCE(@p" + i + ", f." + f + ")")) + ", " + ticket + ", @p" + (FeedbackFields.Length + 1) + ", @p" + (FeedbackFields.Length + 2)
+            + " FROM (SELECT 1) LEFT JOIN ticket_feedback f ON f.Id = (SELECT MAX(Id) FROM ticket_feedback WHERE TicketId = " + ticket + ")", values);
         return new { Status = "1", Message = "Feedback saved", TicketId = req["TicketId"] };
     }
 
@@ -169,18 +147,17 @@ public static class FollowUpEndpoints
         var id = TicketEndpoints.Find(req["TicketId"]);
         if (id == null)
             return Answer("2", "Ticket " + req["TicketId"] + " not found");
-        Db.Exec("INSERT INTO feedback (TicketId, kind, IsCustomerSatisfied, SelectedOption, SelectedReason, FeedBackagent, CreationTime) VALUES (@p0, 'customer', @p1, @p2, @p3, @p4, @p5)",
+        Db.Exec("INSERT INTO customer_feedback (TicketId, IsCustomerSatisfied, SelectedOption, SelectedReason, FeedBackagent, CreationTime) VALUES (@p0, @p1, @p2, @p3, @p4, @p5)",
             id, req["IsCustomerSatisfied"], req["SelectedOption"], req["SelectedReason"], req["FeedBackagent"], Now());
         return new { Status = "1", Message = "Customer feedback saved", TicketId = req["TicketId"] };
     }
 
-    // The ticket's call (or customer) feedback, newest first; SelectedOption is the latest customer answer.
-    private static object History(Req req, string kind)
+    // The ticket's customer feedback, newest first; SelectedOption is the latest answer.
+    private static object CustomerHistory(Req req)
     {
         var list = Db.Query(
-            "SELECT @p1 AS TicketId, FeedBackagent AS CreatedBy, FeedBackagent AS FeedbackAgent, CreationTime, CallStatus, IsCustomerSatisfied AS IsSatisfied," +
-            " SelectedOption, SelectedReason, COALESCE(ReasonMoreThan24Hrs, trim(COALESCE(Complaint, '') || ' ' || COALESCE(SuggestionComplaint, ''))) AS Remarks" +
-            " FROM feedback WHERE TicketId = @p0 AND kind = @p2 ORDER BY id DESC", TicketEndpoints.Find(req["TicketId"]), req["TicketId"], kind);
+            "SELECT @p1 AS TicketId, FeedBackagent AS CreatedBy, FeedBackagent AS FeedbackAgent, CreationTime, IsCustomerSatisfied AS IsSatisfied, SelectedOption, SelectedReason" +
+            " FROM customer_feedback WHERE TicketId = @p0 ORDER BY Id DESC", TicketEndpoints.Find(req["TicketId"]), req["TicketId"]);
         return new { Status = "1", Message = "", TicketId = req["TicketId"], SelectedOption = list.Select(r => r["SelectedOption"]).FirstOrDefault(), feedbackHistoryList = list };
     }
 

@@ -50,6 +50,11 @@ namespace NORROFEN.Tests
             return Post(path, form).Content.ReadAsStringAsync().Result;
         }
 
+        public string PostText(string path, HttpContent content)
+        {
+            return _client.PostAsync(path, content).Result.Content.ReadAsStringAsync().Result;
+        }
+
         public void Dispose()
         {
             _client.Dispose();

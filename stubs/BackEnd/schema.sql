@@ -291,3 +291,22 @@ INSERT INTO kam_ticket (KamName, Description, CreationTime, CreatedAt, Breakdown
 -- Dealer side: whether a user may raise EPS tickets (Api/EPS); the administrator may.
 ALTER TABLE app_user ADD COLUMN eps_allowed INTEGER NOT NULL DEFAULT 0;
 UPDATE app_user SET eps_allowed = 1 WHERE user_name = 'admin';
+
+-- Ticket follow-up. Draft ("dummy") tickets saved before they are raised, and why one was cancelled.
+CREATE TABLE draft_ticket (DummyTicketId INTEGER PRIMARY KEY, Description TEXT, AssignedTo TEXT, ReportedVia TEXT, TicketStatus INTEGER,
+ Priority INTEGER, CreatedBy TEXT, CreationTime TEXT, CreatedAt TEXT, LastModifiedBy TEXT, BreakdownLocation TEXT, BreakdownLattitude TEXT,
+ BreakdownLongitude TEXT, BreakdownLocationLandmark TEXT, AssignedToUserId TEXT, VehicleRegisterNumber TEXT, RouteId INTEGER,
+ CustomerContactNo TEXT, DefaultSlaTime INTEGER, StateName TEXT, CityName TEXT, CallerLanguage TEXT, Warranty TEXT, TollFreeeNoSource TEXT,
+ VehicleTagging TEXT, OtherRemarks TEXT, CancelReason TEXT, CancelRemark TEXT, CancelledAt TEXT);
+INSERT INTO reason_type VALUES (15, 'DraftCancel'), (16, 'EstimateCost');
+INSERT INTO reason (reason_name, reason_alias, type_id) VALUES
+ ('Duplicate call', 'DUP', 15), ('Customer not reachable', 'NR', 15), ('Resolved on call', 'ROC', 15), ('Others', 'OTH', 15),
+ ('Up to 5,000', 'C1', 16), ('5,000 to 20,000', 'C2', 16), ('Above 20,000', 'C3', 16), ('Faster call pickup', 'FP', 9);
+
+-- What the customer said when called back after a repair (satisfied or not, the answer and reason chosen), one row per call.
+CREATE TABLE customer_feedback (Id INTEGER PRIMARY KEY, TicketId INTEGER REFERENCES ticket, IsCustomerSatisfied TEXT, SelectedOption TEXT,
+ SelectedReason TEXT, FeedBackagent TEXT, CreationTime TEXT);
+
+-- The pre-closure list: the KAM and fleet manager contacts of a vehicle, uploaded in bulk.
+CREATE TABLE pre_closure (Chassis_No TEXT PRIMARY KEY, Reg_No TEXT, VALRETRA_KAM_Manager TEXT, VALRETRA_KAM_Manager_Contact_No TEXT,
+ Fleet_Manager_Name TEXT, Fleet_Manager_Number TEXT, Status INTEGER);

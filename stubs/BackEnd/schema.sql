@@ -342,14 +342,6 @@ UPDATE ticket SET CreationTime = strftime('%d-', CreatedAt) || substr('JanFebMar
 UPDATE ticket_activity SET CreationTime = strftime('%d-', CreatedAt) || substr('JanFebMarAprMayJunJulAugSepOctNovDec', strftime('%m', CreatedAt) * 3 - 2, 3) || strftime('-%Y %H:%M:%S', CreatedAt)
  WHERE TicketId BETWEEN 800001 AND 800099;
 
--- The KAM and fleet-manager tickets: those raised from a KAM user's request, and those of a vehicle one of whose
--- customers (its owner first) is flagged a KAM user.
-CREATE VIEW kam_ticket_report AS SELECT r.*, CAST(q.KamTicketId AS TEXT) AS KamId, COALESCE(k.customer_name, q.KamName) AS CustomerName,
- k.mobile_number1 AS OwnerContact_no FROM ticket_report r LEFT JOIN kam_ticket q ON q.KamTicketId = (SELECT MIN(KamTicketId) FROM kam_ticket WHERE TicketId = r.TicketKey)
- LEFT JOIN customer k ON k.customer_id = (SELECT c.customer_id FROM vehicle v JOIN customer_vehicle cv ON cv.vehicle_id = v.vehicle_id
- JOIN customer c ON c.customer_id = cv.customer_id WHERE upper(v.registration_number) = upper(r.VehicleRegistrationNo) AND v.is_deleted = 0
- AND c.is_deleted = 0 AND c.is_kam_user = 1 ORDER BY cv.is_owner DESC, c.customer_id LIMIT 1) WHERE q.KamTicketId IS NOT NULL OR k.customer_id IS NOT NULL;
-
 -- The score of a closed ticket: 60 when closed within its SLA hours (its route's, else its own DefaultSlaTime), 20 when
 -- closed within 24 hours, and 4 for each point of the overall experience its last feedback gave (1 to 5).
 CREATE VIEW ticket_score AS SELECT r.*, CASE WHEN r.ClosedAt IS NULL THEN NULL ELSE CAST(
@@ -358,3 +350,35 @@ CREATE VIEW ticket_score AS SELECT r.*, CASE WHEN r.ClosedAt IS NULL THEN NULL E
  + 4 * COALESCE(CAST(NULLIF(f.FeedBackOverAllExperience, '') AS INTEGER), 0) AS TEXT) END AS Score
  FROM ticket_report r LEFT JOIN route rt ON CAST(rt.id AS TEXT) = r.RouteId
  LEFT JOIN ticket_feedback f ON f.Id = (SELECT MAX(Id) FROM ticket_feedback WHERE TicketId = r.TicketKey);
+
+-- Ticket follow-up. Draft ("dummy") tickets saved before they are raised, and why one was cancelled.
+CREATE TABLE draft_ticket (DummyTicketId INTEGER PRIMARY KEY, Description TEXT, AssignedTo TEXT, ReportedVia TEXT, TicketStatus INTEGER,
+ Priority INTEGER, CreatedBy TEXT, CreationTime TEXT, CreatedAt TEXT, LastModifiedBy TEXT, BreakdownLocation TEXT, BreakdownLattitude TEXT,
+ BreakdownLongitude TEXT, BreakdownLocationLandmark TEXT, AssignedToUserId TEXT, VehicleRegisterNumber TEXT, RouteId INTEGER,
+ CustomerContactNo TEXT, DefaultSlaTime INTEGER, StateName TEXT, CityName TEXT, CallerLanguage TEXT, Warranty TEXT, TollFreeeNoSource TEXT,
+ VehicleTagging TEXT, OtherRemarks TEXT, CancelReason TEXT, CancelRemark TEXT, CancelledAt TEXT);
+INSERT INTO reason_type VALUES (15, 'DraftCancel'), (16, 'EstimateCost');
+INSERT INTO reason (reason_name, reason_alias, type_id) VALUES
+ ('Duplicate call', 'DUP', 15), ('Customer not reachable', 'NR', 15), ('Resolved on call', 'ROC', 15), ('Others', 'OTH', 15),
+ ('Up to 5,000', 'C1', 16), ('5,000 to 20,000', 'C2', 16), ('Above 20,000', 'C3', 16), ('Faster call pickup', 'FP', 9);
+
+-- What the customer said when called back after a repair (satisfied or not, the answer and reason chosen), one row per call.
+CREATE TABLE customer_feedback (Id INTEGER PRIMARY KEY, TicketId INTEGER REFERENCES ticket, IsCustomerSatisfied TEXT, SelectedOption TEXT,
+ SelectedReason TEXT, FeedBackagent TEXT, CreationTime TEXT);
+
+-- The pre-closure list: the KAM and fleet manager contacts of a vehicle, uploaded in bulk.
+CREATE TABLE pre_closure (Chassis_No TEXT PRIMARY KEY, Reg_No TEXT, VALRETRA_KAM_Manager TEXT, VALRETRA_KAM_Manager_Contact_No TEXT,
+ Fleet_Manager_Name TEXT, Fleet_Manager_Number TEXT, Status INTEGER);
+
+-- KAM users and fleet managers: a customer flagged a KAM user (by the registration numbers of its vehicles, its owner first,
+-- and by its mobile number) and the managers of the pre-closure list (by registration number).
+CREATE VIEW kam_contact AS SELECT upper(v.registration_number) AS Reg, NULLIF(c.mobile_number1, '') AS Mobile, c.customer_name AS Name, cv.is_owner AS Rank
+ FROM customer c JOIN customer_vehicle cv ON cv.customer_id = c.customer_id JOIN vehicle v ON v.vehicle_id = cv.vehicle_id AND v.is_deleted = 0
+ WHERE c.is_kam_user = 1 AND c.is_deleted = 0
+ UNION ALL SELECT NULL, NULLIF(mobile_number1, ''), customer_name, 0 FROM customer WHERE is_kam_user = 1 AND is_deleted = 0
+ UNION ALL SELECT upper(Reg_No), NULL, COALESCE(NULLIF(Fleet_Manager_Name, ''), VALRETRA_KAM_Manager), 0 FROM pre_closure;
+-- The KAM and fleet-manager tickets: those raised from a KAM user's request and those of a KAM user's or fleet manager's vehicle or number.
+CREATE VIEW kam_ticket_report AS SELECT * FROM (SELECT r.*, CAST(q.KamTicketId AS TEXT) AS KamId, COALESCE((SELECT k.Name FROM kam_contact k
+ WHERE k.Reg = upper(r.VehicleRegistrationNo) OR k.Mobile = r.CustomeContact_no ORDER BY k.Rank DESC LIMIT 1), q.KamName) AS CustomerName
+ FROM ticket_report r LEFT JOIN kam_ticket q ON q.KamTicketId = (SELECT MIN(KamTicketId) FROM kam_ticket WHERE TicketId = r.TicketKey))
+ WHERE CustomerName IS NOT NULL;

@@ -124,7 +124,7 @@ namespace NORROFEN.Tests
         }
 
         [Fact]
-        public void A_kam_users_open_and_closed_tickets_are_listed_paged_and_exported_and_others_are_not()
+        public void A_kam_users_pending_drafts_open_and_closed_tickets_are_listed_paged_and_exported_and_others_are_not()
         {
             using (var web = WebSession.SignedIn())
             {
@@ -135,6 +135,14 @@ namespace NORROFEN.Tests
                     { "CustomerState", "Gujarat" }, { "CustomerCity", "Surat" }, { "IsKamUser", "true" }, { "plsVechileList[0].VehicleRegistrationNumber", vehicle },
                     { "plsVechileList[0].VehicleNumberPlate", "C" + _tag }, { "plsVechileList[0].VehicleModelNumber", "M0909" },
                 }));
+                foreach (var draft in new[] { vehicle, "GJ06N" + _tag })
+                    Assert.Contains("\"status\":true", web.PostText("Ticket/TicketAdministration_SaveTicket", new Dictionary<string, string>
+                        { { "TicketStatus", "1" }, { "VehicleRegisterNumber", draft }, { "Description", "Draft " + _tag } }));
+                Assert.Contains("Report_TicketPending_Grid", web.GetText("Report/Report_TicketPending"));
+                string pending = web.GetText("Report/Report_TicketPending_Grid?userId=u");
+                Assert.Contains("<td>" + vehicle + "</td><td>Fleet " + _tag + "</td>", pending);
+                Assert.DoesNotContain("GJ06N" + _tag, pending);
+
                 string open = Ticket(web, vehicle, "van", "1", "1", false)["TicketIdAlias"], other = Ticket(web, "GJ06N" + _tag, "van", "1", "1", false)["TicketIdAlias"];
                 string[] closed = { Ticket(web, vehicle, "van", "1", "1", true)["TicketIdAlias"], Ticket(web, vehicle, "van", "1", "1", true)["TicketIdAlias"] };
 

@@ -176,6 +176,14 @@ public static class YearlyReportEndpoints
             var count = (long)Db.Scalar("SELECT COUNT(*) FROM kam_ticket_report" + where, args.ToArray());
             return new { Status = "1", Message = "", TicketCount = count, TicketList = type == "count" ? new() : ReportEndpoints.Rows("kam_ticket_report", req, where, args) };
         });
+        // The drafts not cancelled of a KAM user's or fleet manager's vehicle or number.
+        Routes.Add("POST", "Api/Ticket", "dummyticket&Ticket&TicketType", true, _ => new
+        {
+            Status = "1", Message = "", DummyTicketList = Db.Query("SELECT * FROM (SELECT d.*, d.DummyTicketId AS DummyId, CAST(d.DummyTicketId AS TEXT) AS TicketId," +
+                " s.alias AS TicketStatusAlias, d.TollFreeeNoSource AS TollFreeNoSource, (SELECT k.Name FROM kam_contact k WHERE k.Reg = upper(d.VehicleRegisterNumber)" +
+                " OR k.Mobile = d.CustomerContactNo ORDER BY k.Rank DESC LIMIT 1) AS CustomerName FROM draft_ticket d LEFT JOIN ticket_status s ON s.id = d.TicketStatus" +
+                " WHERE d.CancelledAt IS NULL) WHERE CustomerName IS NOT NULL ORDER BY DummyId DESC"),
+        });
         Routes.Add("POST", "Api/Report", "TicketType", true, req =>
         {
             var (where, args) = ReportEndpoints.Where(req, req.QueryFields["TicketType"].ToLowerInvariant());

@@ -62,8 +62,7 @@ public static class EscalationEndpoints
                     ? Result("1", "", Db.Query(Columns + From + " ORDER BY alarm_escalation_escalationlevel.id"))
                     : Result("1", "", Db.Query(Columns + From + " WHERE alarm_escalation_escalationlevel.id = @p0", req.Long("Id")));
             case "insert":
-                Db.Exec("INSERT INTO alarm_escalation_escalationlevel (" + string.Join(", ", Fields).Replace("dealer_name_id", "dealer_name") + ") VALUES ("
-                    + string.Join(", ", Fields.Select((_, i) => "@p" + i)) + ")", Values(req));
+                Db.Insert("alarm_escalation_escalationlevel", Fields.Select(f => f == "dealer_name_id" ? "dealer_name" : f), Values(req));
                 return Result("1", "Escalation level added");
             case "update":
                 var values = Values(req).Append(req.Long("Id")).ToArray();

@@ -1,5 +1,7 @@
 using System.Text.Json;
 
+using static BackEnd.Answers;
+
 namespace BackEnd;
 
 /// <summary>Ticket follow-up: drafts (Api/OpenTicket?dummy..., Api/Ticket?dummy...), the van-reached time,
@@ -36,7 +38,6 @@ public static class FollowUpEndpoints
 
     private static string Now() => DateTime.Now.ToString("dd-MMM-yyyy HH:mm:ss");
 
-    private static object Answer(string status, string message) => new { Status = status, Message = message };
 
     public static void Register()
     {
@@ -85,8 +86,8 @@ public static class FollowUpEndpoints
             return Answer("0", "A registration number or a contact number is required");
         var values = DraftFields.Select(f => (object)(req[f == "VehicleRegisterNumber" ? "VehicleRegistrationNumber" : f] is var v && v.Trim() != "" ? v : null))
             .Append(TicketEndpoints.Iso(req["CreationTime"])).ToArray();
-        Db.Exec("INSERT INTO draft_ticket (" + string.Join(", ", DraftFields) + ", CreatedAt) VALUES (" + string.Join(", ", values.Select((_, i) => "@p" + i)) + ")", values);
-        var id = (long)Db.Scalar("SELECT last_insert_rowid()");
+        Db.Insert("draft_ticket", DraftFields.Append("CreatedAt"), values);
+        var id = Db.LastId();
         return new { Status = "1", TicketId = id.ToString(), Message = "Draft " + id + " saved" };
     }
 
@@ -117,9 +118,9 @@ public static class FollowUpEndpoints
         object Result(string status, string message) => new { Status = status, Message = message, TicketIdAlias = req["TicketIdAlias"], VanReachedTime = req["VanReachedTime"] };
         if (id == null)
             return Result("2", "Ticket " + req["TicketIdAlias"] + " not found");
-        if (Db.Scalar("SELECT ClosedAt FROM ticket WHERE TicketId = @p0", id) is string)
+        if (TicketEndpoints.IsClosed(id.Value))
             return Result("5", "Ticket " + req["TicketIdAlias"] + " is already closed");
-        if (!DateTime.TryParse(req["VanReachedTime"], System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out _))
+        if (TicketEndpoints.Sortable(req["VanReachedTime"]) == null)
             return Result("0", "The van-reached time '" + req["VanReachedTime"] + "' is not a time");
         Db.Exec("UPDATE ticket SET VanReachedTime = @p0 WHERE TicketId = @p1", req["VanReachedTime"].Trim(), id);
         return Result("1", "Van reached " + req["TicketIdAlias"] + " at " + req["VanReachedTime"].Trim());
@@ -169,7 +170,7 @@ public static class FollowUpEndpoints
         {
             var values = PreClosureFields.Select(f => row.TryGetProperty(f, out var v) && v.ValueKind != JsonValueKind.Null ? (object)v.ToString().Trim() : null).ToArray();
             if (values[0] is string chassis && chassis != "")
-                Db.Exec("INSERT OR REPLACE INTO pre_closure (" + string.Join(", ", PreClosureFields) + ") VALUES (" + string.Join(", ", values.Select((_, i) => "@p" + i)) + ")", values);
+                Db.Insert("pre_closure", PreClosureFields, values, "INSERT OR REPLACE");
         }
         return new { Status = "1", Message = rows.Count + " pre-closure rows received", PreClosureList = Db.Query("SELECT * FROM pre_closure ORDER BY Chassis_No") };
     }

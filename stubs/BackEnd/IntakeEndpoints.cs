@@ -1,12 +1,13 @@
 using System.Globalization;
 
+using static BackEnd.Answers;
+
 namespace BackEnd;
 
 /// <summary>Ticket intake: vehicles by registration, chassis or engine number, their owners and customers (the customer, vehicle and
 /// customer_vehicle tables of the owners pages), customer registration, and the vans and dealers nearest to a breakdown.</summary>
 public static class IntakeEndpoints
 {
-    private static object Fail(string message) => new { Status = "0", Message = message };
 
     // A registration number compared without spaces or dashes, in upper case.
     private static string Reg(string column) => "upper(replace(replace(" + column + ", ' ', ''), '-', ''))";
@@ -98,7 +99,6 @@ public static class IntakeEndpoints
         Routes.Add("POST", "Api/ticket", "ticket&ticket1&ticket2&ticket3", true, Nearest);
     }
 
-    private static long Inserted() => (long)Db.Scalar("SELECT last_insert_rowid()");
 
     private static long NewCustomer(Req c, string prefix, bool owner)
     {
@@ -106,7 +106,7 @@ public static class IntakeEndpoints
             "VALUES (@p0, @p1, @p2, @p3, @p4, @p5, @p6, @p7, @p8, @p9, @p10, @p11)", c[prefix + "CustomerCustomerName"].Trim(), c[prefix + "CustomerAlias"], c[prefix + "CustomerMobileNumber1"].Trim(),
             c[prefix + "CustomerMobileNumber2"], c[prefix + "CustomerMobileNumber3"], c[prefix + "CustomerAddress"], c[prefix + "CustomerEmailId"], c[prefix + "CustomerCity"],
             c[prefix + "CustomerState"], c[prefix + "CustomerType"], owner, c.Bool(prefix + "KamUser"));
-        return Inserted();
+        return Db.LastId();
     }
 
     /// <summary>C2: a new vehicle with its owner (an owner already known by mobile number is reused) and its customer, or one more customer of a known vehicle.</summary>
@@ -130,7 +130,7 @@ public static class IntakeEndpoints
             owner = Db.Scalar("SELECT customer_id FROM customer WHERE is_owner = 1 AND is_deleted = 0 AND mobile_number1 = @p0", ownerMobile) as long? ?? NewCustomer(req, "OwnerModel.", true);
             Db.Exec("INSERT INTO vehicle (registration_number, number_plate, model_number, vehicle_type, installation_date) VALUES (@p0, @p1, @p2, @p3, @p4)", registration,
                 req["VehicleModel.VehicleNumberPlate"].Trim().ToUpperInvariant(), req["VehicleModel.ModelNumber"], req["VehicleModel.VehicleType"], req["VehicleModel.InstallationDate"]);
-            vehicle = Inserted();
+            vehicle = Db.LastId();
             Db.Exec("INSERT INTO customer_vehicle (customer_id, vehicle_id, is_owner) VALUES (@p0, @p1, 1)", owner, vehicle);
         }
         else

@@ -1,13 +1,13 @@
 using System.Text.RegularExpressions;
 
+using static BackEnd.Answers;
+
 namespace BackEnd;
 
 /// <summary>Master data: reasons, vehicle models, organisations, dealers with their vans, owners with their vehicles.</summary>
 public static class InventoryEndpoints
 {
-    private static object Fail(string message) => new { Status = "0", Message = message };
 
-    private static object Done(string status, string message) => new { Status = status, Message = message };
 
     /// <summary>Every reason of every type (Api/global?Type=all).</summary>
     public static List<Dictionary<string, object>> Reasons() => Db.Query(
@@ -44,7 +44,6 @@ public static class InventoryEndpoints
         return group;
     }
 
-    private static long Inserted() => (long)Db.Scalar("SELECT last_insert_rowid()");
 
     public static void Register()
     {
@@ -72,7 +71,7 @@ public static class InventoryEndpoints
             if (id == null)
             {
                 Db.Exec("INSERT INTO reason (reason_name, reason_alias, type_id) VALUES (@p0, @p1, @p2)", name, req["ReasonAlias"], req.Long("TypeId"));
-                return new { Status = 1, Message = "Reason added", Id = (long?)Inserted() };
+                return new { Status = 1, Message = "Reason added", Id = (long?)Db.LastId() };
             }
             return Db.Exec("UPDATE reason SET reason_name = @p0, reason_alias = @p1, type_id = @p2 WHERE id = @p3 AND is_deleted = 0", name, req["ReasonAlias"], req.Long("TypeId"), id) == 1
                 ? new { Status = 2, Message = "Reason updated", Id = id } : Fail("Reason not found");
@@ -94,14 +93,14 @@ public static class InventoryEndpoints
             if (!req["Operation"].Equals("update", StringComparison.OrdinalIgnoreCase))
             {
                 if (Db.Scalar("SELECT 1 FROM vehicle_model WHERE lower(vehicle_type_id) = lower(@p0)", code) != null)
-                    return Done("2", "Vehicle model " + code + " already exists");
+                    return Answer("2", "Vehicle model " + code + " already exists");
                 Db.Exec("INSERT INTO vehicle_model (vehicle_type_id, vehicle_type_name, vehicle_type_tagging, is_deleted, udan_vehicle_product_id, udan_vehicle_product_name) " +
                     "VALUES (@p0, @p1, @p2, @p3, @p4, @p5)", code, name, tagging, req.Bool("IsDeleted"), req["udanVehicleProductId"], req["udanVehicleProductName"]);
-                return Done("1", "Vehicle model added");
+                return Answer("1", "Vehicle model added");
             }
             return Db.Exec("UPDATE vehicle_model SET vehicle_type_name = @p1, vehicle_type_tagging = @p2, is_deleted = @p3, udan_vehicle_product_id = @p4, udan_vehicle_product_name = @p5 " +
                 "WHERE vehicle_type_id = @p0", code, name, tagging, req.Bool("IsDeleted"), req["udanVehicleProductId"], req["udanVehicleProductName"]) == 1
-                ? Done("1", "Vehicle model updated") : Fail("Vehicle model " + code + " not found");
+                ? Answer("1", "Vehicle model updated") : Fail("Vehicle model " + code + " not found");
         });
 
         // The organisation chart: each organisation with its chain of ids from the root, its depth and its parent's id.
@@ -149,12 +148,12 @@ public static class InventoryEndpoints
         // Frees the device licence held under an IMEI or licence key: Status 0 when none holds it.
         Routes.Add("POST", "Api/Global", "IMEI&ReleaseIMEI1&ReleaseIMEI2&ReleaseIMEI3&ReleaseIMEI4&ReleaseIMEI5&ReleaseIMEI6&ReleaseIMEI7", true, req =>
             Db.Exec("UPDATE service_engineer SET imei_number = NULL, license_key = NULL WHERE @p0 <> '' AND @p0 IN (imei_number, license_key)", req["IMEI"].Trim()) > 0
-                ? Done("1", req["IMEI"] + " released") : Fail("License No. Not Found"));
+                ? Answer("1", req["IMEI"] + " released") : Fail("License No. Not Found"));
     }
 
     /// <summary>Status 2 when the query finds a row, 1 when it does not.</summary>
     private static object Exists(string sql, string value) =>
-        Db.Scalar(sql, value) != null ? Done("2", "Already exists") : Done("1", "Not found");
+        Db.Scalar(sql, value) != null ? Answer("2", "Already exists") : Answer("1", "Not found");
 
     private static object DealerDetail(string dealerId)
     {
@@ -179,14 +178,14 @@ public static class InventoryEndpoints
         string code = req["DealerId"].Trim(), name = req["DealerDealerName"].Trim();
         var key = Db.Scalar("SELECT id FROM _dealer WHERE lower(dealer_id) = lower(@p0)", code);
         if (insert && key != null)
-            return Done("3", "Dealer Id Already Exist");
+            return Answer("3", "Dealer Id Already Exist");
         if (!insert && key == null)
             return Fail("Dealer " + code + " not found");
         if (!insert && req.Bool("IsDeleted"))
         {
             Db.Exec("UPDATE _dealer SET is_deleted = 1 WHERE id = @p0", key);
             Db.Exec("UPDATE van SET is_deleted = 1 WHERE dealer_id = @p0", key);
-            return Done("2", "Dealer deleted");
+            return Answer("2", "Dealer deleted");
         }
         if (code == "" || name == "")
             return Fail("Dealer SCode and dealer name are required");
@@ -203,7 +202,7 @@ public static class InventoryEndpoints
         if (insert)
         {
             Db.Exec("INSERT INTO _dealer (dealer_id, dealer_name) VALUES (@p0, @p1)", code, name);
-            key = Inserted();
+            key = Db.LastId();
         }
         Db.Exec("UPDATE _dealer SET dealer_name = @p1, organization_id = @p2, state = @p3, city = @p4, latitude = @p5, longitude = @p6, contact_no = @p7 WHERE id = @p0",
             key, name, req.Long("DealerOrganizationId"), req["DealerState"], req["DealerCity"], req["DealerDealerDefaultLattitude"], req["DealerDealerDefaultLongitude"], req["DealerContactNo"]);
@@ -213,7 +212,7 @@ public static class InventoryEndpoints
             if (engineer == null && (van["ServiceEngineerName"] != "" || van["ServiceEngineerContactNumber"] != ""))
             {
                 Db.Exec("INSERT INTO service_engineer (name) VALUES ('')");
-                engineer = Inserted();
+                engineer = Db.LastId();
             }
             if (engineer != null)
                 Db.Exec("UPDATE service_engineer SET alias = @p1, name = @p2, contact_number = @p3, license_key = @p4, mobile_application_blocked = @p5, is_deleted = @p6 WHERE id = @p0",
@@ -225,13 +224,13 @@ public static class InventoryEndpoints
             if (vanId == null)
             {
                 Db.Exec("INSERT INTO van (dealer_id) VALUES (@p0)", key);
-                vanId = Inserted();
+                vanId = Db.LastId();
             }
             Db.Exec("UPDATE van SET alias = @p1, registration_no = @p2, model_name = @p3, city = @p4, state = @p5, latitude = @p6, longitude = @p7, service_engineer_id = @p8, " +
                 "visited_inter_state = @p9, is_deleted = @p10 WHERE id = @p0 AND dealer_id = @p11", vanId, van["VanAlias"].Trim(), van["VanRegistrationNo"].Trim(), van["VanModelName"],
                 van["VanCity"], van["VanState"], van["VanDefaultLatitude"], van["VanDefaultLongitude"], engineer, van.Bool("VanIsVisitedInterState"), van.Bool("IsDeletedVan"), key);
         }
-        return Done(insert ? "1" : "2", insert ? "Dealer added" : "Dealer updated");
+        return Answer(insert ? "1" : "2", insert ? "Dealer added" : "Dealer updated");
     }
 
     private const string CustomerColumns =
@@ -320,7 +319,7 @@ public static class InventoryEndpoints
         if (ownerId == null)
         {
             Db.Exec("INSERT INTO customer (customer_name, is_owner) VALUES ('', 1)");
-            ownerId = Inserted();
+            ownerId = Db.LastId();
         }
         UpdateCustomer(ownerId, owner);
         foreach (var vehicle in vehicles)
@@ -334,7 +333,7 @@ public static class InventoryEndpoints
             if (vehicleId == null)
             {
                 Db.Exec("INSERT INTO vehicle (registration_number) VALUES ('')");
-                vehicleId = Inserted();
+                vehicleId = Db.LastId();
             }
             Db.Exec("UPDATE vehicle SET registration_number = @p1, number_plate = @p2, model_number = @p3, vehicle_type = @p4, installation_date = @p5 WHERE vehicle_id = @p0",
                 vehicleId, vehicle["VehicleRegistrationNumber"].Trim().ToUpperInvariant(), vehicle["VehicleNumberPlate"].Trim(), vehicle["VehicleModelNumber"], vehicle["VehicleType"], vehicle["InstallationDate"]);
@@ -343,7 +342,7 @@ public static class InventoryEndpoints
             if (customerId == null && vehicle["CustomerCustomerName"].Trim() != "")
             {
                 Db.Exec("INSERT INTO customer (customer_name) VALUES ('')");
-                customerId = Inserted();
+                customerId = Db.LastId();
             }
             if (customerId != null && customerId != ownerId && vehicle["CustomerCustomerName"].Trim() != "")
                 UpdateCustomer(customerId, vehicle);

@@ -124,6 +124,14 @@ public static class Routes
     }
 }
 
+/// <summary>The plain answers: a Status with its Message.</summary>
+public static class Answers
+{
+    public static object Answer(string status, string message) => new { Status = status, Message = message };
+
+    public static object Fail(string message) => Answer("0", message);
+}
+
 /// <summary>The scratch database; its own SQL takes values as parameters.</summary>
 public static class Db
 {
@@ -171,6 +179,13 @@ public static class Db
         using var command = Command(sql, args);
         return command.ExecuteNonQuery();
     }
+
+    /// <summary>Inserts one row: the columns named, the values in the same order.</summary>
+    public static int Insert(string table, IEnumerable<string> columns, object[] values, string verb = "INSERT") =>
+        Exec(verb + " INTO " + table + " (" + string.Join(", ", columns) + ") VALUES (" + string.Join(", ", values.Select((_, i) => "@p" + i)) + ")", values);
+
+    /// <summary>The id of the row the last insert made.</summary>
+    public static long LastId() => (long)Scalar("SELECT last_insert_rowid()");
 
     public static object Scalar(string sql, params object[] args)
     {

@@ -42,9 +42,14 @@ public static class TicketEndpoints
             "SELECT id AS Id, name AS Name, alias AS Alias, tagging AS Tagging, sla_time AS SlaTime, archieve AS Archieve FROM route ORDER BY name"));
     }
 
-    /// <summary>The sortable form of a time sent as text (dd-MMM-yyyy HH:mm:ss and the like).</summary>
-    public static string Iso(string text) =>
-        DateTime.TryParse(text, CultureInfo.InvariantCulture, DateTimeStyles.None, out var time) ? time.ToString("yyyy-MM-dd HH:mm:ss") : DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+    /// <summary>The sortable form of a time sent as text (dd-MMM-yyyy HH:mm:ss and the like), or null when it is not a time.</summary>
+    public static string Sortable(string text) =>
+        DateTime.TryParse(text, CultureInfo.InvariantCulture, DateTimeStyles.None, out var time) ? time.ToString("yyyy-MM-dd HH:mm:ss") : null;
+
+    /// <summary>The sortable form of a time sent as text, or of now when it is not a time.</summary>
+    public static string Iso(string text) => Sortable(text) ?? DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+
+    public static bool IsClosed(long ticketId) => Db.Scalar("SELECT ClosedAt FROM ticket WHERE TicketId = @p0", ticketId) is string;
 
     /// <summary>The internal id of a ticket given by id or by its number (alias).</summary>
     public static long? Find(string ticket) => Db.Scalar(
@@ -65,8 +70,8 @@ public static class TicketEndpoints
                 return new { Status = "0", Message = required + " is required" };
         var fields = Fields.Where(f => f != "EngineNumber" || eps).ToArray();
         var values = fields.Select(f => (object)Value(req, f)).Concat(new object[] { Iso(req["CreationTime"]), eps ? 1 : 0 }).ToArray();
-        Db.Exec("INSERT INTO ticket (" + string.Join(", ", fields) + ", CreatedAt, IsEPS) VALUES (" + string.Join(", ", values.Select((_, i) => "@p" + i)) + ")", values);
-        var id = (long)Db.Scalar("SELECT last_insert_rowid()");
+        Db.Insert("ticket", fields.Append("CreatedAt").Append("IsEPS"), values);
+        var id = Db.LastId();
         var alias = "TICKETID-" + (eps ? "P" : "") + id.ToString("D6");
         Db.Exec("UPDATE ticket SET TicketIdAlias = @p0 WHERE TicketId = @p1", alias, id);
         AddActivity(id, req.Long("TicketStatus") ?? 1, req["Description"], req["LastModifiedBy"], req["CreationTime"]);
@@ -80,7 +85,7 @@ public static class TicketEndpoints
         var id = Find(req["TicketId"]) ?? Find(req["TicketIdAlias"]);
         if (id == null)
             return new { Status = "2", Message = "Ticket " + req["TicketId"] + " not found" };
-        if (Db.Scalar("SELECT ClosedAt FROM ticket WHERE TicketId = @p0", id) is string)
+        if (IsClosed(id.Value))
             return new { Status = "5", Message = "Ticket " + req["TicketIdAlias"] + " is already closed" };
         var assignee = Db.Scalar("SELECT AssignedToUserId FROM ticket WHERE TicketId = @p0", id) as string;
         // The dealer side (the caller that sends no TicketPrevStatusAliasId) sends empty the fields its page has no value for: those keep what the ticket holds.

@@ -1,5 +1,3 @@
-using System.Globalization;
-
 namespace BackEnd;
 
 /// <summary>
@@ -50,7 +48,7 @@ public static class TrackingEndpoints
 
     /// <summary>The sortable form of a sent date, or the given bound when there is none.</summary>
     private static string Time(string text, string otherwise) =>
-        DateTime.TryParse(text, CultureInfo.InvariantCulture, DateTimeStyles.None, out var time) ? time.ToString("yyyy-MM-dd HH:mm:ss") : otherwise;
+        TicketEndpoints.Sortable(text) ?? otherwise;
 
     /// <summary>Called by a ticket update: the van position it sends becomes a point of the van's device.</summary>
     public static void Record(Req req, long ticketId) => Db.Exec(

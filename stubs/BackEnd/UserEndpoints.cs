@@ -90,10 +90,8 @@ public static class UserEndpoints
             return new { Status = "0", Message = "The user name is missing" };
         if (Exists(req["UserName"]))
             return new { Status = "2", Message = "The user name " + req["UserName"] + " already exists" };
-        Db.Exec("INSERT INTO app_user (" + string.Join(", ", ProfileColumns) + ", user_name, auth_engine_id) VALUES (" +
-            string.Join(", ", Enumerable.Range(0, ProfileColumns.Length + 2).Select(i => "@p" + i)) + ")",
-            Profile(req).Append(req["AuthEngineId"]).ToArray());
-        return new { Status = "1", Message = "User saved", UserId = Db.Scalar("SELECT last_insert_rowid()") };
+        Db.Insert("app_user", ProfileColumns.Append("user_name").Append("auth_engine_id"), Profile(req).Append(req["AuthEngineId"]).ToArray());
+        return new { Status = "1", Message = "User saved", UserId = Db.LastId() };
     }
 
     // Saves the profile as sent (a field left out, as RestSharp leaves out empty ones, is emptied), or deletes it when IsDeleted is true.
@@ -117,7 +115,7 @@ public static class UserEndpoints
                 return new { Status = "2", Message = "The user name " + req["UserName"] + " is missing or exists" };
             Db.Exec("INSERT INTO principal_dealer (dealer_name, organization_id, city, state, contact_no) VALUES (@p0, @p1, @p2, @p3, @p4)",
                 req["PrincipalDealerName"], org, req["DealerCity"], req["DealerState"], req["DealerContactNo"]);
-            code = "PD" + Db.Scalar("SELECT last_insert_rowid()");
+            code = "PD" + Db.LastId();
             Db.Exec("UPDATE principal_dealer SET dealer_id = @p0 WHERE id = last_insert_rowid()", code);
             Db.Exec("INSERT INTO app_user (auth_engine_id, user_name, first_name, last_name, designation, object_id, organization_id, city, state, time_zone_id) " +
                 "VALUES (@p0, @p0, @p1, '', @p2, @p3, @p4, @p5, @p6, @p7)",

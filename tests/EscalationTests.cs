@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using ClosedXML.Excel;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -61,8 +59,7 @@ namespace NORROFEN.Tests
                     new[] { "manager_name", "manager_level", "phones", "van_type", "notification_type" }.Select(k => (string)left[k]));
 
                 string download = web.PostText("Ticket/ManageEscalation_ExportToExcel", new Dictionary<string, string>());
-                var response = web.Get(download.TrimStart('/'));
-                using (var workbook = new XLWorkbook(new MemoryStream(response.Content.ReadAsByteArrayAsync().Result)))
+                using (var workbook = web.Workbook(download))
                 {
                     var sheet = workbook.Worksheet(1);
                     Assert.Equal("Manager Name", sheet.Cell(1, 2).GetString());

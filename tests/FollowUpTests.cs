@@ -17,16 +17,15 @@ namespace NORROFEN.Tests
     {
         private readonly string _id = Unique();
 
-        private static JObject Post(WebSession web, string path, Dictionary<string, string> form) => JObject.Parse(web.PostText(path, form));
 
         // A ticket for a vehicle registered with its owner and driver, assigned to van 1 of dealer S1001.
         private string Ticket(WebSession web, string variant = "LMD")
         {
             string mobile = Digits();
-            Post(web, "Ticket_CustomerInventory/Create", Form("VehicleRegistrationNumber", "UP32" + _id, "VehicleNumberPlate", "CH" + _id, "VehicleModelNumber", "M0909",
+            web.PostJson("Ticket_CustomerInventory/Create", Form("VehicleRegistrationNumber", "UP32" + _id, "VehicleNumberPlate", "CH" + _id, "VehicleModelNumber", "M0909",
                 "CustomerVehicleModelTagging", variant, "VehicleType", "Truck", "Engine_no", "E" + _id, "nature_of_problem_creation_eps", "Engine", "CustomerOwnerName", "Owner " + _id, "CustomerOwnerMobileNo1", Digits(), "CustomerOwnerState", "2",
                 "CustomerOwnerStateName", "Uttar Pradesh", "CustomerOwnerCity", "Lucknow", "CustomerCustomerName", "Driver " + _id, "CustomerMobileNumber1", mobile));
-            return (string)Post(web, "Ticket/TicketAdministration_CreateTicket", Form("TicketStatus", "1", "VehicleRegisterNumber", "UP32" + _id, "ChassisNo", "CH" + _id,
+            return (string)web.PostJson("Ticket/TicketAdministration_CreateTicket", Form("TicketStatus", "1", "VehicleRegisterNumber", "UP32" + _id, "ChassisNo", "CH" + _id,
                 "CustomerContactNo", mobile, "VehicleTagging", variant, "Description", "Stalled " + _id, "StateName", "Uttar Pradesh", "CityName", "Lucknow", "RouteId", "1",
                 "AssignedTo", "van", "AssignedToUserId", "1"))["NewTicketNumber"];
         }
@@ -43,7 +42,7 @@ namespace NORROFEN.Tests
             fields["AssignedTo"] = Regex.Match(form, "<option selected=\"selected\">(van|dealer)</option>").Groups[1].Value;
             for (int i = 0; i < changes.Length; i += 2)
                 fields[changes[i]] = changes[i + 1];
-            return Post(web, "Ticket/TicketAdministration_UpdateTicketOpenClose", fields);
+            return web.PostJson("Ticket/TicketAdministration_UpdateTicketOpenClose", fields);
         }
 
         private static string Details(WebSession web, string ticket, string status = "open") =>
@@ -55,12 +54,12 @@ namespace NORROFEN.Tests
             using (var web = WebSession.SignedIn())
             {
                 foreach (string n in new[] { "1", "2" })
-                    Assert.True((bool)Post(web, "Ticket/TicketAdministration_SaveTicket", Form("TicketStatus", "1", "VehicleRegisterNumber", "DR" + n + _id,
+                    Assert.True((bool)web.PostJson("Ticket/TicketAdministration_SaveTicket", Form("TicketStatus", "1", "VehicleRegisterNumber", "DR" + n + _id,
                         "CustomerContactNo", Digits(), "Description", "Draft " + n + " " + _id, "TollFreeeNoSource", "Radio"))["status"]);
                 string draft = Regex.Match(web.GetText("Ticket/DraftTickets"), "<td>(\\d+)</td><td>[^<]*</td><td>DR2" + _id + "</td>").Groups[1].Value;
                 Assert.Contains("DR2" + _id, web.GetText("Ticket/DeleteDraftTicket?DraftTicketId=" + draft + "&RegistrationNumber=DR2" + _id));
 
-                Assert.True((bool)Post(web, "Ticket/DraftTicketCancelReason", Form("DraftTicketId", draft, "RegistrationNumber", "DR2" + _id,
+                Assert.True((bool)web.PostJson("Ticket/DraftTicketCancelReason", Form("DraftTicketId", draft, "RegistrationNumber", "DR2" + _id,
                     "DraftTicketCancelReason", "Others", "OthersReason", "Fixed by the driver " + _id))["success"]);
                 string drafts = web.GetText("Ticket/DraftTickets");
                 Assert.Contains("DR1" + _id, drafts);
@@ -68,7 +67,7 @@ namespace NORROFEN.Tests
                 Assert.Contains("<td>Radio</td><td>Draft 2 " + _id + "</td><td>Others</td><td>Fixed by the driver " + _id + "</td>", web.GetText("Ticket/CancelledDraftTicket"));
 
                 string download = web.PostText("Report/DummyCancelledTicketsExportToExcel", Form());
-                using (var workbook = new XLWorkbook(new MemoryStream(web.Get(download.TrimStart('/')).Content.ReadAsByteArrayAsync().Result)))
+                using (var workbook = web.Workbook(download))
                 {
                     var sheet = workbook.Worksheet(1);
                     Assert.Equal("Ticket Cancel Reason", sheet.Cell(1, 10).GetString());
@@ -112,7 +111,7 @@ namespace NORROFEN.Tests
             {
                 string ticket = Ticket(web);
                 Assert.True((bool)Update(web, Activity(web, ticket), "TicketStatus", "3", "OtherRemarks", "Van at site " + _id)["success"]);
-                Assert.True((bool)Post(web, "Ticket/VanPunchedTime", Form("TicketIdAlias", ticket, "VanReachedTime", "14-Mar-2024 10:20:00"))["success"]);
+                Assert.True((bool)web.PostJson("Ticket/VanPunchedTime", Form("TicketIdAlias", ticket, "VanReachedTime", "14-Mar-2024 10:20:00"))["success"]);
                 Assert.True((bool)Update(web, Activity(web, ticket), "TicketStatus", "9", "OtherRemarks", "Closed " + _id, "TicketClosedReason", "Repaired on site")["success"]);
 
                 string activity = Activity(web, ticket, "close");
@@ -156,14 +155,14 @@ namespace NORROFEN.Tests
                     new KeyValuePair<string, string>("FeedBackEaseOfGettingCall", "4"), new KeyValuePair<string, string>("FeedBackOverAllExperience", "2"),
                 };
                 Assert.Contains("\"status\":true", web.PostText("Ticket/TicketAdministration_CreateFeedback", new FormUrlEncodedContent(feedback)));
-                Assert.True((bool)Post(web, "Ticket/TicketAdministration_SubmitReason", Form("TicketId", ticket, "ReasonMoreThan24Hrs", "Spare part delay"))["status"]);
+                Assert.True((bool)web.PostJson("Ticket/TicketAdministration_SubmitReason", Form("TicketId", ticket, "ReasonMoreThan24Hrs", "Spare part delay"))["status"]);
 
                 Assert.Contains("call status Call connected; suggestions More vans on highways,Faster call pickup; complaints Engine,Tyre; reason beyond 24 h Spare part delay; ratings 4, , , , , 2",
                     Regex.Replace(web.GetText("Ticket/TicketAdministration_Feedback" + query), "\\s+", " "));
                 Assert.Equal(new[] { "Faster call pickup", "More vans on highways", "Engine", "Tyre" },
                     Regex.Matches(web.GetText("Ticket/TicketAdministration_EditFeedback" + query), "<option selected=\"selected\" value=\"([^\"]+)\"").Cast<Match>().Select(m => m.Groups[1].Value));
 
-                Assert.True((bool)Post(web, "Ticket/TicketAdministration_CreateCustomerFeedback", Form("TicketId", ticket, "IsCustomerSatisfied", "false", "SelectedOption", "Not satisfied", "SelectedReason", "Was the van late?"))["success"]);
+                Assert.True((bool)web.PostJson("Ticket/TicketAdministration_CreateCustomerFeedback", Form("TicketId", ticket, "IsCustomerSatisfied", "false", "SelectedOption", "Not satisfied", "SelectedReason", "Was the van late?"))["success"]);
                 string customer = web.GetText("Ticket/TicketAdministration_FeedbackNew" + query + "&isFeedBackDetails=yes");
                 Assert.Contains("<span id=\"selected\">Not satisfied</span>", customer);
                 Assert.Contains("<td>admin</td><td>False</td><td>Not satisfied</td><td>Was the van late?</td>", customer);
@@ -215,15 +214,15 @@ namespace NORROFEN.Tests
                 JObject closed = Update(web, Activity(web, ticket, "close"), "TicketStatus", "4", "OtherRemarks", "Again");
                 Assert.False((bool)closed["success"]);
                 Assert.Equal("Ticket " + ticket + " is already closed", (string)closed["Message"]);
-                JObject punched = Post(web, "Ticket/VanPunchedTime", Form("TicketIdAlias", ticket, "VanReachedTime", "14-Mar-2024 10:20:00"));
+                JObject punched = web.PostJson("Ticket/VanPunchedTime", Form("TicketIdAlias", ticket, "VanReachedTime", "14-Mar-2024 10:20:00"));
                 Assert.Equal(new[] { "False", "Ticket " + ticket + " is already closed" }, new[] { (string)punched["success"], (string)punched["message"] });
 
-                Post(web, "Ticket/TicketAdministration_SaveTicket", Form("TicketStatus", "1", "VehicleRegisterNumber", "NR" + _id));
+                web.PostJson("Ticket/TicketAdministration_SaveTicket", Form("TicketStatus", "1", "VehicleRegisterNumber", "NR" + _id));
                 string draft = Regex.Match(web.GetText("Ticket/DraftTickets"), "<td>(\\d+)</td><td>[^<]*</td><td>NR" + _id + "</td>").Groups[1].Value;
                 foreach (string reason in new[] { "", "Others" })
-                    Assert.Equal("A cancel reason is required", (string)Post(web, "Ticket/DraftTicketCancelReason", Form("DraftTicketId", draft, "DraftTicketCancelReason", reason))["retObj"]["Message"]);
+                    Assert.Equal("A cancel reason is required", (string)web.PostJson("Ticket/DraftTicketCancelReason", Form("DraftTicketId", draft, "DraftTicketCancelReason", reason))["retObj"]["Message"]);
                 Assert.Contains("NR" + _id, web.GetText("Ticket/DraftTickets"));
-                Assert.False((bool)Post(web, "Ticket/TicketAdministration_SubmitReason", Form("TicketId", ticket, "ReasonMoreThan24Hrs", ""))["status"]);
+                Assert.False((bool)web.PostJson("Ticket/TicketAdministration_SubmitReason", Form("TicketId", ticket, "ReasonMoreThan24Hrs", ""))["status"]);
 
                 Assert.StartsWith("Missing required column(s)", web.PostText("Ticket/BulkUploadPreClosure", Workbook(
                     new[] { "Chassis", "Reg No", "VALRETRA KAM Manager", "Contact No.", "Fleet Manager Name", "Fleet Manager Number" }, new[] { "X" + _id, "R", "K", "1", "F", "2" })));

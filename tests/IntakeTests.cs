@@ -11,20 +11,19 @@ namespace NORROFEN.Tests
     // J01-J05: ticket intake (history search, vehicle identification, customer registration, ticket creation, nearest vans).
     public class IntakeTests
     {
-        private static JObject Post(WebSession web, string path, Dictionary<string, string> form) => JObject.Parse(web.PostText(path, form));
 
         private static JToken Get(WebSession web, string path) => JToken.Parse(web.GetText(path));
 
         // The customer registration form: a vehicle of model M3718 with its owner and its customer.
         private static JObject Register(WebSession web, string registration, string chassis, string owner, string ownerMobile, string customer, string mobile) =>
-            Post(web, "Ticket_CustomerInventory/Create", Form("VehicleRegistrationNumber", registration, "VehicleNumberPlate", chassis, "VehicleModelNumber", "M3718",
+            web.PostJson("Ticket_CustomerInventory/Create", Form("VehicleRegistrationNumber", registration, "VehicleNumberPlate", chassis, "VehicleModelNumber", "M3718",
                 "CustomerVehicleModelTagging", "HD Truck", "VehicleType", "Truck", "Engine_no", "E" + chassis, "nature_of_problem_creation_eps", "Engine",
                 "CustomerOwnerName", owner, "CustomerOwnerMobileNo1", ownerMobile, "CustomerOwnerState", "3", "CustomerOwnerStateName", "Maharashtra", "CustomerOwnerCity", "Pune",
                 "CustomerCustomerName", customer, "CustomerMobileNumber1", mobile, "CustomerStateName", "Maharashtra", "CustomerCity", "Pune", "CustomerType", "Driver"));
 
         // The ticket form of the history page.
         private static JObject Ticket(WebSession web, string registration, string mobile, string assignedTo, string assignee, string path = "TicketAdministration_CreateTicket") =>
-            Post(web, "Ticket/" + path, Form("TicketStatus", "1", "VehicleRegisterNumber", registration, "ChassisNo", "C" + registration, "CustomerContactNo", mobile,
+            web.PostJson("Ticket/" + path, Form("TicketStatus", "1", "VehicleRegisterNumber", registration, "ChassisNo", "C" + registration, "CustomerContactNo", mobile,
                 "Description", "Overheating " + registration, "StateName", "Maharashtra", "CityName", "Pune", "RouteId", "2", "BreakdownLattitude", "18.6", "BreakdownLongitude", "73.9",
                 "AssignedTo", assignedTo, "AssignedToUserId", assignee));
 
@@ -65,7 +64,7 @@ namespace NORROFEN.Tests
                 Assert.Equal("KA01" + id, (string)Get(web, "Ticket_CustomerInventory/GetOwnerDetailsBasedOnMobilenNo?RegistrationNo=&OwnerMobileNo=" + ownerMobile)["flag"].Single()["VehicleRegistrationNumber"]);
 
                 // An EPS vehicle is registered under its engine number, which the engine search (and the chassis search of an EPS ticket) finds.
-                Assert.True((bool)Post(web, "Ticket_CustomerInventory/Create", Form("VehicleRegistrationNumber", "EN" + id, "VehicleNumberPlate", "EN" + id, "VehicleModelNumber", "EPS",
+                Assert.True((bool)web.PostJson("Ticket_CustomerInventory/Create", Form("VehicleRegistrationNumber", "EN" + id, "VehicleNumberPlate", "EN" + id, "VehicleModelNumber", "EPS",
                     "VehicleType", "EPS", "CustomerVehicleModelTagging", "EPS", "Engine_no", "EN" + id, "nature_of_problem_creation_eps", "Pump", "CustomerOwnerName", "Farm " + id,
                     "CustomerOwnerMobileNo1", Digits(), "CustomerOwnerState", "3", "CustomerOwnerCity", "Pune", "CustomerCustomerName", "Operator", "CustomerMobileNumber1", Digits()))["Flag"]);
                 Assert.Equal("EN" + id, (string)Get(web, "Ticket/GetEngineNoByEOSApiSearch?chassisBySearch=N" + id).Single()["EngineNo"]);
@@ -82,7 +81,7 @@ namespace NORROFEN.Tests
             {
                 JObject added = Register(web, "GJ-05 " + id, "C" + id, "Owner " + id, Digits(), "Driver " + id, mobile);
                 Assert.Equal(new object[] { true, "GJ05" + id }, new object[] { (bool)added["Flag"], (string)added["VRegistrationNo"] });
-                Assert.True((bool)Post(web, "Ticket_CustomerInventory/CreateNewCustomerForExistingVehicle", Form("VehicleRegistrationNumber", "GJ05" + id, "selection", "radio_registration",
+                Assert.True((bool)web.PostJson("Ticket_CustomerInventory/CreateNewCustomerForExistingVehicle", Form("VehicleRegistrationNumber", "GJ05" + id, "selection", "radio_registration",
                     "CustomerCustomerName", "Second " + id, "CustomerMobileNumber1", Digits()))["Flag"]);
                 var names = Get(web, "Ticket_CustomerInventory/ShowCustomerList?VRegistrationNo=GJ05" + id)["List"].Select(i => (string)i["Text"]);
                 Assert.Equal(new[] { "Driver " + id, "Second " + id }, names);
@@ -90,7 +89,7 @@ namespace NORROFEN.Tests
 
                 string customer = Regex.Match(History(web, "mobileNo=" + mobile), "<td>Driver " + id + "</td>.*?name=\"CustomerId\" value=\"(\\d+)\"",
                     RegexOptions.Singleline).Groups[1].Value;
-                Assert.True((bool)Post(web, "Ticket_CustomerInventory/UpdateCustomer", Form("CustomerId", customer, "CustomerType", "Fleet manager", "RegistrationNo", "GJ05" + id))["Flag"]);
+                Assert.True((bool)web.PostJson("Ticket_CustomerInventory/UpdateCustomer", Form("CustomerId", customer, "CustomerType", "Fleet manager", "RegistrationNo", "GJ05" + id))["Flag"]);
                 Assert.Contains("name=\"CustomerType\" value=\"Fleet manager\"", History(web, "mobileNo=" + mobile));
             }
         }
@@ -128,7 +127,7 @@ namespace NORROFEN.Tests
                     form[van + "VanDefaultLatitude"] = vans[i][1];
                     form[van + "VanDefaultLongitude"] = vans[i][2];
                 }
-                Assert.True((bool)Post(web, "Inventory/SaveManageFleet", form)["success"]);
+                Assert.True((bool)web.PostJson("Inventory/SaveManageFleet", form)["success"]);
 
                 string query = "StateName=" + Uri.EscapeDataString(state) + "&BreakdownLattitude=10.45&BreakdownLongitude=10.45&limit=";
                 var nearest = Get(web, "Ticket/GetAllNearestVansDealers?" + query)["lstDealers"];
@@ -160,7 +159,7 @@ namespace NORROFEN.Tests
 
                 Assert.True((bool)Register(web, "MP04" + id, "C" + id, "Owner " + id, Digits(), "Driver " + id, mobile)["Flag"]);
                 Assert.Equal("The Registration No. MP04" + id + " is already Exist", (string)Register(web, "MP04" + id, "C" + id, "Owner " + id, Digits(), "Driver", Digits())["Message"]);
-                Assert.Equal("The customer with mobile no. " + mobile + " is already on vehicle MP04" + id, (string)Post(web, "Ticket_CustomerInventory/CreateNewCustomerForExistingVehicle",
+                Assert.Equal("The customer with mobile no. " + mobile + " is already on vehicle MP04" + id, (string)web.PostJson("Ticket_CustomerInventory/CreateNewCustomerForExistingVehicle",
                     Form("VehicleRegistrationNumber", "MP04" + id, "CustomerCustomerName", "Again", "CustomerMobileNumber1", mobile))["Message"]);
             }
         }
@@ -177,7 +176,7 @@ namespace NORROFEN.Tests
                 Assert.Equal("0", (string)Get(web, "Ticket_CustomerInventory/GetVehicleDetailsBasedOnRegistrationNoThirdParty?RegistrationNo=" + reg)["status"]);
                 Assert.Equal("0", (string)Get(web, "Ticket_CustomerInventory/GetChassisNo?RegistrationNo=" + reg)["status"]);
                 Assert.Empty(Get(web, "Ticket_CustomerInventory/GetOwnerDetailsBasedOnMobilenNo?RegistrationNo=" + reg + "&OwnerMobileNo=")["flag"]);
-                JObject refused = Post(web, "Ticket_CustomerInventory/CreateNewCustomerForExistingVehicle", Form("VehicleRegistrationNumber", reg, "CustomerCustomerName", "Nobody", "CustomerMobileNumber1", Digits()));
+                JObject refused = web.PostJson("Ticket_CustomerInventory/CreateNewCustomerForExistingVehicle", Form("VehicleRegistrationNumber", reg, "CustomerCustomerName", "Nobody", "CustomerMobileNumber1", Digits()));
                 Assert.Equal(new object[] { false, "Vehicle " + reg + " not found" }, new object[] { (bool)refused["Flag"], (string)refused["Message"] });
             }
         }

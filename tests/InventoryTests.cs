@@ -22,7 +22,7 @@ namespace NORROFEN.Tests
             return form;
         }
 
-        private static JObject Post(WebSession web, string action, Dictionary<string, string> form) => JObject.Parse(web.PostText("Inventory/" + action, form));
+        private static JObject Post(WebSession web, string action, Dictionary<string, string> form) => web.PostJson("Inventory/" + action, form);
 
         [Fact]
         public void Reason_and_vehicle_model_added_are_listed()

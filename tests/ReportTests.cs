@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
-using ClosedXML.Excel;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -28,7 +26,7 @@ namespace NORROFEN.Tests
         private static string[] ExportedTickets(WebSession web, string action, Dictionary<string, string> form)
         {
             string download = web.PostText("Report/" + action, form);
-            using (var workbook = new XLWorkbook(new MemoryStream(web.Get(download.TrimStart('/')).Content.ReadAsByteArrayAsync().Result)))
+            using (var workbook = web.Workbook(download))
                 return workbook.Worksheet(1).RowsUsed().Skip(1).Select(r => r.Cell(1).GetString()).ToArray();
         }
 

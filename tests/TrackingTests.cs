@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.IO;
 using System.Linq;
 using ClosedXML.Excel;
 using Newtonsoft.Json.Linq;
@@ -41,7 +40,7 @@ namespace NORROFEN.Tests
         private static XLWorkbook Download(WebSession web, string path, Dictionary<string, string> form)
         {
             string download = web.PostText(path, form);
-            return new XLWorkbook(new MemoryStream(web.Get(download.TrimStart('/')).Content.ReadAsByteArrayAsync().Result));
+            return web.Workbook(download);
         }
 
         private static string[] Aliases(JToken list, string alias1, string alias2) =>

@@ -18,7 +18,7 @@ namespace NORROFEN.Tests
 
         private static JObject PostJson(WebSession web, string action, Dictionary<string, string> form)
         {
-            return JObject.Parse(web.PostText("UserInventory/" + action, form));
+            return web.PostJson("UserInventory/" + action, form);
         }
 
         private static JObject AddUser(WebSession web, string userName, string designation)

@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Net;
 using System.Net.Http;
+using ClosedXML.Excel;
+using Newtonsoft.Json.Linq;
 
 namespace NORROFEN.Tests
 {
@@ -53,6 +55,17 @@ namespace NORROFEN.Tests
         public string PostText(string path, HttpContent content)
         {
             return _client.PostAsync(path, content).Result.Content.ReadAsStringAsync().Result;
+        }
+
+        public JObject PostJson(string path, IDictionary<string, string> form)
+        {
+            return JObject.Parse(PostText(path, form));
+        }
+
+        // The workbook an export wrote, downloaded from the path the export answered.
+        public XLWorkbook Workbook(string download)
+        {
+            return new XLWorkbook(new System.IO.MemoryStream(Get(download.TrimStart('/')).Content.ReadAsByteArrayAsync().Result));
         }
 
         public void Dispose()

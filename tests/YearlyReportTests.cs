@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Net;
 using System.Text.RegularExpressions;
-using ClosedXML.Excel;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -29,7 +27,7 @@ namespace NORROFEN.Tests
         // The sheets of a written workbook, as Tables gives a page's tables.
         private static List<List<string[]>> Sheets(WebSession web, string download)
         {
-            using (var book = new XLWorkbook(new MemoryStream(web.Get(download.TrimStart('/')).Content.ReadAsByteArrayAsync().Result)))
+            using (var book = web.Workbook(download))
                 return book.Worksheets.Select(s => s.RowsUsed().Select(r => Enumerable.Range(1, s.LastColumnUsed().ColumnNumber()).Select(c => r.Cell(c).GetString()).ToArray()).ToList()).ToList();
         }
 

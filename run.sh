@@ -91,7 +91,7 @@ case "${1:-}" in
         build
         start
         trap 'stop; exit 0' INT TERM
-        echo "NORROFEN is at http://127.0.0.1:$WEB_PORT/  (sign in as admin / Admin@123; Ctrl-C stops it)"
+        echo "NORROFEN is at http://127.0.0.1:$WEB_PORT/  (sign in as admin@example.com / Admin@123; Ctrl-C stops it)"
         while true; do sleep 1; done
         ;;
 esac

@@ -17,7 +17,7 @@ namespace NORROFEN.Tests
             {
                 { "organization_id", "3" }, { "manager_name", manager }, { "manager_level", "L1" }, { "StateName", "Maharashtra" },
                 { "city", "Pune" }, { "dealer_name", dealerSCode }, { "emails", "m@example.com" }, { "EmailType", "Email" },
-                { "phones", phone }, { "VehicleTaggingList", "HD Bus" }, { "alarm_age", "30" },
+                { "phones", phone }, { "VehicleTaggingList", "HD Bus,LMD" }, { "alarm_age", "30" },
             });
             Assert.Contains("\"status\":true", answer);
         }
@@ -45,7 +45,11 @@ namespace NORROFEN.Tests
                 Assert.Equal(0, (int)Page(web, "manager_name~contains~" + _tag + "~and~dealer_name~eq~'Central Motors'")["Total"]);
 
                 string id = (string)first["Data"].Single()["id"];
-                Assert.Contains("First " + _tag, web.GetText("Ticket/EditEscalation?escalationId=" + id));
+                string form = web.GetText("Ticket/EditEscalation?escalationId=" + id);
+                Assert.Contains("First " + _tag, form);
+                Assert.Contains("name=\"VehicleTaggingList\" value=\"HD Bus,LMD\"", form);
+                Assert.Contains("value=\"Email\" checked=\"checked\"", form);
+                Assert.Matches(": (\\d+) levels(?s:.)*name=\"total\" value=\"\\1\"", web.GetText("Ticket/ManageEscalation_Details?stateId=3"));
                 Assert.Contains("\"status\":true", web.PostText("Ticket/UpdateEscalation", new Dictionary<string, string>
                 {
                     { "id", id }, { "organization_id", "3" }, { "oldContactNo", "91" + _tag }, { "manager_name", "Edited " + _tag },

@@ -115,7 +115,7 @@ namespace NORROFEN.Tests
                 Assert.True((bool)Update(web, Activity(web, ticket), "TicketStatus", "9", "OtherRemarks", "Closed " + _id, "TicketClosedReason", "Repaired on site")["success"]);
 
                 string activity = Activity(web, ticket, "close");
-                Assert.Matches("(?s)<td>Van Reached</td><td>[^<]*</td><td>admin</td><td>Van at site " + _id + "</td>.*<td>Closed</td><td>[^<]*</td><td>admin</td><td>Closed " + _id + "</td>", activity);
+                Assert.Matches("(?s)<td>Van Reached</td><td>[^<]*</td><td>" + Regex.Escape(WebSession.AdminName) + "</td><td>Van at site " + _id + "</td>.*<td>Closed</td><td>[^<]*</td><td>" + Regex.Escape(WebSession.AdminName) + "</td><td>Closed " + _id + "</td>", activity);
                 Assert.Contains("closed as Repaired on site", activity);
                 string details = Details(web, ticket, "close");
                 Assert.Contains("<td>14-Mar-2024 10:20:00</td>", details);
@@ -165,7 +165,7 @@ namespace NORROFEN.Tests
                 Assert.True((bool)web.PostJson("Ticket/TicketAdministration_CreateCustomerFeedback", Form("TicketId", ticket, "IsCustomerSatisfied", "false", "SelectedOption", "Not satisfied", "SelectedReason", "Was the van late?"))["success"]);
                 string customer = web.GetText("Ticket/TicketAdministration_FeedbackNew" + query + "&isFeedBackDetails=yes");
                 Assert.Contains("<span id=\"selected\">Not satisfied</span>", customer);
-                Assert.Contains("<td>admin</td><td>False</td><td>Not satisfied</td><td>Was the van late?</td>", customer);
+                Assert.Contains("<td>" + WebSession.AdminName + "</td><td>False</td><td>Not satisfied</td><td>Was the van late?</td>", customer);
             }
         }
 

@@ -99,12 +99,13 @@ namespace NORROFEN.Tests
 
                 Assert.True((bool)Post(web, "SaveManageFleet", Dealer("S" + id, "Deccan Motors " + id, true,
                     "VanId=" + vanIds[0] + "&VanAlias=V1&VanRegistrationNo=A" + id + "&ServiceEngineerName=Raj&ServiceEngineerApplicationLicenseKey=L" + id,
-                    "VanId=" + vanIds[1] + "&VanAlias=V2b&VanRegistrationNo=B" + id + "&VanCity=Mumbai"))["success"]);
+                    "VanId=" + vanIds[1] + "&VanAlias=V2b&VanRegistrationNo=B" + id + "&VanCity=Mumbai&VanIsVisitedInterState=true"))["success"]);
                 Assert.Contains("<td>S" + id + "</td><td>Deccan Motors " + id + "</td>", web.GetText("Inventory/GetDealerList?sStateIdNo=3&sCityIdNo=6"));
                 Assert.DoesNotContain("S" + id, web.GetText("Inventory/GetDealerList?sStateIdNo=3&sCityIdNo=5"));
                 form = web.GetText("Inventory/AddOrEditFleet?sDealerId=S" + id);
                 Assert.Contains("name=\"VanList[1].VanAlias\" value=\"V2b\"", form);
                 Assert.Contains("name=\"VanList[1].VanCity\" value=\"Mumbai\"", form);
+                Assert.Contains("&amp;VanIsVisitedInterState=True\"", form);
 
                 Assert.Equal("L" + id + " is released.", (string)Post(web, "ReleaseIMEI?IMEI=L" + id, Form())["status"]);
                 Assert.DoesNotContain("L" + id, web.GetText("Inventory/AddOrEditFleet?sDealerId=S" + id));
@@ -161,11 +162,16 @@ namespace NORROFEN.Tests
             string id = Unique();
             using (var web = WebSession.SignedIn())
             {
-                JObject saved = Post(web, "ManageOwner_SaveOwner", Owner("", "Owner " + id + " 00", Digits(), "VehicleRegistrationNumber=gj05" + id + "&VehicleNumberPlate=C" + id + "&VehicleModelNumber=M3718"));
+                var add = Owner("", "Owner " + id + " 00", Digits(), "VehicleRegistrationNumber=gj05" + id + "&VehicleNumberPlate=C" + id + "&VehicleModelNumber=M3718&CustomerCustomerName=Driver " + id + "&IsKamUser=true");
+                add["IsKamUser"] = "true";
+                JObject saved = Post(web, "ManageOwner_SaveOwner", add);
                 string owner = (string)saved["CustomerId"];
                 string details = web.GetText("Inventory/ManageOwner_GetOwnerDetails?CustId=" + owner);
                 Assert.Contains("value=\"GJ05" + id + "\"", details);
                 Assert.Contains("<td>Hauler 3718</td><td>HD Truck</td>", details);
+                Assert.Matches("<input checked=\"checked\"[^>]* name=\"IsKamUser\"", details);
+                Assert.Contains("name=\"plsVechileList[0].CustomerCustomerName\" value=\"Driver " + id + "\"", details);
+                Assert.Contains("name=\"plsVechileList[0].IsKamUser\" value=\"true\" checked=\"checked\"", details);
                 string vehicle = Regex.Match(details, "plsVechileList\\[0\\]\\.VehicleId\" value=\"(\\d+)\"").Groups[1].Value;
 
                 for (int i = 1; i <= 20; i++)

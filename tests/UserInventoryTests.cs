@@ -25,7 +25,7 @@ namespace NORROFEN.Tests
         {
             return PostJson(web, "ManageUserInventory_AddValretraUser", new Dictionary<string, string> {
                 { "UserName", userName }, { "Password", Password }, { "FirstName", "Kavita" }, { "Designation", designation }, { "OrganizationId", "2" },
-                { "StateName", "Uttar Pradesh" }, { "City", "Lucknow" }, { "Language", "Hindi" }, { "VehicleTagging", "HD Bus,LMD" } });
+                { "StateName", "Uttar Pradesh" }, { "City", "Lucknow" }, { "Region", "Awadh" }, { "Language", "Hindi" }, { "VehicleTagging", "HD Bus,LMD" } });
         }
 
         // The page that signing in leads to: home with the role, or the login form with its message.
@@ -50,6 +50,7 @@ namespace NORROFEN.Tests
                 Assert.Contains("<option selected=\"selected\">Uttar Pradesh</option>", form);
                 Assert.Contains("<option selected=\"selected\">Lucknow</option>", form);
                 Assert.Contains("<option selected=\"selected\">LMD</option>", form);
+                Assert.Contains("name=\"Region\" value=\"Awadh\"", form);
 
                 JObject saved = PostJson(web, "ManageUserInventory_EditValretraUser", new Dictionary<string, string> {
                     { "UserName", name }, { "FirstName", "Kavita Rao" }, { "Designation", "Supervisor" }, { "OrganizationId", "4" }, { "StateName", "Karnataka" },
@@ -77,7 +78,9 @@ namespace NORROFEN.Tests
                 Assert.Contains("<td>" + name + "</td><td>Western</td><td>Dealer</td><td>S2001</td><td>West Zone</td>", web.GetText("UserInventory/ManageUserInventory_GetUserList?userType=dealer"));
                 Assert.DoesNotContain("value=\"S2001\"", web.GetText("UserInventory/ManageDealerInventory_AddDealer"));
                 Assert.Contains("<td id=\"userrole\">Dealer</td>", SignIn(name, Password));
-                Assert.Contains("<td>MH12CD2001</td>", web.GetText("UserInventory/ManageUserInventory_GetDealerUserDetails?dealerId=S2001"));
+                string dealer = web.GetText("UserInventory/ManageUserInventory_GetDealerUserDetails?dealerId=S2001");
+                Assert.Contains("<td>MH12CD2001</td>", dealer);
+                Assert.Contains("<th>Organization</th><td>West Zone</td>", dealer);
 
                 JObject deleted = PostJson(web, "ManageDealerInventory_DeleteDealer", new Dictionary<string, string> {
                     { "UserName", name }, { "ObjectId", "S2001" }, { "OrganizationId", "3" }, { "IsDeleted", "true" } });
@@ -127,7 +130,7 @@ namespace NORROFEN.Tests
             string name = NewName("agent");
             using (var web = WebSession.SignedIn())
             {
-                JObject refused = AddUser(web, "ADMIN", "KAM");
+                JObject refused = AddUser(web, WebSession.AdminName.ToUpperInvariant(), "KAM");
                 Assert.False((bool)refused["Success"]);
                 Assert.Equal("This user name already exists.", (string)refused["ErrorMessage"]);
 
@@ -161,6 +164,10 @@ namespace NORROFEN.Tests
                 Assert.True((bool)PostJson(web, "ManageDealerInventory_ResetDealerPwd", reset)["Success"]);
                 Assert.Contains("<p id=\"message\">Invalid user name or password.</p>", SignIn(name, Password));
                 Assert.Contains("<td id=\"userrole\">Supervisor</td>", SignIn(name, "Changed@456"));
+
+                var admin = new Dictionary<string, string> { { "UserName", WebSession.AdminName }, { "ResetNewPassword", WebSession.AdminPassword } };
+                Assert.True((bool)PostJson(web, "ManageDealerInventory_UnlockUser", admin)["Success"]);
+                Assert.True((bool)PostJson(web, "ManageDealerInventory_ResetDealerPwd", admin)["Success"]);
 
                 reset["UserName"] = NewName("nobody");
                 Assert.False((bool)PostJson(web, "ManageDealerInventory_ResetDealerPwd", reset)["Success"]);

@@ -14,7 +14,7 @@ namespace NORROFEN.Tests
     public class WebSession : IDisposable
     {
         public static readonly string BaseUrl = Environment.GetEnvironmentVariable("NORROFEN_URL") ?? "http://127.0.0.1:8080/";
-        public const string AdminName = "admin";
+        public const string AdminName = "admin@example.com";
         public const string AdminPassword = "Admin@123";
 
         private readonly HttpClient _client;

@@ -1283,6 +1283,7 @@ namespace NORROFEN.Controllers
                     ui.Language = m.Language;
                     ui.State = m.StateId;
                     ui.City = m.City;
+                    ui.Region = m.Region;
                     ui.VehicleTagging = m.VehicleTagging;
 
                     stateId = Convert.ToInt32(m.StateId);

@@ -238,7 +238,7 @@ namespace AuthService
             Store.ApplicationId = applicationId;
             foreach (string role in new[] { "Admin", "Dealer", "Viewer", "Call Centre Agent", "Supervisor", "KAM", "Fleet Manager" })
                 Store.Roles.Add(new RoleModel { RoleId = Guid.NewGuid(), RoleName = role, ApplicationId = applicationId });
-            Store.Accounts.Add(new Account { UserName = "admin", Password = "Admin@123", Email = "admin@example.com", ApplicationName = applicationName, Role = "Admin" });
+            Store.Accounts.Add(new Account { UserName = "admin@example.com", Password = "Admin@123", Email = "admin@example.com", ApplicationName = applicationName, Role = "Admin" });
 
             var userHost = new ServiceHost(typeof(UserService), new Uri("http://127.0.0.1:" + port + "/User.svc"));
             userHost.AddServiceEndpoint(typeof(IUser), new BasicHttpBinding(), "");

@@ -157,7 +157,8 @@ public static class InventoryEndpoints
 
     private static object DealerDetail(string dealerId)
     {
-        var dealer = Db.Query("SELECT " + DealerColumns + ", d.id AS Key FROM _dealer d WHERE d.dealer_id = @p0", dealerId).FirstOrDefault();
+        var dealer = Db.Query("SELECT " + DealerColumns + ", d.id AS Key, o.organization_name AS DealerOrganizationName FROM _dealer d " +
+            "LEFT JOIN organization_organization o ON o.id = d.organization_id WHERE d.dealer_id = @p0", dealerId).FirstOrDefault();
         if (dealer == null)
             return Fail("Dealer not found");
         dealer["VanList"] = Db.Query(

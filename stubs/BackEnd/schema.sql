@@ -134,7 +134,7 @@ CREATE TABLE app_user (user_id INTEGER PRIMARY KEY, auth_engine_id TEXT, user_na
  city TEXT, state TEXT, region TEXT, language TEXT, time_zone_id INTEGER, vehicle_tagging TEXT,
  is_deleted INTEGER NOT NULL DEFAULT 0);
 INSERT INTO app_user (auth_engine_id, user_name, first_name, last_name, designation, organization_id, city, state, region, language, time_zone_id)
- VALUES ('admin', 'admin', 'Administrator', '', 'Admin', 1, 'New Delhi', 'Delhi', 'North', 'English', 1);
+ VALUES ('admin@example.com', 'admin@example.com', 'Administrator', '', 'Admin', 1, 'New Delhi', 'Delhi', 'North', 'English', 1);
 
 -- Principal (group) dealers, each with a login of role Viewer, and the dealers under them.
 CREATE TABLE principal_dealer (id INTEGER PRIMARY KEY, dealer_id TEXT UNIQUE, dealer_name TEXT,
@@ -290,7 +290,7 @@ INSERT INTO kam_ticket (KamName, Description, CreationTime, CreatedAt, Breakdown
   'UP32KM0003', '9810033333', 'City Cabs', 'CHKM0003', 'LMD', 'Hindi', 'Warranty', 'Newspaper');
 -- Dealer side: whether a user may raise EPS tickets (Api/EPS); the administrator may.
 ALTER TABLE app_user ADD COLUMN eps_allowed INTEGER NOT NULL DEFAULT 0;
-UPDATE app_user SET eps_allowed = 1 WHERE user_name = 'admin';
+UPDATE app_user SET eps_allowed = 1 WHERE user_name = 'admin@example.com';
 -- Yearly, KAM and score reports
 -- The 23 biggest cities of the call centre's reach, which the EOS call count reports apart from the others.
 ALTER TABLE city ADD COLUMN top23 INTEGER NOT NULL DEFAULT 0;

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -131,6 +130,8 @@ namespace NORROFEN.Tests
             {
                 string ticket = Ticket(web);
                 Assert.True((bool)Update(web, Activity(web, ticket), "TicketStatus", "2", "AssignedToUserId", "3", "OtherRemarks", "Van 1 broke down " + _id)["success"]);
+                JObject unknown = Update(web, Activity(web, ticket), "TicketStatus", "2", "AssignedToUserId", "98765", "OtherRemarks", "No such van");
+                Assert.Equal(new object[] { false, "van 98765 not found" }, new object[] { (bool)unknown["success"], (string)unknown["Message"] });
                 Assert.Contains("<td id=\"assignee\">van V-PUN-1 (3), Pune", Details(web, ticket));
                 Assert.True((bool)Update(web, Activity(web, ticket), "TicketStatus", "2", "AssignedTo", "dealer", "AssignedToUserId", "S1001", "OtherRemarks", "Outside area " + _id)["success"]);
 
@@ -157,15 +158,18 @@ namespace NORROFEN.Tests
                 Assert.Contains("\"status\":true", web.PostText("Ticket/TicketAdministration_CreateFeedback", new FormUrlEncodedContent(feedback)));
                 Assert.True((bool)web.PostJson("Ticket/TicketAdministration_SubmitReason", Form("TicketId", ticket, "ReasonMoreThan24Hrs", "Spare part delay"))["status"]);
 
+                string call = web.GetText("Ticket/TicketAdministration_Feedback" + query);
                 Assert.Contains("call status Call connected; suggestions More vans on highways,Faster call pickup; complaints Engine,Tyre; reason beyond 24 h Spare part delay; ratings 4, , , , , 2",
-                    Regex.Replace(web.GetText("Ticket/TicketAdministration_Feedback" + query), "\\s+", " "));
+                    Regex.Replace(call, "\\s+", " "));
+                Assert.Equal(new[] { "admin", "" }, Regex.Matches(call, "<td>([^<]*)</td><td>Call connected</td>").Cast<Match>().Select(m => m.Groups[1].Value));
                 Assert.Equal(new[] { "Faster call pickup", "More vans on highways", "Engine", "Tyre" },
                     Regex.Matches(web.GetText("Ticket/TicketAdministration_EditFeedback" + query), "<option selected=\"selected\" value=\"([^\"]+)\"").Cast<Match>().Select(m => m.Groups[1].Value));
 
                 Assert.True((bool)web.PostJson("Ticket/TicketAdministration_CreateCustomerFeedback", Form("TicketId", ticket, "IsCustomerSatisfied", "false", "SelectedOption", "Not satisfied", "SelectedReason", "Was the van late?"))["success"]);
+                Assert.True((bool)web.PostJson("Ticket/TicketAdministration_CreateCustomerFeedback", Form("TicketId", ticket, "IsCustomerSatisfied", "true", "SelectedOption", "Satisfied"))["success"]);
                 string customer = web.GetText("Ticket/TicketAdministration_FeedbackNew" + query + "&isFeedBackDetails=yes");
-                Assert.Contains("<span id=\"selected\">Not satisfied</span>", customer);
-                Assert.Contains("<td>admin</td><td>False</td><td>Not satisfied</td><td>Was the van late?</td>", customer);
+                Assert.Contains("<span id=\"selected\">Satisfied</span>", customer);
+                Assert.Matches("<td>admin</td><td>False</td><td>Not satisfied</td><td>Was the van late\\?</td></tr>\\s*<tr><td>[^<]*</td><td>admin</td><td>True</td><td>Satisfied</td>", customer);
             }
         }
 
@@ -191,16 +195,15 @@ namespace NORROFEN.Tests
                 Assert.Equal("successfull uploaded", web.PostText("Ticket/BulkUploadPreClosure", Workbook(
                     new[] { "Reg No", "Chassis No", "Fleet Manager Name", "Fleet Manager Number", "VALRETRA KAM Manager", "Contact No." },
                     new[] { "UP32" + _id, "A" + _id, "Fleet A", "9711111111", "Kam A", "9722222222" },
-                    new[] { "MH12" + _id, "B" + _id, "Fleet B", "9733333333", "Kam B", "9744444444" })));
+                    new[] { "MH12" + _id, "B" + _id, "", "9733333333", "Kam B", "9744444444" })));
 
-                // Nothing in the program reads the list back: ask the back end what it holds.
-                using (var client = new HttpClient())
-                {
-                    var held = JObject.Parse(client.PostAsync("http://127.0.0.1:" + (Environment.GetEnvironmentVariable("BACKEND_PORT") ?? "5080") + "/api/save",
-                        new StringContent("[]")).Result.Content.ReadAsStringAsync().Result)["PreClosureList"].Where(r => ((string)r["Chassis_No"]).EndsWith(_id));
-                    Assert.Equal(new[] { "A" + _id + " UP32" + _id + " Kam A 9722222222 Fleet A 9711111111", "B" + _id + " MH12" + _id + " Kam B 9744444444 Fleet B 9733333333" },
-                        held.Select(r => string.Join(" ", new[] { "Chassis_No", "Reg_No", "VALRETRA_KAM_Manager", "VALRETRA_KAM_Manager_Contact_No", "Fleet_Manager_Name", "Fleet_Manager_Number" }.Select(k => (string)r[k]))));
-                }
+                // The KAM reports read the list: a vehicle's pending draft is listed under its fleet manager, else its KAM manager.
+                foreach (string reg in new[] { "UP32", "MH12" })
+                    web.PostJson("Ticket/TicketAdministration_SaveTicket", Form("TicketStatus", "1", "VehicleRegisterNumber", reg + _id));
+                web.GetText("Report/Report_TicketPending");
+                string pending = web.GetText("Report/Report_TicketPending_Grid?userId=u");
+                Assert.Contains("<td>UP32" + _id + "</td><td>Fleet A</td>", pending);
+                Assert.Contains("<td>MH12" + _id + "</td><td>Kam B</td>", pending);
             }
         }
 
@@ -224,7 +227,7 @@ namespace NORROFEN.Tests
                 Assert.Contains("NR" + _id, web.GetText("Ticket/DraftTickets"));
                 Assert.False((bool)web.PostJson("Ticket/TicketAdministration_SubmitReason", Form("TicketId", ticket, "ReasonMoreThan24Hrs", ""))["status"]);
 
-                Assert.StartsWith("Missing required column(s)", web.PostText("Ticket/BulkUploadPreClosure", Workbook(
+                Assert.Equal("Missing required column(s): Chassis No, Reg No, VALRETRA KAM Manager, Contact No., Fleet Manager Name, Fleet Manager Number", web.PostText("Ticket/BulkUploadPreClosure", Workbook(
                     new[] { "Chassis", "Reg No", "VALRETRA KAM Manager", "Contact No.", "Fleet Manager Name", "Fleet Manager Number" }, new[] { "X" + _id, "R", "K", "1", "F", "2" })));
             }
         }

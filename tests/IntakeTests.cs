@@ -36,8 +36,11 @@ namespace NORROFEN.Tests
             using (var web = WebSession.SignedIn())
             {
                 Register(web, "MH12" + id, "C" + id, "Owner " + id, Digits(), "Driver " + id, mobile);
-                string ticket = (string)Ticket(web, "MH12" + id, mobile, "van", "3")["NewTicketNumber"];
+                string ticket = (string)Ticket(web, "MH 12-" + id, mobile, "van", "3")["NewTicketNumber"];
                 string row = "<tr><td>" + ticket + "</td>";
+                string draft = (string)web.PostJson("Ticket/TicketAdministration_SaveTicket", Form("TicketStatus", "1", "VehicleRegisterNumber", "MH-12 " + id))["ticketid"];
+                Assert.Contains("<tr><td>" + draft + "</td><td>" + draft + "</td>", History(web, "registrationNo=MH12" + id));
+                Assert.Single(Regex.Matches(web.GetText("Ticket/TicketAdministration?complaintNo=" + ticket), ">" + ticket + "<").Cast<Match>());
                 foreach (string query in new[] { "registrationNo=MH-12+" + id, "mobileNo=" + mobile, "complaintNo=" + ticket.Substring(9), "complaintNo=" + ticket })
                 {
                     string page = History(web, query);
@@ -106,7 +109,16 @@ namespace NORROFEN.Tests
                     History(web, "complaintNo=" + created["NewTicketNumber"]));
                 string eps = (string)Ticket(web, "TN09" + id, mobile, "eps", "S2001", "TicketAdministration_CreateTicketEPSNonHarvester")["ticketId"];
                 Assert.StartsWith("TICKETID-P", eps);
-                Assert.Contains("<h3>Open tickets (2)</h3>", History(web, "registrationNo=TN09" + id));
+                string page = History(web, "registrationNo=TN09" + id);
+                Assert.Contains("<h3>Open tickets (2)</h3>", page);
+
+                // The SLA hours and toll-free source, posted under the names the form gives them, are the ticket's.
+                var form = Form("TicketStatus", "1", "VehicleRegisterNumber", "TN09" + id, "AssignedTo", "dealer", "AssignedToUserId", "S2001");
+                form[Regex.Match(page, "SLA hours <input type=\"number\" name=\"(\\w+)\"").Groups[1].Value] = "5";
+                form[Regex.Match(page, "<select name=\"(\\w+)\">(?:\\s*<option>[^<]*</option>)*\\s*<option>Radio</option>").Groups[1].Value] = "Radio";
+                string details = web.GetText("Ticket/TicketAdministration_GetTicketDetails?ticketStatus=open&ticketId=" + web.PostJson("Ticket/TicketAdministration_CreateTicket", form)["NewTicketNumber"]);
+                Assert.Contains("<td>, Radio</td>", details);
+                Assert.Contains("SLA 5 h</td>", details);
             }
         }
 

@@ -96,7 +96,7 @@ namespace NORROFEN.Controllers
 
                         if (!requiredHeaders.All(rh => headers.Any(h => string.Equals(h, rh, StringComparison.OrdinalIgnoreCase))))
                         {
-                            return "Missing required column(s): Chassis_No, Reg_No, VALRETRA_KAM_Manager,VALRETRA_KAM_Manager_Contact_No,Fleet_Manager_Name,Fleet_Manager_Number";
+                            return "Missing required column(s): " + string.Join(", ", requiredHeaders);
                         }
 
                         // Each value is read from the column of its header, in whatever order the columns come.

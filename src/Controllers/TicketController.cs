@@ -44,9 +44,6 @@ namespace NORROFEN.Controllers
             ViewBag.UserName = _LoginUserName;
             ViewBag.UtcMinutes = _timeOffSetMinutes;
             ViewBag.ComplaintNo = complaintNo;
-            // RegistrationNo is filled from complaintNo, so both ViewBag entries carry the same
-            // value.
-            ViewBag.RegistrationNo = complaintNo;
             ViewBag.KamUser = isKamUser;
             ViewBag.DummyTicketId = dummyTicketId;
             ViewBag.Chassis_Number = Chassis_Number;

@@ -47,9 +47,9 @@ public static class FollowUpEndpoints
             "SELECT d.*, d.DummyTicketId AS DummyId, CAST(d.DummyTicketId AS TEXT) AS TicketId, d.TollFreeeNoSource AS TollFreeNoSource," +
             " s.alias AS TicketStatusAlias, c.customer_name AS CustomerName FROM draft_ticket d LEFT JOIN ticket_status s ON s.id = d.TicketStatus" +
             " LEFT JOIN customer c ON c.customer_id = (SELECT customer_id FROM customer WHERE mobile_number1 = d.CustomerContactNo AND is_deleted = 0 LIMIT 1)" +
-            " WHERE d.CancelledAt IS NULL AND ((@p0 <> '' AND upper(d.VehicleRegisterNumber) = upper(@p0)) OR (@p1 <> '' AND d.CustomerContactNo = @p1)" +
+            " WHERE d.CancelledAt IS NULL AND ((@p0 <> '' AND " + IntakeEndpoints.Reg("d.VehicleRegisterNumber") + " = @p0) OR (@p1 <> '' AND d.CustomerContactNo = @p1)" +
             " OR (@p2 <> '' AND CAST(d.DummyTicketId AS TEXT) = @p2)) ORDER BY d.DummyTicketId DESC",
-            req["VehicleRegisterNumber"].Trim(), req["CustomerContactNo"].Trim(), req["TicketId"].Trim()));
+            IntakeEndpoints.Plain(req["VehicleRegisterNumber"]), req["CustomerContactNo"].Trim(), req["TicketId"].Trim()));
         Routes.Add("POST", "Api/Ticket", "dummy", true, _ => Db.Query(
             "SELECT d.*, CAST(d.DummyTicketId AS TEXT) AS TicketId, d.VehicleRegisterNumber AS VehicleRegistrationNumber, d.Description AS Comments," +
             " (SELECT model_number FROM vehicle WHERE upper(registration_number) = upper(d.VehicleRegisterNumber) AND is_deleted = 0) AS ModelNumber," +
@@ -127,7 +127,7 @@ public static class FollowUpEndpoints
     }
 
     // Call feedback, or (sent with no agent) only the reason for a closure beyond 24 hours, which is then required. Each submission
-    // is a new row holding the ticket's feedback as it now stands: the fields left empty keep their latest values.
+    // is a new row holding the ticket's feedback as it now stands: the fields left empty keep their latest values, but the agent is the sender's.
     private static object AddFeedback(Req req)
     {
         var id = TicketEndpoints.Find(req["TicketId"]);
@@ -138,7 +138,7 @@ public static class FollowUpEndpoints
         var values = FeedbackFields.Select(f => (object)(req[f].Trim() == "" ? null : req[f].Trim())).Concat(new object[] { id, Now(), DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") }).ToArray();
         string ticket = "@p" + FeedbackFields.Length;
         Db.Exec("INSERT INTO ticket_feedback (" + string.Join(", ", FeedbackFields) + ", TicketId, CreationTime, CreatedAt) SELECT "
-            + string.Join(", ", FeedbackFields.Select((f, i) => "COALESCE(@p" + i + ", f." + f + ")")) + ", " + ticket + ", @p" + (FeedbackFields.Length + 1) + ", @p" + (FeedbackFields.Length + 2)
+            + string.Join(", ", FeedbackFields.Select((f, i) => f == "FeedBackagent" ? "@p" + i : "COALESCE(@p" + i + ", f." + f + ")")) + ", " + ticket + ", @p" + (FeedbackFields.Length + 1) + ", @p" + (FeedbackFields.Length + 2)
             + " FROM (SELECT 1) LEFT JOIN ticket_feedback f ON f.Id = (SELECT MAX(Id) FROM ticket_feedback WHERE TicketId = " + ticket + ")", values);
         return new { Status = "1", Message = "Feedback saved", TicketId = req["TicketId"] };
     }
@@ -153,16 +153,16 @@ public static class FollowUpEndpoints
         return new { Status = "1", Message = "Customer feedback saved", TicketId = req["TicketId"] };
     }
 
-    // The ticket's customer feedback, newest first; SelectedOption is the latest answer.
+    // The ticket's customer feedback, oldest first; SelectedOption is the latest answer.
     private static object CustomerHistory(Req req)
     {
         var list = Db.Query(
             "SELECT @p1 AS TicketId, FeedBackagent AS CreatedBy, FeedBackagent AS FeedbackAgent, CreationTime, IsCustomerSatisfied AS IsSatisfied, SelectedOption, SelectedReason" +
-            " FROM customer_feedback WHERE TicketId = @p0 ORDER BY Id DESC", TicketEndpoints.Find(req["TicketId"]), req["TicketId"]);
-        return new { Status = "1", Message = "", TicketId = req["TicketId"], SelectedOption = list.Select(r => r["SelectedOption"]).FirstOrDefault(), feedbackHistoryList = list };
+            " FROM customer_feedback WHERE TicketId = @p0 ORDER BY Id", TicketEndpoints.Find(req["TicketId"]), req["TicketId"]);
+        return new { Status = "1", Message = "", TicketId = req["TicketId"], SelectedOption = list.Select(r => r["SelectedOption"]).LastOrDefault(), feedbackHistoryList = list };
     }
 
-    // The pre-closure list (a JSON array): each row replaces the one of its chassis number. Answers every row held.
+    // The pre-closure list (a JSON array): each row replaces the one of its chassis number.
     private static object SavePreClosure(Req req)
     {
         var rows = req.Body.TrimStart().StartsWith('[') ? JsonDocument.Parse(req.Body).RootElement.EnumerateArray().ToList() : new List<JsonElement>();
@@ -172,6 +172,6 @@ public static class FollowUpEndpoints
             if (values[0] is string chassis && chassis != "")
                 Db.Insert("pre_closure", PreClosureFields, values, "INSERT OR REPLACE");
         }
-        return new { Status = "1", Message = rows.Count + " pre-closure rows received", PreClosureList = Db.Query("SELECT * FROM pre_closure ORDER BY Chassis_No") };
+        return Answer("1", rows.Count + " pre-closure rows received");
     }
 }

@@ -10,9 +10,9 @@ public static class IntakeEndpoints
 {
 
     // A registration number compared without spaces or dashes, in upper case.
-    private static string Reg(string column) => "upper(replace(replace(" + column + ", ' ', ''), '-', ''))";
+    public static string Reg(string column) => "upper(replace(replace(" + column + ", ' ', ''), '-', ''))";
 
-    private static string Plain(string value) => value.Replace(" ", "").Replace("-", "").ToUpperInvariant();
+    public static string Plain(string value) => value.Replace(" ", "").Replace("-", "").ToUpperInvariant();
 
     private static long? Vehicle(string registration) => Db.Scalar(
         "SELECT vehicle_id FROM vehicle WHERE is_deleted = 0 AND @p0 <> '' AND (" + Reg("registration_number") + " = @p0 OR " + Reg("coalesce(number_plate, '')") + " = @p0)",

@@ -59,6 +59,10 @@ public static class TicketEndpoints
     private static string Value(Req req, string field) =>
         (field == "VehicleRegisterNumber" ? req["VehicleRegistrationNumber"] : req[field]) is var value && value.Trim() != "" ? value : null;
 
+    // The refusal of an assignee that is no van id (AssignedTo van) or dealer S-code (dealer, eps), as the details join them; null when known.
+    private static string Unknown(Req req) => Db.Scalar(req["AssignedTo"] == "van" ? "SELECT 1 FROM van WHERE CAST(id AS TEXT) = @p0"
+        : "SELECT 1 FROM _dealer WHERE dealer_id = @p0", req["AssignedToUserId"]) == null ? req["AssignedTo"] + " " + req["AssignedToUserId"] + " not found" : null;
+
     public static void AddActivity(long ticketId, long status, string remarks, string by, string time) => Db.Exec(
         "INSERT INTO ticket_activity (TicketId, TicketStatus, Remarks, CreatedBy, CreationTime, CreatedAt) VALUES (@p0, @p1, @p2, @p3, @p4, @p5)",
         ticketId, status, remarks, by, time, Iso(time));
@@ -68,6 +72,8 @@ public static class TicketEndpoints
         foreach (var required in new[] { "VehicleRegistrationNumber", "AssignedTo", "AssignedToUserId", "TicketStatus" })
             if (req[required].Trim() == "")
                 return new { Status = "0", Message = required + " is required" };
+        if (Unknown(req) is string unknown)
+            return new { Status = "0", Message = unknown };
         var fields = Fields.Where(f => f != "EngineNumber" || eps).ToArray();
         var values = fields.Select(f => (object)Value(req, f)).Concat(new object[] { Iso(req["CreationTime"]), eps ? 1 : 0 }).ToArray();
         Db.Insert("ticket", fields.Append("CreatedAt").Append("IsEPS"), values);
@@ -87,6 +93,8 @@ public static class TicketEndpoints
             return new { Status = "2", Message = "Ticket " + req["TicketId"] + " not found" };
         if (IsClosed(id.Value))
             return new { Status = "5", Message = "Ticket " + req["TicketIdAlias"] + " is already closed" };
+        if (req["AssignedToUserId"].Trim() != "" && Unknown(req) is string unknown)
+            return new { Status = "2", Message = unknown };
         var assignee = Db.Scalar("SELECT AssignedToUserId FROM ticket WHERE TicketId = @p0", id) as string;
         // The dealer side (the caller that sends no TicketPrevStatusAliasId) sends empty the fields its page has no value for: those keep what the ticket holds.
         var fields = Fields.Where(f => f != "CreatedBy" && f != "CreationTime" && req.Has(f == "VehicleRegisterNumber" ? "VehicleRegistrationNumber" : f)
@@ -132,7 +140,7 @@ public static class TicketEndpoints
     // from a subquery, as Details does, so that IsDeclined and Isdeclined do not both reach the caller, which
     // reads names without regard to case and fails on the pair.
     private static object History(Req req, bool closed) => Db.Query(
-        "SELECT * FROM (" + DetailColumns + " WHERE (t.ClosedAt IS NOT NULL) = @p0 AND ((@p1 <> '' AND upper(t.VehicleRegisterNumber) = upper(@p1))" +
+        "SELECT * FROM (" + DetailColumns + " WHERE (t.ClosedAt IS NOT NULL) = @p0 AND ((@p1 <> '' AND " + IntakeEndpoints.Reg("t.VehicleRegisterNumber") + " = @p1)" +
         " OR (@p2 <> '' AND t.CustomerContactNo = @p2) OR (@p3 <> '' AND (upper(t.TicketIdAlias) = upper(@p3) OR CAST(t.TicketId AS TEXT) = @p3)))" +
-        " ORDER BY t.TicketId DESC)", closed, req["VehicleRegisterNumber"].Trim(), req["CustomerContactNo"].Trim(), req["TicketId"].Trim());
+        " ORDER BY t.TicketId DESC)", closed, IntakeEndpoints.Plain(req["VehicleRegisterNumber"]), req["CustomerContactNo"].Trim(), req["TicketId"].Trim());
 }

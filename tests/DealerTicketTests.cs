@@ -75,6 +75,10 @@ namespace NORROFEN.Tests
             Assert.DoesNotContain(other, dealers);
             Assert.DoesNotContain(van, dealers);
             Assert.Contains("<td>" + van + "</td>", _dealer.GetText(Path + "TicketAdministrationDealer_GetTicketHistory?assignedToType=van"));
+
+            // Signed in again, as the administrator, without signing out: nothing of the dealer stays.
+            _dealer.Post("Account/Login", Form("UserName=" + WebSession.AdminName + "&Password=" + WebSession.AdminPassword));
+            Assert.DoesNotContain("S" + _id, _dealer.GetText(Path + "Index"));
         }
 
         [Fact]
@@ -109,6 +113,7 @@ namespace NORROFEN.Tests
             Assert.Contains("<td>X" + _id + " / 1500 (previous 0)</td>", details);
             Assert.Contains("<tr><th>Route</th><td>Mumbai - Pune</td></tr>", details);
             Assert.Contains("<tr><th>Registration no.</th><td>R" + _id + "S" + _id + "</td></tr>", details);
+            Assert.Contains("<tr><th>Complaint</th><td>Engine stalled</td></tr>", details);
 
             Assert.True((bool)Submit(Activity(ticket), 1, "Description=Repaired and paid&SlaMissedReason=Van breakdown")["Data"]);
             Assert.Contains("<td>" + ticket + "</td>", Regex.Split(_dealer.GetText(Path + "TicketAdministrationDealer_GetTicketHistory?assignedToType=dealer"), "id=\"closed\"")[1]);
@@ -120,10 +125,11 @@ namespace NORROFEN.Tests
         [Fact]
         public void J15_reassign_to_the_dealers_second_van()
         {
-            string ticket = Ticket("dealer", "S" + _id);
+            string ticket = Ticket("dealer", "S" + _id), page = Activity(ticket);
             var vans = (JArray)JObject.Parse(_dealer.GetText(Path + "GetDealersOwnVan?StateName=Maharashtra&limit=5"))["Data"];
             Assert.Equal(new[] { "First " + _id, "Second " + _id }, vans.Select(v => (string)v["DealerVanName"]));
-            Assert.True((bool)Submit(Activity(ticket), 2, "AssignedToUserId=" + (string)vans[1]["DealerVanId"] + "&Description=Nearer van")["Data"]);
+            string offered = Regex.Match(page, "<option value=\"(\\d+)\">Second " + _id + "</option>").Groups[1].Value;
+            Assert.True((bool)Submit(page, 2, "AssignedToUserId=" + offered + "&Description=Nearer van")["Data"]);
             Assert.Contains("<tr><th>Assigned to</th><td>van Second " + _id + " (" + _vans[1] + ")", Details(ticket));
             Assert.Equal(1, (int)JObject.Parse(_dealer.GetText(Path + "GetDealersOwnVan?StateName=Maharashtra&limit=5"))["Data"][1]["NoOfAssignedTicket"]);
             Assert.Contains("<td id=\"vantotal\">1</td>", _dealer.GetText(Path + "Index"));
@@ -144,6 +150,7 @@ namespace NORROFEN.Tests
             Assert.True((bool)Submit(Activity(notRepaired), 0, "TicketStatus=7")["Data"]);
             Assert.Contains("<option value=\"5\">Repaired</option>  <option value=\"9\">Closed</option> </select>", Activity(repaired, "close"));
             Assert.Contains("<option value=\"7\">Not Repaired</option>  <option value=\"9\">Closed</option> </select>", Activity(notRepaired, "close"));
+            Assert.True((bool)Submit(Activity(repaired, "close"), 1, "Description=Paid")["Data"]);
 
             JObject refused = Submit(Activity(van), 1, "Description=Done");
             Assert.False((bool)refused["Data"]);

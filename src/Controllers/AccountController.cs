@@ -46,6 +46,7 @@ namespace NORROFEN.Controllers
                     return View();
                 }
                 RoleModel role = roleClient.GetUserRoleByAppIdAndUserName(_appName, loggedInUser.UserName).FirstOrDefault();
+                Session.Clear();
                 Session["UserId"] = loggedInUser.UserId.ToString();
                 Session["UserName"] = loggedInUser.UserName;
                 Session["UserRole"] = role != null ? role.RoleName : "";

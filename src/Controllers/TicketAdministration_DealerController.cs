@@ -451,6 +451,7 @@ namespace NORROFEN.Controllers
 
                 var closereasonresult = objDropDownDataRepository.GetAllDelayedReasonMorethan24Hrs();
                 ViewBag.ReasonForcloseTicketmorethan24Hrs = closereasonresult;
+                ViewBag.DealersOwnVanList = objTicketDealerAdministrationRepository.GetDealersOwnVansList("", "");
 
                 if (ticketStatus == "close")
                 {

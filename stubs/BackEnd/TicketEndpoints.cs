@@ -85,17 +85,19 @@ public static class TicketEndpoints
         var id = Find(req["TicketId"]) ?? Find(req["TicketIdAlias"]);
         if (id == null)
             return new { Status = "2", Message = "Ticket " + req["TicketId"] + " not found" };
-        if (IsClosed(id.Value))
+        // A closed ticket is refused to the call centre (the caller that sends TicketPrevStatusAliasId); the dealer side moves a Repaired, Not Repaired or Closed ticket on.
+        if (req.Has("TicketPrevStatusAliasId") && IsClosed(id.Value))
             return new { Status = "5", Message = "Ticket " + req["TicketIdAlias"] + " is already closed" };
         var assignee = Db.Scalar("SELECT AssignedToUserId FROM ticket WHERE TicketId = @p0", id) as string;
         // The dealer side (the caller that sends no TicketPrevStatusAliasId) sends empty the fields its page has no value for: those keep what the ticket holds.
+        // Its Description is the activity's remark, not the ticket's complaint.
         var fields = Fields.Where(f => f != "CreatedBy" && f != "CreationTime" && req.Has(f == "VehicleRegisterNumber" ? "VehicleRegistrationNumber" : f)
-            && (req.Has("TicketPrevStatusAliasId") || Value(req, f) != null)).ToArray();
+            && (req.Has("TicketPrevStatusAliasId") || Value(req, f) != null && f != "Description")).ToArray();
         var values = fields.Select(f => (object)Value(req, f)).Append(id).ToArray();
         Db.Exec("UPDATE ticket SET " + string.Join(", ", fields.Select((f, i) => f + " = @p" + i)) + " WHERE TicketId = @p" + fields.Length, values);
         var status = req.Long("TicketStatus") ?? 0;
         if (ClosedStatuses.Contains(status))
-            Db.Exec("UPDATE ticket SET ClosedAt = @p0 WHERE TicketId = @p1", Iso(req["LastModifiedTime"]), id);
+            Db.Exec("UPDATE ticket SET ClosedAt = COALESCE(ClosedAt, @p0) WHERE TicketId = @p1", Iso(req["LastModifiedTime"]), id);
         TrackingEndpoints.Record(req, id.Value);
         var remarks = req["OtherRemarks"].Trim() != "" ? req["OtherRemarks"] : req["Description"];
         AddActivity(id.Value, status, remarks, req["LastModifiedBy"], req["LastModifiedTime"]);

@@ -22,10 +22,17 @@ namespace NORROFEN.Tests
                 Assert.Equal("UP80KM0001", (string)details["data"]["VehicleRegisterNumber"]);
                 Assert.Equal("Agra bypass", (string)details["data"]["BreakdownLocation"]);
 
-                Assert.Contains("\"status\":true", web.PostText("Ticket/TicketAdministration_CreateTicket", new Dictionary<string, string>
-                {
-                    { "CreatedBy", "1" }, { "VehicleRegisterNumber", "UP80KM0001" }, { "TicketStatus", "1" }, { "AssignedTo", "dealer" }, { "AssignedToUserId", "S1001" },
-                }));
+                // Raised with the request's form as the page fills it: the ticket carries what the request holds.
+                string form = Regex.Split(web.GetText("Notifications/KamNotifications"), "<form ").First(f => f.Contains("name=\"CreatedBy\" value=\"1\""));
+                var fields = Regex.Matches(form, "name=\"(\\w+)\" value=\"([^\"]*)\"").Cast<Match>().ToDictionary(m => m.Groups[1].Value, m => m.Groups[2].Value);
+                fields["AssignedTo"] = "dealer";
+                fields["AssignedToUserId"] = "S1001";
+                string ticket = (string)web.PostJson("Ticket/TicketAdministration_CreateTicket", fields)["NewTicketNumber"];
+                string page = web.GetText("Ticket/TicketAdministration_GetTicketDetails?ticketStatus=open&ticketId=" + System.Uri.EscapeDataString(ticket));
+                Assert.Contains("<tr><th>Description</th><td>Bus stalled, no power</td></tr>", page);
+                Assert.Contains("<tr><th>Vehicle</th><td>UP80KM0001 (HD Bus), chassis CHKM0001,", page);
+                Assert.Contains("<tr><th>Caller</th><td>9810011111, Dealer board</td></tr>", page);
+                Assert.Contains("<tr><th>Breakdown</th><td>Agra bypass  (27.15, 78.05); route Delhi - Agra,", page);
                 Assert.Contains("3", Listed(web));
                 Assert.DoesNotContain("1", Listed(web));
 

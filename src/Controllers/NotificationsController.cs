@@ -161,6 +161,7 @@ namespace NORROFEN.Controllers
                 List<KamNotificationModel> objNotificationList = new List<KamNotificationModel>();
                 objNotificationList = objNotificationsRepository.GetKamNotifications().NotificationList;
                 ViewBag.NotificationCount = objNotificationList.Count();
+                ViewBag.KamTicketDetails = objNotificationList.ToDictionary(n => n.KamTicketId, n => new NORROFEN.Models.Ticket.TicketAdministrationRepository().GetKamTicketDetails(Convert.ToInt32(n.KamTicketId)).FirstOrDefault());
                 objLog.AddLogFile(DateTime.Now.ToString(ConfigurationManager.AppSettings["dateTimeFormat"]), path, logtf);
                 return View(objNotificationList);
             }

@@ -106,6 +106,8 @@ public static class TicketEndpoints
         var status = req.Long("TicketStatus") ?? 0;
         if (ClosedStatuses.Contains(status))
             Db.Exec("UPDATE ticket SET ClosedAt = COALESCE(ClosedAt, @p0) WHERE TicketId = @p1", Iso(req["LastModifiedTime"]), id);
+        else if (status != 0) // a dealer's ticket moved from Closed back to 3 or 4 is open again
+            Db.Exec("UPDATE ticket SET ClosedAt = NULL WHERE TicketId = @p0", id);
         TrackingEndpoints.Record(req, id.Value);
         var remarks = req["OtherRemarks"].Trim() != "" ? req["OtherRemarks"] : req["Description"];
         AddActivity(id.Value, status, remarks, req["LastModifiedBy"], req["LastModifiedTime"]);

@@ -15,7 +15,7 @@ namespace NORROFEN.Tests
         private static JToken Get(WebSession web, string path) => JToken.Parse(web.GetText(path));
 
         // The customer registration form: a vehicle of model M3718 with its owner and its customer.
-        private static JObject Register(WebSession web, string registration, string chassis, string owner, string ownerMobile, string customer, string mobile) =>
+        internal static JObject Register(WebSession web, string registration, string chassis, string owner, string ownerMobile, string customer, string mobile) =>
             web.PostJson("Ticket_CustomerInventory/Create", Form("VehicleRegistrationNumber", registration, "VehicleNumberPlate", chassis, "VehicleModelNumber", "M3718",
                 "CustomerVehicleModelTagging", "HD Truck", "VehicleType", "Truck", "Engine_no", "E" + chassis, "nature_of_problem_creation_eps", "Engine",
                 "CustomerOwnerName", owner, "CustomerOwnerMobileNo1", ownerMobile, "CustomerOwnerState", "3", "CustomerOwnerStateName", "Maharashtra", "CustomerOwnerCity", "Pune",

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
 using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -12,10 +13,11 @@ namespace NORROFEN.Tests
     public class ReportTests
     {
         private readonly string _tag = Guid.NewGuid().ToString("N").Substring(0, 6).ToUpperInvariant();
+        private readonly string _mobile = InventoryTests.Digits();
 
         private static string[] Tickets(string page)
         {
-            return Regex.Matches(page, "<td>(TICKETID-\\d+)</td>").Cast<Match>().Select(m => m.Groups[1].Value).ToArray();
+            return Regex.Matches(page, "<td>(TICKETID-\\w+)</td>").Cast<Match>().Select(m => m.Groups[1].Value).ToArray();
         }
 
         private static int Total(string page)
@@ -36,7 +38,7 @@ namespace NORROFEN.Tests
             string number = (string)JObject.Parse(web.PostText("Ticket/TicketAdministration_CreateTicket", new Dictionary<string, string>
             {
                 { "VehicleRegisterNumber", "RT" + _tag }, { "AssignedTo", "van" }, { "AssignedToUserId", "1" }, { "TicketStatus", "1" },
-                { "Description", "Report " + _tag }, { "RouteId", "1" }, { "CustomerContactNo", "98" + _tag }, { "VehicleTagging", "HD Bus" },
+                { "Description", "Report " + _tag }, { "RouteId", "1" }, { "CustomerContactNo", _mobile }, { "VehicleTagging", "HD Bus" },
             }))["NewTicketNumber"];
             if (close)
                 web.PostText("Ticket/TicketAdministration_UpdateTicketOpenClose", new Dictionary<string, string>
@@ -47,9 +49,10 @@ namespace NORROFEN.Tests
             return number;
         }
 
-        private static string CloseGrid(WebSession web, string from, string to, string dealerTag = "")
+        private static string CloseGrid(WebSession web, string from, string to, string dealerTag = "", string regionTag = "")
         {
-            return web.GetText("Report/Ticket_Close_Grid?userId=u&ticketStatus=close&tstatus=Closed&startDate=" + from + "&endDate=" + to + "&dealerTag=" + Uri.EscapeDataString(dealerTag));
+            return web.GetText("Report/Ticket_Close_Grid?userId=u&ticketStatus=close&tstatus=Closed&startDate=" + from + "&endDate=" + to + "&dealerTag=" + Uri.EscapeDataString(dealerTag)
+                + "&regionTag=" + regionTag);
         }
 
         [Fact]
@@ -59,7 +62,7 @@ namespace NORROFEN.Tests
             {
                 string mine = Ticket(web, true), today = DateTime.Now.ToString("yyyy-MM-dd");
                 string march = CloseGrid(web, "2024-03-04", "2024-03-05");
-                Assert.Equal(new[] { "TICKETID-900001", "TICKETID-900003", "TICKETID-900005" }, Tickets(march));
+                Assert.Equal(new[] { "TICKETID-NH900001", "TICKETID-WT900003", "TICKETID-NH900005" }, Tickets(march));
                 Assert.Equal(3, Total(march));
                 Assert.Contains(mine, Tickets(CloseGrid(web, today, today)));
 
@@ -68,11 +71,12 @@ namespace NORROFEN.Tests
                     { "userId", "u" }, { "startDate", "2024-03-04 00:00:00" }, { "endDate", "2024-03-05 23:59:59" }, { "ticketStatus", "close" },
                     { "total", "3" }, { "tstatus", "Closed" }, { "page", "2" }, { "pageSize", "2" }, { "filter", "TicketStatusAlias~eq~'Closed'" },
                 }));
-                Assert.Equal("TICKETID-900005", (string)second["Data"].Single()["ticketid_alias"]);
+                Assert.Equal("TICKETID-NH900005", (string)second["Data"].Single()["ticketid_alias"]);
 
                 string central = CloseGrid(web, "2024-03-04", "2024-03-05", "Central Motors");
-                Assert.Equal(new[] { "TICKETID-900001", "TICKETID-900005" }, Tickets(central));
+                Assert.Equal(new[] { "TICKETID-NH900001", "TICKETID-NH900005" }, Tickets(central));
                 Assert.Equal(2, Total(central));
+                Assert.Equal(new[] { "TICKETID-WT900003" }, Tickets(CloseGrid(web, "2024-03-04", "2024-03-05", regionTag: "West")));
 
                 Assert.Equal(Tickets(march), ExportedTickets(web, "Ticket_Close_Open_ExportToExcel", new Dictionary<string, string>
                 {
@@ -90,6 +94,9 @@ namespace NORROFEN.Tests
                 string details = web.GetText("Report/Ticket_GetOpencloseTicketFullDetails?ticketStatus=close&ticketId=" + id);
                 Assert.Contains("Ticket TICKETID-" + id, details);
                 Assert.Contains("<td id=\"route\">Delhi - Agra</td>", details);
+                var links = Regex.Matches(details, "href=\"/(Report/Ticket_GetOpencloseTicket(Driver|Owner|Vehicle)Details[^\"]*)\"").Cast<Match>();
+                Assert.Equal(new[] { "Driver", "Owner", "Vehicle" }, links.Select(l => l.Groups[2].Value));
+                Assert.All(links, l => Assert.Contains("\"success\":true", web.GetText(WebUtility.HtmlDecode(l.Groups[1].Value))));
                 string activities = web.GetText("Report/Ticket_GetOpencloseTicketActivities?ticketStatus=close&ticketId=" + id);
                 Assert.Matches("New</td><td>Report " + _tag + "<(.|\\n)*Closed</td><td>Closed " + _tag + "<", activities);
 
@@ -110,15 +117,29 @@ namespace NORROFEN.Tests
                     { "startDate", "2024-03-04" }, { "endDate", "2024-03-05" }, { "organization", "2" }, { "vehicleTagging", "" }, { "filterType", "" },
                 };
                 string grid = web.GetText("Report/ConsolidatedReport_Grid?userId=u&consolidate_type=old&" + string.Join("&", form.Select(f => f.Key + "=" + f.Value)));
-                Assert.Equal(new[] { "TICKETID-900001", "TICKETID-900004", "TICKETID-900005" }, Tickets(grid));
+                Assert.Equal(new[] { "TICKETID-NH900001", "TICKETID-NH900004", "TICKETID-NH900005" }, Tickets(grid));
                 Assert.Equal(3, Total(grid));
                 Assert.Equal(Tickets(grid), ExportedTickets(web, "ConsolidatedReport_ExportToExcel", form));
 
                 form["filterType"] = "close";
-                Assert.Equal(new[] { "TICKETID-900001", "TICKETID-900005" }, ExportedTickets(web, "ConsolidatedReport_ExportToCSV_New", form));
+                Assert.Equal(new[] { "TICKETID-NH900001", "TICKETID-NH900005" }, ExportedTickets(web, "ConsolidatedReport_ExportToCSV_New", form));
                 string chart = web.GetText("Report/ConsolidatedReport_Chart?userId=u&" + string.Join("&", form.Select(f => f.Key + "=" + f.Value)));
                 Assert.Contains("<td>8:00 to 10:00</td><td>1</td>", chart);
                 Assert.Contains("<td>12:00 to 14:00</td><td>1</td>", chart);
+
+                // A caller registered with a name: the export names the caller and the vehicle's owner.
+                string owner = InventoryTests.Digits();
+                IntakeTests.Register(web, "RT" + _tag, "C" + _tag, "Owner " + _tag, owner, "Caller " + _tag, _mobile);
+                string mine = Ticket(web, false);
+                form["startDate"] = form["endDate"] = DateTime.Now.ToString("yyyy-MM-dd");
+                form["organization"] = form["filterType"] = "";
+                using (var workbook = web.Workbook(web.PostText("Report/ConsolidatedReport_ExportToExcel", form)))
+                {
+                    var sheet = workbook.Worksheet(1);
+                    var row = sheet.RowsUsed().Single(r => r.Cell(1).GetString() == mine);
+                    Assert.Equal(new[] { "Caller " + _tag, "Owner " + _tag, owner }, new[] { "customer_name", "owner_name", "owner_contact_number" }
+                        .Select(h => row.Cell(sheet.Row(1).CellsUsed().Single(c => c.GetString() == h).Address.ColumnNumber).GetString()));
+                }
             }
         }
 
@@ -128,8 +149,14 @@ namespace NORROFEN.Tests
             using (var web = WebSession.SignedIn())
             {
                 string all = web.GetText("Report/Ticket_Open_Grid?userId=u&ticketStatus=open&startDate=&endDate=");
-                Assert.Contains("TICKETID-900002", Tickets(all));
-                Assert.Contains("TICKETID-900006", Tickets(all));
+                Assert.Contains("TICKETID-WT900002", Tickets(all));
+                Assert.Contains("TICKETID-NH900006", Tickets(all));
+                // The pager of the open tickets of 4-6 March 2024 (three) posts their count as its total.
+                string march = web.GetText("Report/Ticket_Open_Grid?userId=u&ticketStatus=open&startDate=2024-03-04&endDate=2024-03-06");
+                var pager = Regex.Matches(march, "name=\"(\\w+)\" value=\"([^\"]*)\"").Cast<Match>().ToDictionary(m => m.Groups[1].Value, m => m.Groups[2].Value);
+                pager["page"] = pager["pageSize"] = "2";
+                JObject second = JObject.Parse(web.PostText("Report/Ticket_Close_Pager", pager));
+                Assert.Equal("3:TICKETID-NH900006", second["Total"] + ":" + second["Data"].Single()["ticketid_alias"]);
 
                 string id = Ticket(web, false).Substring("TICKETID-".Length);
                 Assert.Contains("No closed ticket " + id, web.GetText("Report/Ticket_GetOpencloseTicketFullDetails?ticketStatus=close&ticketId=" + id));

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Text.RegularExpressions;
 using ClosedXML.Excel;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -12,6 +13,7 @@ namespace NORROFEN.Tests
     public class TrackingTests
     {
         private readonly string _tag = Guid.NewGuid().ToString("N").Substring(0, 6).ToUpperInvariant();
+        private readonly string _mobile = InventoryTests.Digits();
 
         // A ticket as the intake form sends it; status 9 then closes it with the same fields (the update stores what it is sent).
         private Dictionary<string, string> Ticket(WebSession web, string assignedTo, string assignee, string route, bool close)
@@ -20,7 +22,7 @@ namespace NORROFEN.Tests
             {
                 { "VehicleRegisterNumber", "KA01" + _tag }, { "AssignedTo", assignedTo }, { "AssignedToUserId", assignee }, { "TicketStatus", "1" },
                 { "Description", "Breakdown " + _tag }, { "StateName", "Karnataka" }, { "CityName", "Bengaluru" }, { "RouteId", route },
-                { "BreakdownLattitude", "12.97" }, { "BreakdownLongitude", "77.59" }, { "VehicleTagging", "HD Bus" },
+                { "BreakdownLattitude", "12.97" }, { "BreakdownLongitude", "77.59" }, { "VehicleTagging", "HD Bus" }, { "CustomerContactNo", _mobile },
             };
             string alias = (string)JObject.Parse(web.PostText("Ticket/TicketAdministration_CreateTicket", form))["NewTicketNumber"];
             form["TicketId"] = form["TicketIdAlias"] = alias;
@@ -54,6 +56,11 @@ namespace NORROFEN.Tests
                 string page = web.GetText("Home/DealerWiseDashboard");
                 Assert.Contains("<td>Central Motors (S1001)</td>", page);
                 Assert.Contains("<td>Western Auto Care (S2001)</td>", page);
+                string user = "dw" + _tag + "@example.com";
+                Assert.Contains("\"Success\":true", web.PostText("UserInventory/ManageDealerInventory_AddDealer", new Dictionary<string, string> { { "Designation", "Dealer" },
+                    { "ObjectId", "S1001" }, { "UserName", user }, { "Password", "Pass@123" }, { "FirstName", "Central" }, { "OrganizationName", "North Zone" } }));
+                using (var dealer = WebSession.SignedIn(user, "Pass@123"))
+                    Assert.Equal(new[] { "Central Motors (S1001)" }, Regex.Matches(dealer.GetText("Home/DealerWiseDashboard"), "<tr><td>([^<]*)</td>").Cast<Match>().Select(m => m.Groups[1].Value));
             }
         }
 
@@ -121,7 +128,11 @@ namespace NORROFEN.Tests
         {
             using (var web = WebSession.SignedIn())
             {
+                IntakeTests.Register(web, "KA01" + _tag, "C" + _tag, "Owner " + _tag, InventoryTests.Digits(), "Caller " + _tag, _mobile);
                 string open = Ticket(web, "dealer", "S2001", "3", false)["TicketIdAlias"], closed = Ticket(web, "dealer", "S2001", "3", true)["TicketIdAlias"];
+                var lost = Ticket(web, "dealer", "S2001", "3", false);
+                lost["OpportunityLost"] = "Vehicle towed away";
+                Update(web, lost, "9");
                 DateTime now = DateTime.Now, last = now.AddMonths(-1);
                 Func<DateTime, string, JToken> month = (m, flags) => Json(web, "Analysis/Analysis_GetAnalysisRprtDetl?State=Karnataka&Year=" + m.Year
                     + "&Month=" + m.ToString("MMM", CultureInfo.InvariantCulture) + flags)["GeoAnalysisModelReport"];
@@ -130,7 +141,9 @@ namespace NORROFEN.Tests
                 var lists = new[] { "lsOpenTicket", "lsCloseTicket" };
                 Assert.Equal(new[] { open + ":3", closed + ":4" }, lists.Select(l => report[l].Single(t => (string)t["TicketIdAlias"] == (l == "lsOpenTicket" ? open : closed)))
                     .Select(t => t["TicketIdAlias"] + ":" + t["lstType"]));
-                Assert.Equal("12.97", (string)report["lsOpenTicket"].Single(t => (string)t["TicketIdAlias"] == open)["DefaultLattitude"]);
+                var openRow = report["lsOpenTicket"].Single(t => (string)t["TicketIdAlias"] == open);
+                Assert.Equal("12.97:Caller " + _tag, openRow["DefaultLattitude"] + ":" + openRow["CustomerName"]);
+                Assert.Equal(new[] { false, true }, new[] { closed, lost["TicketIdAlias"] }.Select(a => (bool)report["lsCloseTicket"].Single(t => (string)t["TicketIdAlias"] == a)["oppurLost"]));
                 Assert.Empty(report["lsEOSVAN"].Concat(report["lsDealerDetl"]));
 
                 var previous = month(last, "&IsOpenTicket=true&IsClosedTickets=true");

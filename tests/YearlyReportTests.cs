@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Net;
 using System.Text.RegularExpressions;
@@ -80,6 +81,13 @@ namespace NORROFEN.Tests
                 Assert.Equal("1", Cell(shown, "Jul 2023", "NoOfCalls"));
                 SameRows(shown, Sheets(web, web.PostText("Report/ExportEosCallCount", Year("2023", "2024")))[0]);
                 Assert.Equal("0", Cell(Tables(web.PostText("Report/ShowEosCallCount", Year("2024", state: "Kerala")))[0], "Jun 2024", "NoOfCalls"));
+                // A van-reached punch half an hour after the call, with no van-reached status, reaches it within 2 hours (in a city not of the top 23).
+                var punched = Ticket(web, "GJ" + _tag, "van", "1", "1", false, "C" + _tag);
+                Assert.True((bool)web.PostJson("Ticket/VanPunchedTime", new Dictionary<string, string> { { "TicketIdAlias", punched["TicketIdAlias"] },
+                    { "VanReachedTime", DateTime.Now.AddMinutes(30).ToString("dd-MMM-yyyy HH:mm:ss", CultureInfo.InvariantCulture) } })["success"]);
+                var city = Year(DateTime.Now.Year.ToString());
+                city["city"] = "C" + _tag;
+                Assert.Equal("1", Cell(Tables(web.PostText("Report/ShowEosCallCount", city))[0], DateTime.Now.ToString("MMM yyyy", CultureInfo.InvariantCulture), "NonTop23Reach2Hrs"));
 
                 var feedback = Tables(web.PostText("Report/ShowCallFeedbackRating", Year("2024")));
                 Assert.Equal("1", Cell(feedback[1], "Jul 2023", "OverAllExperience"));
@@ -90,12 +98,12 @@ namespace NORROFEN.Tests
         }
 
         // A ticket made through the ticket form; closed (status 9) when asked. Answers the form, holding its number.
-        private Dictionary<string, string> Ticket(WebSession web, string vehicle, string assignedTo, string assignee, string route, bool close)
+        private Dictionary<string, string> Ticket(WebSession web, string vehicle, string assignedTo, string assignee, string route, bool close, string city = "Surat")
         {
             var form = new Dictionary<string, string>
             {
                 { "VehicleRegisterNumber", vehicle }, { "AssignedTo", assignedTo }, { "AssignedToUserId", assignee }, { "TicketStatus", "1" },
-                { "Description", "Report " + _tag }, { "RouteId", route }, { "StateName", "Gujarat" }, { "CityName", "Surat" }, { "VehicleTagging", "LMD" },
+                { "Description", "Report " + _tag }, { "RouteId", route }, { "StateName", "Gujarat" }, { "CityName", city }, { "VehicleTagging", "LMD" },
             };
             form["TicketId"] = form["TicketIdAlias"] = (string)JObject.Parse(web.PostText("Ticket/TicketAdministration_CreateTicket", form))["NewTicketNumber"];
             if (close)
@@ -117,7 +125,7 @@ namespace NORROFEN.Tests
                 var declined = Tables(web.PostText("Report/ShowDeclinedCalls", Year(year, state: "", dealer: "S2001")))[0];
                 Assert.Equal(new[] { "No van " + _tag, "Western Auto Care", "S2001" }, new[] { "DeclinedReason", "DealerName", "DealerId" }.Select(c => Cell(declined.Select(r => r.Skip(2).ToArray()).ToList(), ticket["TicketIdAlias"], c)));
                 Assert.DoesNotContain(ticket["TicketIdAlias"], web.PostText("Report/ShowDeclinedCalls", Year(year, state: "", dealer: "S1001")));
-                Assert.Contains("<td>TICKETID-800006</td>", web.PostText("Report/ShowDeclinedCalls", Year("2024")));
+                Assert.Contains("<td>TICKETID-WT800006</td>", web.PostText("Report/ShowDeclinedCalls", Year("2024")));
             }
         }
 

@@ -169,6 +169,8 @@ namespace NORROFEN.Controllers
                 }
 
                 ViewBag.pageSize = _pageSize;
+                // The count of the same tickets, which the pager posts back as its total.
+                ViewBag.total = objReportRepository.GetOpenTicketsList(userId, fromDate, toDate, _pageSize, 0, "count", null, ticketStatus).Sum(c => c.TicketCount);
                 ViewBag.ticketStatus = ticketStatus;
                 // These are the resolved bounds, defaults included, so paging requests reuse
                 // exactly the same range.

@@ -80,7 +80,7 @@ public static class InventoryEndpoints
         // The vehicle models, deleted ones included (the callers leave those out).
         Routes.Add("GET", "Api/Global", "Global&VehicleType", false, _ => Db.Query(
             "SELECT vehicle_type_id AS VehicleTypeId, vehicle_type_name AS VehicleTypeName, vehicle_type_tagging AS VehicleTypeTagging, default_sla AS DefaultSla, " +
-            "vehicle_type_id AS VehicleModelCode, is_deleted AS Archieve, " +
+            "vehicle_type_id AS VehicleModelCode, vehicle_type_id AS VehicleTypeModelNumber, is_deleted AS Archieve, " +
             "is_deleted AS IsDeleted, udan_vehicle_product_id AS udanVehicleProductId, udan_vehicle_product_name AS udanVehicleProductName FROM vehicle_model ORDER BY vehicle_type_name"));
 
         // Insert or update a vehicle model; Status 2 when an inserted code already exists.

@@ -72,7 +72,10 @@ public static class TicketEndpoints
         var values = fields.Select(f => (object)Value(req, f)).Concat(new object[] { Iso(req["CreationTime"]), eps ? 1 : 0 }).ToArray();
         Db.Insert("ticket", fields.Append("CreatedAt").Append("IsEPS"), values);
         var id = Db.LastId();
-        var alias = "TICKETID-" + (eps ? "P" : "") + id.ToString("D6");
+        // After the P of an EPS ticket, the first and last letters of the state's region (NH for North), which the report's region tag looks for.
+        var region = Db.Scalar("SELECT upper(substr(g.region_name, 1, 1) || substr(g.region_name, -1)) FROM state s JOIN region g ON g.region_id = s.region_id" +
+            " WHERE lower(s.state_alias) = lower(@p0)", req["StateName"].Trim());
+        var alias = "TICKETID-" + (eps ? "P" : "") + region + id.ToString("D6");
         Db.Exec("UPDATE ticket SET TicketIdAlias = @p0 WHERE TicketId = @p1", alias, id);
         AddActivity(id, req.Long("TicketStatus") ?? 1, req["Description"], req["LastModifiedBy"], req["CreationTime"]);
         NotificationEndpoints.Notify(id, true, req["LastModifiedBy"], req["CreationTime"]);

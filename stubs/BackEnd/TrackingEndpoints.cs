@@ -17,15 +17,16 @@ public static class TrackingEndpoints
         " LEFT JOIN organization_organization o ON o.id = owner.organization_id";
 
     // Met when the ticket was closed (or, open, is still) before its creation time plus its SLA hours:
-    // those of its route, else its own DefaultSlaTime.
+    // those of its route, else its own DefaultSlaTime. A ticket closed with an opportunity-lost reason has the status "Opportunity Lost".
     private const string TicketRows =
         "SELECT t.TicketIdAlias, COALESCE(v.alias, d.dealer_name) AS AssignTo, t.CreationTime, r.name AS Route, v.registration_no AS VanRegistrationNumber," +
-        " t.StateName AS State, t.CityName AS City, t.CustomerContactNo AS CustomerContactNumber, owner.dealer_name AS DealerName," +
+        " t.StateName AS State, t.CityName AS City, c.CustomerName, t.CustomerContactNo AS CustomerContactNumber, owner.dealer_name AS DealerName," +
         " owner.contact_no AS DealerContact, t.VehicleTagging AS VehicleModelTagging, CASE WHEN julianday(COALESCE(t.ClosedAt, datetime('now', 'localtime')))" +
         " < julianday(t.CreatedAt) + COALESCE(r.sla_time, NULLIF(t.DefaultSlaTime, 0), 0) / 24.0 THEN 'True' ELSE 'False' END AS SlaMet," +
-        " e.name AS ServiceEnggName, s.alias AS TicketStatusAlias, e.contact_number AS ServiceEnggContactNumber, t.BreakdownLattitude AS DefaultLattitude," +
+        " e.name AS ServiceEnggName, CASE WHEN t.ClosedAt IS NOT NULL AND trim(COALESCE(t.OpportunityLost, ''), '- ') <> '' THEN 'Opportunity Lost'" +
+        " ELSE s.alias END AS TicketStatusAlias, e.contact_number AS ServiceEnggContactNumber, t.BreakdownLattitude AS DefaultLattitude," +
         " t.BreakdownLongitude AS DefaultLongitude, v.model_name AS VanVanModelNo, o.organization_name AS OrganizationName, CAST(t.TicketId AS TEXT) AS Id" +
-        " FROM ticket t JOIN ticket_status s ON s.id = t.TicketStatus LEFT JOIN route r ON r.id = t.RouteId" +
+        " FROM ticket t JOIN ticket_status s ON s.id = t.TicketStatus LEFT JOIN route r ON r.id = t.RouteId LEFT JOIN ticket_report c ON c.TicketKey = t.TicketId" +
         " LEFT JOIN van v ON t.AssignedTo = 'van' AND CAST(v.id AS TEXT) = t.AssignedToUserId" +
         " LEFT JOIN _dealer d ON t.AssignedTo <> 'van' AND d.dealer_id = t.AssignedToUserId" + VanJoins +
         " WHERE t.CreatedAt BETWEEN @p0 AND @p1 AND (t.ClosedAt IS NOT NULL) = @p2 AND (@p3 = '' OR lower(t.StateName) = lower(@p3))" +
@@ -39,11 +40,14 @@ public static class TrackingEndpoints
             " battery AS BatteryStatus FROM gps_point WHERE CAST(device_alias AS TEXT) = @p0 AND log_time BETWEEN @p1 AND @p2 ORDER BY log_time, id",
             req["DeviceAlias"].Trim(), Time(req["FromDate"], "0000"), Time(req["ToDate"], "9999")));
         Routes.Add("POST", "Api/Report", "type", true, Report);
-        Routes.Add("POST", "Api/Dealer", "dealerDashboard", true, _ => Db.Query(
+        // A dealer user's own dealer, a principal dealer's user's dealers; every dealer for the others.
+        Routes.Add("POST", "Api/Dealer", "dealerDashboard", true, req => Db.Query(
             "SELECT d.id AS Id, d.dealer_id AS DealerId, d.organization_id AS DealerOrganizationId, d.dealer_name AS DealerDealerName, d.city AS DealerCity," +
             " d.state AS DealerState, d.latitude AS DealerDealerDefaultLattitude, d.longitude AS DealerDealerDefaultLongitude, d.contact_no AS DealerContactNo," +
             " d.contact_no2 AS DealerContactNo2, o.organization_name AS DealerOrgName, o.path AS OrgPath, o.region AS Region, d.id AS dealer_user_id" +
-            " FROM _dealer d LEFT JOIN organization_organization o ON o.id = d.organization_id WHERE d.is_deleted = 0 ORDER BY d.dealer_name"));
+            " FROM _dealer d LEFT JOIN organization_organization o ON o.id = d.organization_id WHERE d.is_deleted = 0 AND (@p0 IS NULL OR d.dealer_id = @p0" +
+            " OR d.dealer_id IN (SELECT c.dealer_id FROM principal_dealer_child c JOIN principal_dealer p ON p.id = c.principal_id WHERE p.dealer_id = @p0))" +
+            " ORDER BY d.dealer_name", DealerTicketEndpoints.User(req["UserId"])?["object_id"]));
     }
 
     /// <summary>The sortable form of a sent date, or the given bound when there is none.</summary>

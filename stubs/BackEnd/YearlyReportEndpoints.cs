@@ -213,7 +213,7 @@ public static class YearlyReportEndpoints
         var (from, to) = Range(req, yearsBack);
         return Db.Query(CallRows, Iso(from), Iso(to), req["state"].Trim(), req["city"].Trim(), req["DealerId"].Trim()).Select(row => new Call
         {
-            Row = row, Created = Date((string)row["CreatedAt"]), Closed = Time(row["ClosedAt"]), Reached = Time(row["ReachedAt"]),
+            Row = row, Created = Date((string)row["CreatedAt"]), Closed = Time(row["ClosedAt"]), Reached = new[] { Time(row["ReachedAt"]), Time(row["VanReachedPunchTime"]) }.Min(),
         }).ToList();
     }
 

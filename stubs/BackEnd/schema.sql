@@ -108,8 +108,9 @@ CREATE TABLE alarm_escalation_escalationlevel (id INTEGER PRIMARY KEY, manager_n
  alarm_age_van_not_live INTEGER, alarm_age_lanbetia_promise_48hrs INTEGER);
 
 -- Tickets: columns are named after the fields the application sends and reads back. TicketId is
--- the internal id, TicketIdAlias the number shown (it holds a P for an EPS ticket); CreatedAt and
--- ClosedAt are sortable copies of the times. Statuses 5, 7 and 9 close a ticket.
+-- the internal id, TicketIdAlias the number shown (it holds a P for an EPS ticket, then the first and
+-- last letters of its state's region); CreatedAt and ClosedAt are sortable copies of the times.
+-- Statuses 5, 7 and 9 close a ticket.
 CREATE TABLE ticket (TicketId INTEGER PRIMARY KEY, TicketIdAlias TEXT UNIQUE, IsEPS INTEGER NOT NULL DEFAULT 0, EngineNumber TEXT,
  Description TEXT, AssignedTo TEXT, ReportedVia TEXT, TicketStatus INTEGER, Priority INTEGER, CustomerScore TEXT, CreatedBy TEXT,
  CreationTime TEXT, CreatedAt TEXT, LastModifiedBy TEXT, LastModifiedTime TEXT, BreakdownLocation TEXT, BreakdownLongitude TEXT,
@@ -156,11 +157,11 @@ CREATE TABLE customer_vehicle (customer_id INTEGER REFERENCES customer, vehicle_
 INSERT INTO ticket (TicketId, TicketIdAlias, Description, AssignedTo, AssignedToUserId, TicketStatus, CreatedBy, CreationTime, CreatedAt,
  LastModifiedTime, ClosedAt, VehicleRegisterNumber, CustomerContactNo, RouteId, DefaultSlaTime, StateName, CityName, VehicleTagging,
  BreakdownLattitude, BreakdownLongitude) VALUES
- (1, 'TICKETID-000001', 'Engine overheating', 'van', '1', 9, 'admin', '05-Nov-2026 10:00:00', '2026-11-05 10:00:00', '05-Nov-2026 12:30:00',
+ (1, 'TICKETID-NH000001', 'Engine overheating', 'van', '1', 9, 'admin', '05-Nov-2026 10:00:00', '2026-11-05 10:00:00', '05-Nov-2026 12:30:00',
   '2026-11-05 12:30:00', 'UP80SD0001', '9900000001', 1, 4, 'Uttar Pradesh', 'Agra', 'LMD', '27.1767', '78.0081'),
- (2, 'TICKETID-000002', 'Tyre burst', 'dealer', 'S1001', 9, 'admin', '12-Nov-2026 09:00:00', '2026-11-12 09:00:00', '12-Nov-2026 18:00:00',
+ (2, 'TICKETID-NH000002', 'Tyre burst', 'dealer', 'S1001', 9, 'admin', '12-Nov-2026 09:00:00', '2026-11-12 09:00:00', '12-Nov-2026 18:00:00',
   '2026-11-12 18:00:00', 'UP80SD0002', '9900000002', 1, 4, 'Uttar Pradesh', 'Agra', 'HD Bus', '27.0500', '78.5000'),
- (3, 'TICKETID-000003', 'Battery dead', 'van', '3', 9, 'admin', '20-Nov-2026 14:00:00', '2026-11-20 14:00:00', '20-Nov-2026 16:00:00',
+ (3, 'TICKETID-WT000003', 'Battery dead', 'van', '3', 9, 'admin', '20-Nov-2026 14:00:00', '2026-11-20 14:00:00', '20-Nov-2026 16:00:00',
   '2026-11-20 16:00:00', 'MH14SD0003', '9900000003', 2, 4, 'Maharashtra', 'Pune', 'HD Truck', '18.6000', '73.7000');
 
 -- GPS points sent by the engineers' devices (device_alias of service_engineer); ticket updates add the van positions they send.
@@ -191,14 +192,14 @@ CREATE TABLE ticket_feedback (Id INTEGER PRIMARY KEY, TicketId INTEGER REFERENCE
 INSERT INTO ticket (TicketId, TicketIdAlias, Description, AssignedTo, ReportedVia, TicketStatus, CreatedBy, CreationTime, CreatedAt, LastModifiedBy,
  BreakdownLocation, BreakdownLattitude, BreakdownLongitude, AssignedToUserId, VehicleRegisterNumber, RouteId, CustomerContactNo, DefaultSlaTime,
  StateName, CityName, ChassisNo, CallerLanguage, Warranty, TollFreeeNoSource, VehicleTagging, OdometerReading, ClosedAt, vehicle_emission_norms) VALUES
- (900001, 'TICKETID-900001', 'Engine overheating', 'van', 'Phone', 9, 'seed', '04-Mar-2024 09:15:00', '2024-03-04 09:15:00', 'admin', 'NH19 km 12', '26.90', '80.90', '1', 'UP32XY0001', 1, '9900000001', 4, 'Uttar Pradesh', 'Lucknow', 'CH900001', 'Hindi', 'Warranty', 'Radio', 'HD Bus', '120500', '2024-03-04 16:10:00', 'BS-IV'),
- (900002, 'TICKETID-900002', 'Flat tyre', 'dealer', 'Phone', 2, 'seed', '04-Mar-2024 11:40:00', '2024-03-04 11:40:00', 'admin', 'Pune bypass', '18.55', '73.80', 'S2001', 'MH12XY0002', 2, '9900000002', 4, 'Maharashtra', 'Pune', 'CH900002', 'Marathi', 'AMC', 'Newspaper', 'LMD', '40200', NULL, 'BS-VI'),
- (900003, 'TICKETID-900003', 'Gearbox noise', 'van', 'Phone', 9, 'seed', '04-Mar-2024 15:05:00', '2024-03-04 15:05:00', 'admin', 'Mumbai - Pune km 80', '18.70', '73.40', '3', 'MH12XY0003', 2, '9900000003', 6, 'Maharashtra', 'Pune', 'CH900003', 'English', 'Warranty', 'Dealer board', 'HD Truck', '250000', '2024-03-05 10:00:00', 'BS-VI'),
- (900004, 'TICKETID-900004', 'Battery dead', 'van', 'Phone', 3, 'seed', '05-Mar-2024 08:30:00', '2024-03-05 08:30:00', 'admin', 'Kanpur ring road', '26.46', '80.30', '2', 'UP78XY0004', 1, '9900000004', 6, 'Uttar Pradesh', 'Kanpur', 'CH900004', 'Hindi', 'Out of warranty', 'Radio', 'HD Truck', '310000', NULL, 'BS-IV'),
- (900005, 'TICKETID-900005', 'Clutch failure', 'dealer', 'Phone', 9, 'seed', '05-Mar-2024 13:20:00', '2024-03-05 13:20:00', 'admin', 'Lucknow city', '26.84', '80.94', 'S1001', 'UP32XY0005', 1, '9900000005', 4, 'Uttar Pradesh', 'Lucknow', 'CH900005', 'English', 'Warranty', 'Vehicle sticker', 'HD Bus', '98000', '2024-03-05 21:00:00', 'BS-VI'),
- (900006, 'TICKETID-900006', 'Brake jam', 'van', 'Phone', 1, 'seed', '06-Mar-2024 19:45:00', '2024-03-06 19:45:00', 'admin', 'Agra road', '27.10', '78.00', '1', 'UP32XY0006', 1, '9900000006', 4, 'Uttar Pradesh', 'Agra', 'CH900006', 'Hindi', 'AMC', 'Radio', 'LMD', '15000', NULL, 'BS-IV'),
- (900007, 'TICKETID-900007', 'Fuel leak', 'van', 'Phone', 9, 'seed', '06-Mar-2024 22:10:00', '2024-03-06 22:10:00', 'admin', 'Pune station', '18.52', '73.87', '3', 'MH14XY0007', 2, '9900000007', 4, 'Maharashtra', 'Pune', 'CH900007', 'Marathi', 'Warranty', 'Newspaper', 'HD Bus', '77000', '2024-03-07 09:30:00', 'BS-VI'),
- (900008, 'TICKETID-900008', 'Starter motor', 'van', 'Phone', 5, 'seed', '06-Mar-2024 10:00:00', '2024-03-06 10:00:00', 'admin', 'Lucknow bypass', '26.80', '80.99', '1', 'UP32XY0008', 1, '9900000008', 4, 'Uttar Pradesh', 'Lucknow', 'CH900008', 'Hindi', 'Warranty', 'Radio', 'HD Truck', '56000', '2024-03-06 18:00:00', 'BS-IV');
+ (900001, 'TICKETID-NH900001', 'Engine overheating', 'van', 'Phone', 9, 'seed', '04-Mar-2024 09:15:00', '2024-03-04 09:15:00', 'admin', 'NH19 km 12', '26.90', '80.90', '1', 'UP32XY0001', 1, '9900000001', 4, 'Uttar Pradesh', 'Lucknow', 'CH900001', 'Hindi', 'Warranty', 'Radio', 'HD Bus', '120500', '2024-03-04 16:10:00', 'BS-IV'),
+ (900002, 'TICKETID-WT900002', 'Flat tyre', 'dealer', 'Phone', 2, 'seed', '04-Mar-2024 11:40:00', '2024-03-04 11:40:00', 'admin', 'Pune bypass', '18.55', '73.80', 'S2001', 'MH12XY0002', 2, '9900000002', 4, 'Maharashtra', 'Pune', 'CH900002', 'Marathi', 'AMC', 'Newspaper', 'LMD', '40200', NULL, 'BS-VI'),
+ (900003, 'TICKETID-WT900003', 'Gearbox noise', 'van', 'Phone', 9, 'seed', '04-Mar-2024 15:05:00', '2024-03-04 15:05:00', 'admin', 'Mumbai - Pune km 80', '18.70', '73.40', '3', 'MH12XY0003', 2, '9900000003', 6, 'Maharashtra', 'Pune', 'CH900003', 'English', 'Warranty', 'Dealer board', 'HD Truck', '250000', '2024-03-05 10:00:00', 'BS-VI'),
+ (900004, 'TICKETID-NH900004', 'Battery dead', 'van', 'Phone', 3, 'seed', '05-Mar-2024 08:30:00', '2024-03-05 08:30:00', 'admin', 'Kanpur ring road', '26.46', '80.30', '2', 'UP78XY0004', 1, '9900000004', 6, 'Uttar Pradesh', 'Kanpur', 'CH900004', 'Hindi', 'Out of warranty', 'Radio', 'HD Truck', '310000', NULL, 'BS-IV'),
+ (900005, 'TICKETID-NH900005', 'Clutch failure', 'dealer', 'Phone', 9, 'seed', '05-Mar-2024 13:20:00', '2024-03-05 13:20:00', 'admin', 'Lucknow city', '26.84', '80.94', 'S1001', 'UP32XY0005', 1, '9900000005', 4, 'Uttar Pradesh', 'Lucknow', 'CH900005', 'English', 'Warranty', 'Vehicle sticker', 'HD Bus', '98000', '2024-03-05 21:00:00', 'BS-VI'),
+ (900006, 'TICKETID-NH900006', 'Brake jam', 'van', 'Phone', 1, 'seed', '06-Mar-2024 19:45:00', '2024-03-06 19:45:00', 'admin', 'Agra road', '27.10', '78.00', '1', 'UP32XY0006', 1, '9900000006', 4, 'Uttar Pradesh', 'Agra', 'CH900006', 'Hindi', 'AMC', 'Radio', 'LMD', '15000', NULL, 'BS-IV'),
+ (900007, 'TICKETID-WT900007', 'Fuel leak', 'van', 'Phone', 9, 'seed', '06-Mar-2024 22:10:00', '2024-03-06 22:10:00', 'admin', 'Pune station', '18.52', '73.87', '3', 'MH14XY0007', 2, '9900000007', 4, 'Maharashtra', 'Pune', 'CH900007', 'Marathi', 'Warranty', 'Newspaper', 'HD Bus', '77000', '2024-03-07 09:30:00', 'BS-VI'),
+ (900008, 'TICKETID-NH900008', 'Starter motor', 'van', 'Phone', 5, 'seed', '06-Mar-2024 10:00:00', '2024-03-06 10:00:00', 'admin', 'Lucknow bypass', '26.80', '80.99', '1', 'UP32XY0008', 1, '9900000008', 4, 'Uttar Pradesh', 'Lucknow', 'CH900008', 'Hindi', 'Warranty', 'Radio', 'HD Truck', '56000', '2024-03-06 18:00:00', 'BS-IV');
 INSERT INTO ticket_activity (TicketId, TicketStatus, Remarks, CreatedBy, CreationTime, CreatedAt) VALUES
  (900001, 1, 'Engine overheating', 'admin', '04-Mar-2024 09:15:00', '2024-03-04 09:15:00'),
  (900001, 3, 'Van reached the bus', 'admin', '04-Mar-2024 11:05:00', '2024-03-04 11:05:00'),
@@ -223,7 +224,7 @@ INSERT INTO ticket_feedback (TicketId, CallStatus, Complaint, SuggestionComplain
 
 -- The open and closed tickets report: one row per ticket, columns named as the report's rows
 -- (TicketList) and its grid filter name them.
-CREATE VIEW ticket_report AS SELECT t.TicketId AS TicketKey, t.CreatedAt, t.ClosedAt, o.path AS OrgPath, o.organization_name AS organization_name,
+CREATE VIEW ticket_row AS SELECT t.TicketId AS TicketKey, t.CreatedAt, t.ClosedAt, o.path AS OrgPath, o.organization_name AS organization_name,
  CAST(t.TicketId AS TEXT) AS Id, t.TicketIdAlias AS ticketid_alias, s.alias AS TicketStatusAlias, CAST(t.TicketStatus AS TEXT) AS TicketStatus,
  strftime('%d-', t.CreatedAt) || substr('JanFebMarAprMayJunJulAugSepOctNovDec', strftime('%m', t.CreatedAt) * 3 - 2, 3) || strftime('-%Y %H:%M:%S', t.CreatedAt) AS CreationTime,
  t.CustomerContactNo AS CustomeContact_no, t.VehicleRegisterNumber AS VehicleRegistrationNo, t.VehicleTagging, COALESCE(t.DefaultSlaTime, 0) AS DefaultSlaTime,
@@ -244,11 +245,18 @@ CREATE VIEW ticket_report AS SELECT t.TicketId AS TicketKey, t.CreatedAt, t.Clos
  LEFT JOIN _dealer w ON w.id = v.dealer_id OR (t.AssignedTo <> 'van' AND w.dealer_id = t.AssignedToUserId)
  LEFT JOIN organization_organization o ON o.id = w.organization_id
  LEFT JOIN ticket_feedback f ON f.Id = (SELECT MAX(Id) FROM ticket_feedback WHERE TicketId = t.TicketId);
+-- With the names stored for the caller (a customer of the vehicle with the caller's number, else any customer with it) and the vehicle's owner.
+CREATE VIEW ticket_report AS SELECT r.*, (SELECT c.customer_name FROM customer c LEFT JOIN customer_vehicle cv ON cv.customer_id = c.customer_id AND cv.vehicle_id = v.vehicle_id
+ WHERE c.is_deleted = 0 AND c.mobile_number1 = r.CustomeContact_no ORDER BY cv.vehicle_id IS NULL LIMIT 1) AS CustomerName, o.customer_name AS OwnerName, o.mobile_number1 AS OwnerContact_no
+ FROM ticket_row r LEFT JOIN vehicle v ON v.vehicle_id = (SELECT vehicle_id FROM vehicle WHERE is_deleted = 0
+ AND upper(replace(replace(registration_number, ' ', ''), '-', '')) = upper(replace(replace(r.VehicleRegistrationNo, ' ', ''), '-', '')) LIMIT 1)
+ LEFT JOIN customer_vehicle ov ON ov.vehicle_id = v.vehicle_id AND ov.is_owner = 1 LEFT JOIN customer o ON o.customer_id = ov.customer_id;
 
 -- The consolidated report: the same tickets, columns named as ConsolidatedReportModel and its grid filter name them.
 CREATE VIEW consolidated_report AS SELECT r.TicketKey, r.CreatedAt, r.ClosedAt, r.OrgPath, r.VehicleTagging, r.ticketid_alias, r.AssignedTo AS call_assigned_to,
  (SELECT a.CreatedBy FROM ticket_activity a WHERE a.TicketId = r.TicketKey ORDER BY a.Id LIMIT 1) AS created_by, replace(r.CreationTime, '-', ' ') AS creation_time,
- r.CustomeContact_no AS customer_contact_no, r.organization_name AS organization, r.StateName AS state, r.CityName AS city, r.caller_language AS language_name,
+ r.CustomerName AS customer_name, r.CustomeContact_no AS customer_contact_no, r.OwnerName AS owner_name, r.OwnerContact_no AS owner_contact_number,
+ r.organization_name AS organization, r.StateName AS state, r.CityName AS city, r.caller_language AS language_name,
  r.VehicleRegistrationNo AS customer_vehicle_regn_no, r.VehicleType AS vehicle_type, r.ChassisNo AS chassis_number, r.BreakdownLocation AS breakdown_location,
  r.BreakdownLocationLandmark AS landmark, r.Warranty AS warranty, r.TollFreeeNoSource AS how_did_you_come_to_know_of_eos, r.Description AS nature_of_problem,
  r.DealerId AS dealer_code, r.DealerDealerName AS dealer_name, r.ServiceEngineerContactNumber AS dealer_contact_no, r.ServiceEngineerName AS eos_team_member_and_van,
@@ -316,14 +324,14 @@ INSERT INTO van (dealer_id, alias, registration_no, model_name, city, state, lat
  SELECT d.id, 'V-AMD-1', 'GJ01AB3001', 'Partner 909', 'Ahmedabad', 'Gujarat', '23.03', '72.58', e.id FROM _dealer d, service_engineer e WHERE d.dealer_id = 'S3001' AND e.alias = 'SE4';
 INSERT INTO ticket (TicketId, TicketIdAlias, Description, AssignedTo, AssignedToUserId, TicketStatus, CreatedBy, CreatedAt, ClosedAt, VehicleRegisterNumber,
  CustomerContactNo, DefaultSlaTime, StateName, CityName, VehicleTagging, TollFreeeNoSource, OpportunityLost, _24HrsReason) VALUES
- (800001, 'TICKETID-800001', 'Engine overheating', 'van', 'GJ', 9, 'seed', '2024-06-03 09:00:00', '2024-06-03 15:00:00', 'GJ01SD0001', '9900080001', 4, 'Gujarat', 'Ahmedabad', 'HD Bus', 'Vehicle sticker', NULL, NULL),
- (800002, 'TICKETID-800002', 'Axle noise', 'dealer', 'S3001', 9, 'seed', '2024-06-10 11:00:00', '2024-06-12 13:00:00', 'GJ05SD0002', '9900080002', 6, 'Gujarat', 'Surat', 'HD Truck', 'Dealer board', NULL, 'Spare part not available'),
- (800003, 'TICKETID-800003', 'Fuel pump failure', 'van', 'GJ', 7, 'seed', '2024-06-20 08:00:00', '2024-06-20 12:00:00', 'GJ01SD0003', '9900080003', 4, 'Gujarat', 'Ahmedabad', 'LMD', 'Internet', 'Lost-Local technician came', NULL),
- (800004, 'TICKETID-800004', 'Gearbox jam', 'van', 'GJ', 9, 'seed', '2024-07-02 10:00:00', '2024-07-03 20:00:00', 'GJ05SD0004', '9900080004', 4, 'Gujarat', 'Surat', 'HD Bus', 'Vehicle sticker', NULL, 'Gear box problem'),
- (800005, 'TICKETID-800005', 'Battery dead', 'van', 'GJ', 9, 'seed', '2024-07-15 14:00:00', '2024-07-15 17:00:00', 'GJ01SD0005', '9900080005', 4, 'Gujarat', 'Ahmedabad', 'HD Truck', 'SMS', NULL, NULL),
- (800006, 'TICKETID-800006', 'Differential noise', 'dealer', 'S3001', 9, 'seed', '2024-07-25 09:00:00', '2024-07-29 10:00:00', 'GJ01SD0006', '9900080006', 4, 'Gujarat', 'Ahmedabad', 'LMD', 'Co-driver', NULL, 'Payment approval'),
- (800007, 'TICKETID-800007', 'Brake failure', 'van', 'GJ', 7, 'seed', '2024-07-28 18:00:00', '2024-07-28 20:00:00', 'GJ05SD0007', '9900080007', 4, 'Gujarat', 'Surat', 'HD Bus', 'Owner', '-EOS charges high', NULL),
- (800008, 'TICKETID-800008', 'Tyre burst', 'van', 'GJ', 9, 'seed', '2023-07-10 10:00:00', '2023-07-10 13:00:00', 'GJ01SD0008', '9900080008', 4, 'Gujarat', 'Ahmedabad', 'HD Bus', 'Vehicle sticker', NULL, NULL);
+ (800001, 'TICKETID-WT800001', 'Engine overheating', 'van', 'GJ', 9, 'seed', '2024-06-03 09:00:00', '2024-06-03 15:00:00', 'GJ01SD0001', '9900080001', 4, 'Gujarat', 'Ahmedabad', 'HD Bus', 'Vehicle sticker', NULL, NULL),
+ (800002, 'TICKETID-WT800002', 'Axle noise', 'dealer', 'S3001', 9, 'seed', '2024-06-10 11:00:00', '2024-06-12 13:00:00', 'GJ05SD0002', '9900080002', 6, 'Gujarat', 'Surat', 'HD Truck', 'Dealer board', NULL, 'Spare part not available'),
+ (800003, 'TICKETID-WT800003', 'Fuel pump failure', 'van', 'GJ', 7, 'seed', '2024-06-20 08:00:00', '2024-06-20 12:00:00', 'GJ01SD0003', '9900080003', 4, 'Gujarat', 'Ahmedabad', 'LMD', 'Internet', 'Lost-Local technician came', NULL),
+ (800004, 'TICKETID-WT800004', 'Gearbox jam', 'van', 'GJ', 9, 'seed', '2024-07-02 10:00:00', '2024-07-03 20:00:00', 'GJ05SD0004', '9900080004', 4, 'Gujarat', 'Surat', 'HD Bus', 'Vehicle sticker', NULL, 'Gear box problem'),
+ (800005, 'TICKETID-WT800005', 'Battery dead', 'van', 'GJ', 9, 'seed', '2024-07-15 14:00:00', '2024-07-15 17:00:00', 'GJ01SD0005', '9900080005', 4, 'Gujarat', 'Ahmedabad', 'HD Truck', 'SMS', NULL, NULL),
+ (800006, 'TICKETID-WT800006', 'Differential noise', 'dealer', 'S3001', 9, 'seed', '2024-07-25 09:00:00', '2024-07-29 10:00:00', 'GJ01SD0006', '9900080006', 4, 'Gujarat', 'Ahmedabad', 'LMD', 'Co-driver', NULL, 'Payment approval'),
+ (800007, 'TICKETID-WT800007', 'Brake failure', 'van', 'GJ', 7, 'seed', '2024-07-28 18:00:00', '2024-07-28 20:00:00', 'GJ05SD0007', '9900080007', 4, 'Gujarat', 'Surat', 'HD Bus', 'Owner', '-EOS charges high', NULL),
+ (800008, 'TICKETID-WT800008', 'Tyre burst', 'van', 'GJ', 9, 'seed', '2023-07-10 10:00:00', '2023-07-10 13:00:00', 'GJ01SD0008', '9900080008', 4, 'Gujarat', 'Ahmedabad', 'HD Bus', 'Vehicle sticker', NULL, NULL);
 -- 800006 is declined by the dealer, then given to the van.
 INSERT INTO ticket_activity (TicketId, TicketStatus, Remarks, CreatedBy, CreatedAt) VALUES (800006, 6, 'Van not available', 'S3001', '2024-07-25 09:30:00');
 UPDATE ticket SET AssignedTo = 'van', AssignedToUserId = 'GJ' WHERE TicketId = 800006;
@@ -380,5 +388,5 @@ CREATE VIEW kam_contact AS SELECT upper(v.registration_number) AS Reg, NULLIF(c.
 -- The KAM and fleet-manager tickets: those raised from a KAM user's request and those of a KAM user's or fleet manager's vehicle or number.
 CREATE VIEW kam_ticket_report AS SELECT * FROM (SELECT r.*, CAST(q.KamTicketId AS TEXT) AS KamId, COALESCE((SELECT k.Name FROM kam_contact k
  WHERE k.Reg = upper(r.VehicleRegistrationNo) OR k.Mobile = r.CustomeContact_no ORDER BY k.Rank DESC LIMIT 1), q.KamName) AS CustomerName
- FROM ticket_report r LEFT JOIN kam_ticket q ON q.KamTicketId = (SELECT MIN(KamTicketId) FROM kam_ticket WHERE TicketId = r.TicketKey))
+ FROM ticket_row r LEFT JOIN kam_ticket q ON q.KamTicketId = (SELECT MIN(KamTicketId) FROM kam_ticket WHERE TicketId = r.TicketKey))
  WHERE CustomerName IS NOT NULL;

@@ -46,7 +46,7 @@ public static class TrackingEndpoints
             " d.state AS DealerState, d.latitude AS DealerDealerDefaultLattitude, d.longitude AS DealerDealerDefaultLongitude, d.contact_no AS DealerContactNo," +
             " d.contact_no2 AS DealerContactNo2, o.organization_name AS DealerOrgName, o.path AS OrgPath, o.region AS Region, d.id AS dealer_user_id" +
             " FROM _dealer d LEFT JOIN organization_organization o ON o.id = d.organization_id WHERE d.is_deleted = 0 AND (@p0 IS NULL OR d.dealer_id = @p0" +
-            " OR d.dealer_id IN (SELECT c.dealer_id FROM principal_dealer_child c JOIN principal_dealer p ON p.id = c.principal_id WHERE p.dealer_id = @p0))" +
+            " OR d.dealer_id IN (" + UserEndpoints.PrincipalsDealers + "))" +
             " ORDER BY d.dealer_name", DealerTicketEndpoints.User(req["UserId"])?["object_id"]));
     }
 

@@ -23,6 +23,9 @@ public static class UserEndpoints
         "d.contact_no AS DealerContactNo, d.latitude AS DealerDealerDefaultLattitude, d.longitude AS DealerDealerDefaultLongitude, d.is_deleted AS IsDeleted, " +
         "'1' AS Status FROM _dealer d LEFT JOIN organization_organization o ON o.id = d.organization_id ";
 
+    /// <summary>The S-codes of the dealers under the principal dealer @p0.</summary>
+    public const string PrincipalsDealers = "SELECT c.dealer_id FROM principal_dealer_child c JOIN principal_dealer p ON p.id = c.principal_id WHERE p.dealer_id = @p0";
+
     private const string ChildSelect =
         "SELECT dealer_id AS DealerId, CAST(organization_id AS TEXT) AS DealerOrganizationId, dealer_name AS DealerName, city AS DealerCity, state AS DealerState, ";
 
@@ -148,8 +151,7 @@ public static class UserEndpoints
         var rows = Db.Query(ChildSelect + "contact_no AS DealerContact1 FROM principal_dealer WHERE dealer_id = @p0 AND is_deleted = 0", code);
         if (rows.Count > 0 && withChildren)
             rows.AddRange(Db.Query(ChildSelect + "latitude AS DealerLatitude, longitude AS DealerLongitude, contact_no AS DealerContact1, contact_no2 AS DealerContact2 " +
-                "FROM _dealer WHERE dealer_id IN (SELECT c.dealer_id FROM principal_dealer_child c JOIN principal_dealer p ON p.id = c.principal_id " +
-                "WHERE p.dealer_id = @p0) ORDER BY dealer_name", code));
+                "FROM _dealer WHERE dealer_id IN (" + PrincipalsDealers + ") ORDER BY dealer_name", code));
         return new { Status = rows.Count > 0 ? "1" : "0", DealerId = code, DealerChildPrincipalList = rows };
     }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
 using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -16,12 +17,13 @@ namespace NORROFEN.Tests
         private readonly WebSession _dealer;
         private readonly string[] _vans;
 
-        // A dealer S{id} with two vans and its dealer user, signed in.
+        // A dealer S{id} with two vans in Maharashtra and one in Gujarat, and its dealer user, signed in.
         public DealerTicketTests()
         {
             string fleet = "DealerId=&NewDealerId=S" + _id + "&DealerDealerName=Deccan " + _id + "&DealerContactNo=" + (Math.Abs(_id.GetHashCode()) % 900000000 + 8100000000L) +
                 "&DealerOrganizationId=3&DealerState=Maharashtra&DealerCity=Pune&VanList[0].VanAlias=First " + _id + "&VanList[0].VanRegistrationNo=A" + _id +
-                "&VanList[0].VanState=Maharashtra&VanList[1].VanAlias=Second " + _id + "&VanList[1].VanRegistrationNo=B" + _id + "&VanList[1].VanState=Maharashtra";
+                "&VanList[0].VanState=Maharashtra&VanList[1].VanAlias=Second " + _id + "&VanList[1].VanRegistrationNo=B" + _id + "&VanList[1].VanState=Maharashtra" +
+                "&VanList[2].VanAlias=Third " + _id + "&VanList[2].VanRegistrationNo=G" + _id + "&VanList[2].VanState=Gujarat";
             Assert.Contains("\"success\":true", _admin.PostText("Inventory/SaveManageFleet", Form(fleet)));
             _vans = Regex.Matches(_admin.GetText("Inventory/AddOrEditFleet?sDealerId=S" + _id), "VanId\" value=\"(\\d+)\"").Cast<Match>().Select(m => m.Groups[1].Value).ToArray();
             Assert.Contains("\"Success\":true", _admin.PostText("UserInventory/ManageDealerInventory_AddDealer", Form("Designation=Dealer&ObjectId=S" + _id +
@@ -78,7 +80,9 @@ namespace NORROFEN.Tests
 
             // Signed in again, as the administrator, without signing out: nothing of the dealer stays.
             _dealer.Post("Account/Login", Form("UserName=" + WebSession.AdminName + "&Password=" + WebSession.AdminPassword));
-            Assert.DoesNotContain("S" + _id, _dealer.GetText(Path + "Index"));
+            var history = _dealer.Get(Path + "TicketAdministrationDealer_GetTicketHistory?assignedToType=dealer");
+            Assert.Equal(HttpStatusCode.OK, history.StatusCode);
+            Assert.DoesNotContain(own, history.Content.ReadAsStringAsync().Result);
         }
 
         [Fact]
@@ -129,6 +133,7 @@ namespace NORROFEN.Tests
             var vans = (JArray)JObject.Parse(_dealer.GetText(Path + "GetDealersOwnVan?StateName=Maharashtra&limit=5"))["Data"];
             Assert.Equal(new[] { "First " + _id, "Second " + _id }, vans.Select(v => (string)v["DealerVanName"]));
             string offered = Regex.Match(page, "<option value=\"(\\d+)\">Second " + _id + "</option>").Groups[1].Value;
+            Assert.DoesNotContain("Third " + _id, page);
             Assert.True((bool)Submit(page, 2, "AssignedToUserId=" + offered + "&Description=Nearer van")["Data"]);
             Assert.Contains("<tr><th>Assigned to</th><td>van Second " + _id + " (" + _vans[1] + ")", Details(ticket));
             Assert.Equal(1, (int)JObject.Parse(_dealer.GetText(Path + "GetDealersOwnVan?StateName=Maharashtra&limit=5"))["Data"][1]["NoOfAssignedTicket"]);

@@ -17,7 +17,7 @@ namespace NORROFEN.Tests
             {
                 { "organization_id", "3" }, { "manager_name", manager }, { "manager_level", "L1" }, { "StateName", "Maharashtra" },
                 { "city", "Pune" }, { "dealer_name", dealerSCode }, { "emails", "m@example.com" }, { "EmailType", "Email" },
-                { "phones", phone }, { "VehicleTaggingList", "HD Bus,LMD" }, { "alarm_age", "30" },
+                { "phones", phone }, { "VehicleTaggingList[0]", "HD Bus" }, { "VehicleTaggingList[1]", "LMD" }, { "alarm_age", "30" },
             });
             Assert.Contains("\"status\":true", answer);
         }
@@ -47,7 +47,9 @@ namespace NORROFEN.Tests
                 string id = (string)first["Data"].Single()["id"];
                 string form = web.GetText("Ticket/EditEscalation?escalationId=" + id);
                 Assert.Contains("First " + _tag, form);
-                Assert.Contains("name=\"VehicleTaggingList\" value=\"HD Bus,LMD\"", form);
+                Assert.Matches("name=\"VehicleTaggingList\" multiple> <option selected=\"selected\">HD Bus</option>\\s*<option selected=\"selected\">LMD</option>", form);
+                foreach (string variant in new[] { "HD Bus", "LMD" })
+                    Assert.Contains("First " + _tag, web.GetText("Ticket/Ticket_GetOpencloseTicketEscalationMembersDetails?dealer_id=S2001&vehicle_tagging=" + variant));
                 Assert.Contains("value=\"Email\" checked=\"checked\"", form);
                 Assert.Matches(": (\\d+) levels(?s:.)*name=\"total\" value=\"\\1\"", web.GetText("Ticket/ManageEscalation_Details?stateId=3"));
                 Assert.Contains("\"status\":true", web.PostText("Ticket/UpdateEscalation", new Dictionary<string, string>

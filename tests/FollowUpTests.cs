@@ -132,6 +132,8 @@ namespace NORROFEN.Tests
                 Assert.True((bool)Update(web, Activity(web, ticket), "TicketStatus", "2", "AssignedToUserId", "3", "OtherRemarks", "Van 1 broke down " + _id)["success"]);
                 JObject unknown = Update(web, Activity(web, ticket), "TicketStatus", "2", "AssignedToUserId", "98765", "OtherRemarks", "No such van");
                 Assert.Equal(new object[] { false, "van 98765 not found" }, new object[] { (bool)unknown["success"], (string)unknown["Message"] });
+                JObject emptied = Update(web, Activity(web, ticket), "TicketStatus", "2", "AssignedToUserId", "", "OtherRemarks", "No van");
+                Assert.Equal(new object[] { false, "AssignedToUserId is required" }, new object[] { (bool)emptied["success"], (string)emptied["Message"] });
                 Assert.Contains("<td id=\"assignee\">van V-PUN-1 (3), Pune", Details(web, ticket));
                 Assert.True((bool)Update(web, Activity(web, ticket), "TicketStatus", "2", "AssignedTo", "dealer", "AssignedToUserId", "S1001", "OtherRemarks", "Outside area " + _id)["success"]);
 

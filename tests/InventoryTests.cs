@@ -188,6 +188,10 @@ namespace NORROFEN.Tests
                 details = web.GetText("Inventory/ManageOwner_GetOwnerDetails?CustId=" + owner);
                 Assert.Contains("GJ06" + id, details);
                 Assert.DoesNotContain("GJ05" + id, details);
+                // The new vehicle shows the owner as its customer; typed over, that row becomes the vehicle's own customer.
+                string shared = Regex.Match(details, "plsVechileList\\[0\\]\\.VehicleId\" value=\"(\\d+)\"").Groups[1].Value;
+                Post(web, "ManageOwner_SaveOwner", Owner(owner, "Owner " + id + " renamed", Digits(), "VehicleId=" + shared + "&CustomerId=" + owner + "&VehicleRegistrationNumber=GJ06" + id + "&CustomerCustomerName=Own " + id));
+                Assert.Contains("name=\"plsVechileList[0].CustomerCustomerName\" value=\"Own " + id + "\"", web.GetText("Inventory/ManageOwner_GetOwnerDetails?CustId=" + owner));
 
                 edit["IsDeleted"] = "true";
                 Assert.Equal("Record has been Successfully deleted", (string)Post(web, "ManageOwner_SaveOwner", edit)["message"]);

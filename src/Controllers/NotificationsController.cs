@@ -1,4 +1,5 @@
 using NORROFEN.Models.Notifications;
+using NORROFEN.Models.Ticket;
 using LoggingHelper;
 using System;
 using System.Collections.Generic;
@@ -14,6 +15,7 @@ namespace NORROFEN.Controllers
     public class NotificationsController : Controller
     {
         NotificationsRepository objNotificationsRepository;
+        TicketAdministrationRepository objTicketAdministrationRepository;
         private static string _timeOffSetMinutes;
         private static string _LoginUserId;
         private static string _LoginUserName;
@@ -161,7 +163,13 @@ namespace NORROFEN.Controllers
                 List<KamNotificationModel> objNotificationList = new List<KamNotificationModel>();
                 objNotificationList = objNotificationsRepository.GetKamNotifications().NotificationList;
                 ViewBag.NotificationCount = objNotificationList.Count();
-                ViewBag.KamTicketDetails = objNotificationList.ToDictionary(n => n.KamTicketId, n => new NORROFEN.Models.Ticket.TicketAdministrationRepository().GetKamTicketDetails(Convert.ToInt32(n.KamTicketId)).FirstOrDefault());
+                objTicketAdministrationRepository = new TicketAdministrationRepository();
+                Dictionary<string, KamTicketModel> objKamTicketDetails = new Dictionary<string, KamTicketModel>();
+                foreach (KamNotificationModel Item in objNotificationList)
+                {
+                    objKamTicketDetails[Item.KamTicketId] = objTicketAdministrationRepository.GetKamTicketDetails(Convert.ToInt32(Item.KamTicketId)).FirstOrDefault();
+                }
+                ViewBag.KamTicketDetails = objKamTicketDetails;
                 objLog.AddLogFile(DateTime.Now.ToString(ConfigurationManager.AppSettings["dateTimeFormat"]), path, logtf);
                 return View(objNotificationList);
             }

@@ -451,7 +451,7 @@ namespace NORROFEN.Controllers
 
                 var closereasonresult = objDropDownDataRepository.GetAllDelayedReasonMorethan24Hrs();
                 ViewBag.ReasonForcloseTicketmorethan24Hrs = closereasonresult;
-                ViewBag.DealersOwnVanList = objTicketDealerAdministrationRepository.GetDealersOwnVansList("", "");
+                ViewBag.DealersOwnVanList = objTicketDealerAdministrationRepository.GetDealersOwnVansList(TicketDetailsModel.Select(s => s.StateName).FirstOrDefault(), "");
 
                 if (ticketStatus == "close")
                 {

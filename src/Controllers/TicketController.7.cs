@@ -114,6 +114,7 @@ namespace NORROFEN.Controllers
                 List<SelectListItem> ServiceTypelist = new List<SelectListItem>();
 
                 ViewBag.Service = ServiceTypelist;
+                ViewBag.VehicleTypeTagging = objTicketAdministrationRepository.GetVehicleModelList().Select(s => s.VehicleTypeTagging).Distinct().OrderBy(o => o).ToList();
 
 
                 objLog.AddLogFile(DateTime.Now.ToString(ConfigurationManager.AppSettings["dateTimeFormat"]), path, logtf);

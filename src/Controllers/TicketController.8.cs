@@ -45,6 +45,7 @@ namespace NORROFEN.Controllers
                 ViewBag.StateList = lstStateList.OrderBy(o => o.Text);
                 List<SelectListItem> Service = new List<SelectListItem>();
                 ViewBag.Service = Service;
+                ViewBag.VehicleTypeTagging = objTicketAdministrationRepository.GetVehicleModelList().Select(s => s.VehicleTypeTagging).Distinct().OrderBy(o => o).ToList();
                 List<EscalationMatrix> lstEditEscalationdrop = ((objTicketAdministrationRepository.GetSetEditDeleteEscalationLevel(escalationId, ConfigurationManager.AppSettings["Get"])).EscalationMatrixList).GroupBy(g => g.id).Select(s => s.FirstOrDefault()).ToList();
                 foreach (var lstEscalationMatrix in lstEditEscalationdrop)
                 {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Configuration;
 using System.Web;
 using System.Web.Mvc;
@@ -148,6 +149,8 @@ namespace NORROFEN.Controllers
                     ViewBag.CloseTicketList = liCloseTicketHistory;
                     ViewBag.CloseTicketList1 = liCloseTicketHistory1;
                     ViewBag.SaveTicketList = liSaveTicketHistory;
+                    objDropDownDataRepository = new DropDownDataRepository();
+                    ViewBag.TollFreeSourceList = objDropDownDataRepository.GetSourceListOfTollFreeNo().OrderBy(o => o.ReasonName);
                     objLog.AddLogFile(DateTime.Now.ToString(ConfigurationManager.AppSettings["dateTimeFormat"]), path, logtf);
                     // A search returns the partial view, while a request with no search field
                     // returns JSON, so the caller has to handle both response types.

@@ -322,6 +322,8 @@ public static class InventoryEndpoints
             Db.Exec("INSERT INTO customer (customer_name, is_owner) VALUES ('', 1)");
             ownerId = Db.LastId();
         }
+        // The owner as held, which a vehicle row with no customer of its own shows as its customer.
+        var held = Db.Query("SELECT " + CustomerColumns + " FROM customer c WHERE c.customer_id = @p0", ownerId).FirstOrDefault();
         UpdateCustomer(ownerId, owner);
         foreach (var vehicle in vehicles)
         {
@@ -340,8 +342,12 @@ public static class InventoryEndpoints
                 vehicleId, vehicle["VehicleRegistrationNumber"].Trim().ToUpperInvariant(), vehicle["VehicleNumberPlate"].Trim(), vehicle["VehicleModelNumber"], vehicle["VehicleType"], vehicle["InstallationDate"]);
             Db.Exec("INSERT OR IGNORE INTO customer_vehicle (customer_id, vehicle_id, is_owner) VALUES (@p0, @p1, 1)", ownerId, vehicleId);
             long? customerId = vehicle.Long("CustomerId");
-            if (customerId == null && vehicle["CustomerCustomerName"].Trim() != "")
+            // Such a row typed over (any field unlike the owner's) becomes the vehicle's own customer.
+            bool ownCustomer = customerId == ownerId && held != null && (vehicle.Bool("IsKamUser") != Convert.ToBoolean(held["IsKamUser"])
+                || new[] { "CustomerCustomerName", "CustomerMobileNumber1", "CustomerAddress", "CustomerEmailId", "CustomerState", "CustomerCity" }.Any(k => vehicle[k].Trim() != Convert.ToString(held[k]).Trim()));
+            if ((customerId == null || ownCustomer) && vehicle["CustomerCustomerName"].Trim() != "")
             {
+                Db.Exec("DELETE FROM customer_vehicle WHERE customer_id = @p0 AND vehicle_id = @p1 AND is_owner = 0", ownerId, vehicleId);
                 Db.Exec("INSERT INTO customer (customer_name) VALUES ('')");
                 customerId = Db.LastId();
             }

@@ -97,6 +97,8 @@ public static class TicketEndpoints
         // A closed ticket is refused to the call centre (the caller that sends TicketPrevStatusAliasId); the dealer side moves a Repaired, Not Repaired or Closed ticket on.
         if (req.Has("TicketPrevStatusAliasId") && IsClosed(id.Value))
             return new { Status = "5", Message = "Ticket " + req["TicketIdAlias"] + " is already closed" };
+        if (req.Has("TicketPrevStatusAliasId") && req["AssignedToUserId"].Trim() == "")
+            return new { Status = "2", Message = "AssignedToUserId is required" };
         if (req["AssignedToUserId"].Trim() != "" && Unknown(req) is string unknown)
             return new { Status = "2", Message = unknown };
         var assignee = Db.Scalar("SELECT AssignedToUserId FROM ticket WHERE TicketId = @p0", id) as string;
@@ -107,9 +109,10 @@ public static class TicketEndpoints
         var values = fields.Select(f => (object)Value(req, f)).Append(id).ToArray();
         Db.Exec("UPDATE ticket SET " + string.Join(", ", fields.Select((f, i) => f + " = @p" + i)) + " WHERE TicketId = @p" + fields.Length, values);
         var status = req.Long("TicketStatus") ?? 0;
+        // A status of 5, 7 or 9 keeps the time the ticket first closed; any other status sent clears it, so the ticket is open again.
         if (ClosedStatuses.Contains(status))
             Db.Exec("UPDATE ticket SET ClosedAt = COALESCE(ClosedAt, @p0) WHERE TicketId = @p1", Iso(req["LastModifiedTime"]), id);
-        else if (status != 0) // a dealer's ticket moved from Closed back to 3 or 4 is open again
+        else if (status != 0)
             Db.Exec("UPDATE ticket SET ClosedAt = NULL WHERE TicketId = @p0", id);
         TrackingEndpoints.Record(req, id.Value);
         var remarks = req["OtherRemarks"].Trim() != "" ? req["OtherRemarks"] : req["Description"];

@@ -174,6 +174,7 @@ namespace NORROFEN.Models.TicketAdministration_Dealer
         public string DealerOrVanDefaultLongitude { get; set; }
         public string DealerOrVanCity { get; set; }
         public string DealerOrVanState { get; set; }
+        public string StateName { get; set; }
         public string TicketStatusAlias { get; set; }
 
 

@@ -317,13 +317,13 @@ public static class InventoryEndpoints
                 registration, vehicle.Long("VehicleId")) != null)
                 return Fail("The Registration No. " + registration + " is already Exist");
         }
+        // The owner as held (none for a new owner), which a vehicle row with no customer of its own shows as its customer.
+        var held = Db.Query("SELECT " + CustomerColumns + " FROM customer c WHERE c.customer_id = @p0", ownerId).FirstOrDefault();
         if (ownerId == null)
         {
             Db.Exec("INSERT INTO customer (customer_name, is_owner) VALUES ('', 1)");
             ownerId = Db.LastId();
         }
-        // The owner as held, which a vehicle row with no customer of its own shows as its customer.
-        var held = Db.Query("SELECT " + CustomerColumns + " FROM customer c WHERE c.customer_id = @p0", ownerId).FirstOrDefault();
         UpdateCustomer(ownerId, owner);
         foreach (var vehicle in vehicles)
         {
@@ -347,7 +347,8 @@ public static class InventoryEndpoints
                 || new[] { "CustomerCustomerName", "CustomerMobileNumber1", "CustomerAddress", "CustomerEmailId", "CustomerState", "CustomerCity" }.Any(k => vehicle[k].Trim() != Convert.ToString(held[k]).Trim()));
             if ((customerId == null || ownCustomer) && vehicle["CustomerCustomerName"].Trim() != "")
             {
-                Db.Exec("DELETE FROM customer_vehicle WHERE customer_id = @p0 AND vehicle_id = @p1 AND is_owner = 0", ownerId, vehicleId);
+                if (ownCustomer)
+                    Db.Exec("DELETE FROM customer_vehicle WHERE customer_id = @p0 AND vehicle_id = @p1 AND is_owner = 0", ownerId, vehicleId);
                 Db.Exec("INSERT INTO customer (customer_name) VALUES ('')");
                 customerId = Db.LastId();
             }

@@ -15,11 +15,11 @@ namespace NORROFEN.Tests
         private static JToken Get(WebSession web, string path) => JToken.Parse(web.GetText(path));
 
         // The customer registration form: a vehicle of model M3718 with its owner and its customer.
-        internal static JObject Register(WebSession web, string registration, string chassis, string owner, string ownerMobile, string customer, string mobile) =>
+        internal static JObject Register(WebSession web, string registration, string chassis, string owner, string ownerMobile, string customer, string mobile, bool kam = false) =>
             web.PostJson("Ticket_CustomerInventory/Create", Form("VehicleRegistrationNumber", registration, "VehicleNumberPlate", chassis, "VehicleModelNumber", "M3718",
                 "CustomerVehicleModelTagging", "HD Truck", "VehicleType", "Truck", "Engine_no", "E" + chassis, "nature_of_problem_creation_eps", "Engine",
                 "CustomerOwnerName", owner, "CustomerOwnerMobileNo1", ownerMobile, "CustomerOwnerState", "3", "CustomerOwnerStateName", "Maharashtra", "CustomerOwnerCity", "Pune",
-                "CustomerCustomerName", customer, "CustomerMobileNumber1", mobile, "CustomerStateName", "Maharashtra", "CustomerCity", "Pune", "CustomerType", "Driver"));
+                "CustomerCustomerName", customer, "CustomerMobileNumber1", mobile, "CustomerStateName", "Maharashtra", "CustomerCity", "Pune", "CustomerType", "Driver", "KamUser", kam ? "true" : ""));
 
         // The ticket form of the history page.
         private static JObject Ticket(WebSession web, string registration, string mobile, string assignedTo, string assignee, string path = "TicketAdministration_CreateTicket") =>
@@ -94,6 +94,22 @@ namespace NORROFEN.Tests
                     RegexOptions.Singleline).Groups[1].Value;
                 Assert.True((bool)web.PostJson("Ticket_CustomerInventory/UpdateCustomer", Form("CustomerId", customer, "CustomerType", "Fleet manager", "RegistrationNo", "GJ05" + id))["Flag"]);
                 Assert.Contains("name=\"CustomerType\" value=\"Fleet manager\"", History(web, "mobileNo=" + mobile));
+
+                // Registered with the KAM box ticked, a customer is a KAM customer: its vehicle's draft is pending on the KAM report, and the draft is raised with the box ticked.
+                foreach (string registration in new[] { "KM" + id, "PL" + id })
+                {
+                    string driverMobile = Digits();
+                    Register(web, registration, "C" + registration, "Owner " + id, Digits(), (registration == "KM" + id ? "Kam " : "Plain ") + id, driverMobile, registration == "KM" + id);
+                    web.PostJson("Ticket/TicketAdministration_SaveTicket", Form("TicketStatus", "1", "VehicleRegisterNumber", registration, "CustomerContactNo", driverMobile));
+                }
+                web.GetText("Report/Report_TicketPending");
+                string pending = web.GetText("Report/Report_TicketPending_Grid?userId=u");
+                Assert.Contains("<td>KM" + id + "</td><td>Kam " + id + "</td>", pending);
+                Assert.DoesNotContain("PL" + id, pending);
+                string raise = Regex.Match(web.GetText("Ticket/DraftTickets"), "<td>KM" + id + "</td>.*?href=\"/([^\"]+)\">Raise", RegexOptions.Singleline).Groups[1].Value;
+                string kam = Regex.Match(web.GetText(raise.Replace("&amp;", "&")), "name=\"KamUser\" value=\"(\\w+)\"").Groups[1].Value;
+                Assert.Contains("name=\"KamUser\" value=\"true\" checked=\"checked\"", web.GetText("Ticket_CustomerInventory/Create?KamUser=" + kam));
+                Assert.DoesNotContain("checked", web.GetText("Ticket_CustomerInventory/Create?KamUser=False"));
             }
         }
 

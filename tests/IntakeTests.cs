@@ -96,10 +96,10 @@ namespace NORROFEN.Tests
                 Assert.Contains("name=\"CustomerType\" value=\"Fleet manager\"", History(web, "mobileNo=" + mobile));
 
                 // Registered with the KAM box ticked, a customer is a KAM customer: its vehicle's draft is pending on the KAM report, and the draft is raised with the box ticked.
-                foreach (string registration in new[] { "KM" + id, "PL" + id })
+                foreach (bool kamCustomer in new[] { true, false })
                 {
-                    string driverMobile = Digits();
-                    Register(web, registration, "C" + registration, "Owner " + id, Digits(), (registration == "KM" + id ? "Kam " : "Plain ") + id, driverMobile, registration == "KM" + id);
+                    string registration = (kamCustomer ? "KM" : "PL") + id, driverMobile = Digits();
+                    Register(web, registration, "C" + registration, "Owner " + id, Digits(), (kamCustomer ? "Kam " : "Plain ") + id, driverMobile, kamCustomer);
                     web.PostJson("Ticket/TicketAdministration_SaveTicket", Form("TicketStatus", "1", "VehicleRegisterNumber", registration, "CustomerContactNo", driverMobile));
                 }
                 web.GetText("Report/Report_TicketPending");

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Web;
 
 namespace NORROFEN.Models.FilterKendoGrid
@@ -133,7 +134,8 @@ namespace NORROFEN.Models.FilterKendoGrid
             int len = ssFilter.Length;
             for (int i = 0; i < len;)
             {
-                
+                ssFilter[i] = ColumnName(ssFilter[i]);
+                ssFilter[i + 2] = SqlLiteral(ssFilter[i + 2]);
                 if (ssFilter[i].Trim().ToUpper() == "TotalTicketLifeCycleTimeSlab".ToUpper()
                     || ssFilter[i].Trim().ToUpper() == "DefaultSlaTime".ToUpper()
                     || ssFilter[i].Trim().ToUpper() == "Age".ToUpper()
@@ -174,7 +176,7 @@ namespace NORROFEN.Models.FilterKendoGrid
                 i = i + 3;
                 if (i < len - 1)
                 {
-                    sbQuery = sbQuery + " " + ssFilter[i] + " ";
+                    sbQuery = sbQuery + " " + Logic(ssFilter[i]) + " ";
                     i = i + 1;
                 }
             }
@@ -188,7 +190,8 @@ namespace NORROFEN.Models.FilterKendoGrid
             int len = ssFilter.Length;
             for (int i = 0; i < len;)
             {
-
+                ssFilter[i] = ColumnName(ssFilter[i]);
+                ssFilter[i + 2] = SqlLiteral(ssFilter[i + 2]);
                 if (ssFilter[i].Trim().ToUpper() == "alarm_age".ToUpper()
                     || ssFilter[i].Trim().ToUpper() == "alarm_age_sla_not_met".ToUpper()
                     || ssFilter[i].Trim().ToUpper() == "alarm_age_ticket_not_closed".ToUpper()
@@ -247,12 +250,49 @@ namespace NORROFEN.Models.FilterKendoGrid
                 i = i + 3;
                 if (i < len - 1)
                 {
-                    sbQuery = sbQuery + " " + ssFilter[i] + " ";
+                    sbQuery = sbQuery + " " + Logic(ssFilter[i]) + " ";
                     i = i + 1;
                 }
 
             }
             return sbQuery;
+        }
+
+        // A filter value as a SQL literal: a number as it is, anything else as a quoted string with
+        // ' doubled (the grid sends a string quoted, its ' doubled); the ')' closing a caller's group stays after it.
+        private static string SqlLiteral(string filterValue)
+        {
+            string value = filterValue.TrimEnd(')');
+            string group = filterValue.Substring(value.Length);
+            if (Regex.IsMatch(value, @"^-?[0-9]+(\.[0-9]+)?\z"))
+            {
+                return value + group;
+            }
+            if (value.Length > 1 && value.StartsWith("'") && value.EndsWith("'"))
+            {
+                value = value.Substring(1, value.Length - 2).Replace("''", "'");
+            }
+            return "'" + value.Replace("'", "''") + "'" + group;
+        }
+
+        // A column name is an identifier (letters, digits, _ and .), with the brackets of a caller's group.
+        private static string ColumnName(string filterColumnName)
+        {
+            if (!Regex.IsMatch(filterColumnName, @"^\(?[A-Za-z0-9_.]+\)?\z"))
+            {
+                throw new ArgumentException("Not a column name: " + filterColumnName);
+            }
+            return filterColumnName;
+        }
+
+        // Filters are joined only with and / or.
+        private static string Logic(string filterLogic)
+        {
+            if (filterLogic != "and" && filterLogic != "or")
+            {
+                throw new ArgumentException("Not a filter logic: " + filterLogic);
+            }
+            return filterLogic;
         }
     }
 }

@@ -151,6 +151,9 @@ namespace NORROFEN.Tests
                 string all = web.GetText("Report/Ticket_Open_Grid?userId=u&ticketStatus=open&startDate=&endDate=");
                 Assert.Contains("TICKETID-WT900002", Tickets(all));
                 Assert.Contains("TICKETID-NH900006", Tickets(all));
+                // Dates left out span every ticket too, in the grid and in the export.
+                Assert.Equal(Tickets(all), Tickets(web.GetText("Report/Ticket_Open_Grid?userId=u&ticketStatus=open")));
+                Assert.Contains("TICKETID-NH900001", ExportedTickets(web, "Ticket_Close_Open_ExportToExcel", new Dictionary<string, string> { { "UserId", "u" }, { "ticketStatus", "close" } }));
                 // The pager of the open tickets of 4-6 March 2024 (three) posts their count as its total.
                 string march = web.GetText("Report/Ticket_Open_Grid?userId=u&ticketStatus=open&startDate=2024-03-04&endDate=2024-03-06");
                 var pager = Regex.Matches(march, "name=\"(\\w+)\" value=\"([^\"]*)\"").Cast<Match>().ToDictionary(m => m.Groups[1].Value, m => m.Groups[2].Value);
@@ -163,6 +166,13 @@ namespace NORROFEN.Tests
                 Assert.Contains("\"success\":true", web.GetText("Report/CheckIfTicketExistInOpen?ticketStatus=close&ticketId=" + id));
                 Assert.Contains("\"success\":false", web.GetText("Report/CheckIfTicketExistInOpen?ticketStatus=close&ticketId=900001"));
             }
+        }
+
+        [Fact]
+        public void A_ticket_row_without_a_readable_creation_time_is_not_over_24_hours()
+        {
+            Assert.False(new NORROFEN.Models.Report.TicketList { CreationTime = null }.CreationTimeMorethan24Hrs);
+            Assert.False(new NORROFEN.Models.Report.TicketList { CreationTime = "not given" }.CreationTimeMorethan24Hrs);
         }
     }
 }

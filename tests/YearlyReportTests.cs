@@ -148,6 +148,13 @@ namespace NORROFEN.Tests
                 string pending = web.GetText("Report/Report_TicketPending_Grid?userId=u");
                 Assert.Contains("<td>" + vehicle + "</td><td>Fleet " + _tag + "</td>", pending);
                 Assert.DoesNotContain("GJ06N" + _tag, pending);
+                // A dealer user reading the drafts after the administrator opened their page is seen as a dealer.
+                string user = "kp" + _tag + "@example.com";
+                Assert.Contains("\"Success\":true", web.PostText("UserInventory/ManageDealerInventory_AddDealer", new Dictionary<string, string> { { "Designation", "Dealer" },
+                    { "ObjectId", "S1001" }, { "UserName", user }, { "Password", "Pass@123" }, { "FirstName", "Central" }, { "OrganizationName", "North Zone" } }));
+                web.GetText("Report/Report_TicketPending");
+                using (var dealer = WebSession.SignedIn(user, "Pass@123"))
+                    Assert.Contains("seen as dealer", dealer.GetText("Report/Report_TicketPending_Grid?userId=u"));
 
                 string open = Ticket(web, vehicle, "van", "1", "1", false)["TicketIdAlias"], other = Ticket(web, "GJ06N" + _tag, "van", "1", "1", false)["TicketIdAlias"];
                 string[] closed = { Ticket(web, vehicle, "van", "1", "1", true)["TicketIdAlias"], Ticket(web, vehicle, "van", "1", "1", true)["TicketIdAlias"] };
@@ -199,6 +206,9 @@ namespace NORROFEN.Tests
                 Assert.Equal(new[] { months[0], "", "" }, compare[1]);
                 Assert.Equal(new[] { months[1], "80", "20" }, compare[2]);
                 Assert.Equal(new[] { months[1], "50" }, Tables(web.GetText("Report/Report_CompareDealersScore?dealers=S" + _tag))[0][2]);
+                // Dates given set the months compared.
+                foreach (string compared in new[] { "CompareVansScore?vans=" + string.Join(",", vans), "CompareDealersScore?dealers=S" + _tag })
+                    Assert.Equal(new[] { "Jan 2024", "Feb 2024", "Mar 2024" }, Tables(web.GetText("Report/Report_" + compared + "&fromDate=2024-01-01&toDate=2024-03-31"))[0].Skip(1).Select(r => r[0]));
             }
         }
 

@@ -194,7 +194,9 @@ namespace NORROFEN.Controllers
                 ViewBag.SecurityToken = ConfigurationManager.AppSettings["RESTfulSecurityToken"].ToString();
                 ViewBag.UtcMinutes = UtcMinute;
                 ViewBag.Userid = tokenid;
-                return Json(objKpi, JsonRequestBehavior.AllowGet);
+                JsonResult result = Json(objKpi, JsonRequestBehavior.AllowGet);
+                result.MaxJsonLength = int.MaxValue;
+                return result;
 
             }
             catch (Exception ex)
@@ -298,9 +300,8 @@ namespace NORROFEN.Controllers
                 ds.Tables[0].Columns[10].ColumnName = "Dealer Contact No.";
                 ds.Tables[0].Columns[11].ColumnName = "Vehicle Model";
 
-                // The file name carries a timestamp to the second. "hh" is a 12-hour clock without
-                // AM/PM.
-                fileName = "RouteWiseConsolidatedReport_" + System.DateTime.Now.ToString("ddMMMyyyyhhmmss") + ".xlsx";
+                // The file name carries a timestamp to the second, on a 24-hour clock.
+                fileName = "RouteWiseConsolidatedReport_" + System.DateTime.Now.ToString("ddMMMyyyyHHmmss") + ".xlsx";
                 // The file is written under the server folder, while the caller receives the
                 // public export path built from the same file name.
                 string dirPath = Server.MapPath(_excelExportPathOnServer + fileName);

@@ -113,8 +113,7 @@ namespace NORROFEN.Controllers
                 List<SelectListItem> items = new List<SelectListItem>();
 
                 // "All" has an empty value, so an empty organization filter is expected to mean no
-                // restriction. Sorting by Text at the end moves "All" among the organisation names
-                // instead of keeping it first.
+                // restriction. It stays first; the organisation names after it are sorted by Text.
                 items.Add(new SelectListItem { Text = "All", Value = "" });
 
                 foreach (var item in objOrganizationModelList)
@@ -123,7 +122,7 @@ namespace NORROFEN.Controllers
                 }
 
                 objLog.AddLogFile(DateTime.Now.ToString(ConfigurationManager.AppSettings["dateTimeFormat"]), path, logtf);
-                return View(items.OrderBy(o => o.Text));
+                return View(items.OrderBy(o => o.Value != "").ThenBy(o => o.Text));
             }
             catch (Exception ex)
             {

@@ -99,7 +99,7 @@ namespace NORROFEN.Controllers
                 }
 
                 objLog.AddLogFile(DateTime.Now.ToString(ConfigurationManager.AppSettings["dateTimeFormat"]), path, logtf);
-                return View(selectListItems.OrderBy(o => o.Text));
+                return View(selectListItems.OrderBy(o => o.Value != "").ThenBy(o => o.Text));
             }
             catch (Exception Ex)
             {
@@ -135,7 +135,7 @@ namespace NORROFEN.Controllers
                 }
 
                 objLog.AddLogFile(DateTime.Now.ToString(ConfigurationManager.AppSettings["dateTimeFormat"]), path, logtf);
-                return View(selectListItems.OrderBy(o => o.Text));
+                return View(selectListItems.OrderBy(o => o.Value != "").ThenBy(o => o.Text));
             }
             catch (Exception Ex)
             {
@@ -207,11 +207,12 @@ namespace NORROFEN.Controllers
             
             try
             {
+                // Without dates given, the comparison runs from a month ago to today.
                 DateTime dt = DateTime.Now;
                 dt = dt.AddMonths(-1);
-                fromDate = dt.ToString("dd MMM yyyy");
+                fromDate = string.IsNullOrEmpty(fromDate) ? dt.ToString("dd MMM yyyy") : fromDate;
                 dt =DateTime.Now;
-                toDate = dt.ToString("dd MMM yyyy");
+                toDate = string.IsNullOrEmpty(toDate) ? dt.ToString("dd MMM yyyy") : toDate;
 
                 _LoginUserId = Session["UserId"].ToString();
                 _LoginUserName = Session["UserName"].ToString();
@@ -262,11 +263,12 @@ namespace NORROFEN.Controllers
            
             try
             {
+                // Without dates given, the comparison runs from a month ago to today.
                 DateTime dt = DateTime.Now;
                 dt = dt.AddMonths(-1);
-                fromDate = dt.ToString("dd MMM yyyy");
+                fromDate = string.IsNullOrEmpty(fromDate) ? dt.ToString("dd MMM yyyy") : fromDate;
                 dt = DateTime.Now;
-                toDate = dt.ToString("dd MMM yyyy");
+                toDate = string.IsNullOrEmpty(toDate) ? dt.ToString("dd MMM yyyy") : toDate;
 
                 _LoginUserId = Session["UserId"].ToString();
                 _LoginUserName = Session["UserName"].ToString();

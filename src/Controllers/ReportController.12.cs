@@ -29,10 +29,10 @@ namespace NORROFEN.Controllers
         private static string _appName = ConfigurationManager.AppSettings["ApplicationName"].ToString();
         private static string _securityToken = ConfigurationManager.AppSettings["RESTfulSecurityToken"].ToString();
         private static string _UtcMinute = ConfigurationManager.AppSettings["UtcMinute"].ToString();
-        private static string _timeOffSetMinutes = null;
-        private static string _LoginUserId = null;
-        private static string _LoginUserName = null;
-        private static string _LoginUserRole = null;
+        private string _timeOffSetMinutes = null;
+        private string _LoginUserId = null;
+        private string _LoginUserName = null;
+        private string _LoginUserRole = null;
 
         private static string _TimeZoneId = ConfigurationManager.AppSettings["TimeZoneId"].ToString();
         private static string _RestClientUrl = ConfigurationManager.AppSettings["RestfulApiUrl"].ToString();
@@ -210,7 +210,7 @@ namespace NORROFEN.Controllers
                     ds.Tables[0].Columns[9].ColumnName = "Ticket Cancel Reason";
                     ds.Tables[0].Columns[10].ColumnName = "Ticket Cancel Remark";
                 }
-                excelFilePath = "DummyCancelReport" + DateTime.Now.ToString("ddMMMyyyyhhmmss") + ".xlsx";
+                excelFilePath = "DummyCancelReport" + DateTime.Now.ToString("ddMMMyyyyHHmmss") + ".xlsx";
                 string filePath = Server.MapPath(_excelExportPathOnServer + excelFilePath);
                 bool result = ExportToExcel.CreateExcelFile.CreateExcelDocument(ds, filePath);
 

@@ -62,6 +62,7 @@ namespace NORROFEN.Controllers
                 ViewBag.vehicleTag = vehicleTag;
                 ViewBag.customerTag = customerTag;
                 ViewBag.tstatus = tstatus;
+                ViewBag.TicketType = TicketType;
 
                 objLog.AddLogFile(DateTime.Now.ToString(ConfigurationManager.AppSettings["dateTimeFormat"]), path, logtf);
                 return PartialView(objOpenTicketList);
@@ -77,7 +78,7 @@ namespace NORROFEN.Controllers
 
 
 
-        public ActionResult Ticket_Close_Pager([DataSourceRequest] DataSourceRequest request, String userId, string startDate, string endDate, string ticketStatus, int total, String regionTag, String dealerTag, String emmisionTag, String vehicleTag, String customerTag, String tstatus)
+        public ActionResult Ticket_Close_Pager([DataSourceRequest] DataSourceRequest request, String userId, string startDate, string endDate, string ticketStatus, int total, String regionTag, String dealerTag, String emmisionTag, String vehicleTag, String customerTag, String tstatus, string TicketType)
         {
 
             objLog.AddLogFile("Ticket_Close_Pager", DateTime.Now.ToString(ConfigurationManager.AppSettings["dateTimeFormat"]), path, logtf);
@@ -92,7 +93,7 @@ namespace NORROFEN.Controllers
                 }
 
                 objReportRepository = new ReportRepository();
-                List<ReportOpenTicketModel> objOpenTicketReports = objReportRepository.GetOpenTicketsList(userId, startDate, endDate, request.PageSize, request.PageSize * (request.Page - 1), ticketStatus, strfilter,null);
+                List<ReportOpenTicketModel> objOpenTicketReports = objReportRepository.GetOpenTicketsList(userId, startDate, endDate, request.PageSize, request.PageSize * (request.Page - 1), ticketStatus, strfilter, TicketType);
 
                 List<TicketList> objOpenTicketList = new List<TicketList>();
 
@@ -101,7 +102,7 @@ namespace NORROFEN.Controllers
                     objOpenTicketList.AddRange(ticket.TicketList);
                 }
 
-                List<ReportOpenTicketModel> objOpenTicketCount = objReportRepository.GetOpenTicketsList(userId, startDate, endDate, request.PageSize, request.PageSize * (request.Page - 1), "count", strfilter, null);
+                List<ReportOpenTicketModel> objOpenTicketCount = objReportRepository.GetOpenTicketsList(userId, startDate, endDate, request.PageSize, request.PageSize * (request.Page - 1), "count", strfilter, TicketType);
                 int totalCount = 0;
                 foreach (ReportOpenTicketModel ticket in objOpenTicketCount)
                 {
@@ -224,7 +225,7 @@ namespace NORROFEN.Controllers
                 objReportRepository = new ReportRepository();
                 string startdatetime = "01 jan 1900";
                 string enddatetime = DateTime.Now.ToString(ConfigurationManager.AppSettings["dateTimeFormat"]);
-                if (startDate != "" && endDate != "")
+                if (!string.IsNullOrEmpty(startDate) && !string.IsNullOrEmpty(endDate))
                 {
                     startdatetime = startDate + " " + DateTime.Now.ToString(ConfigurationManager.AppSettings["startTimeFormat"]);
                     enddatetime = endDate + " " + DateTime.Now.ToString(ConfigurationManager.AppSettings["endTimeFormat"]);
@@ -286,7 +287,7 @@ namespace NORROFEN.Controllers
                 List<WorkbookMappingModel> objWorkbookMappingModelList = new List<WorkbookMappingModel>();
                 if (ticketStatus == "open")
                 {
-                    _NewFileName = "OpenTicket_"+DateTime.Now.ToString("ddMMMyyyyhhmmss")+".xlsx";
+                    _NewFileName = "OpenTicket_"+DateTime.Now.ToString("ddMMMyyyyHHmmss")+".xlsx";
                     objWorkbookMappingModelList.Add(new WorkbookMappingModel()
                     {
                         DataTableName = ds.Tables[0].TableName,
@@ -300,7 +301,7 @@ namespace NORROFEN.Controllers
                 }
                 else
                 {
-                    _NewFileName = "CloseTicket_" + DateTime.Now.ToString("ddMMMyyyyhhmmss") + ".xlsx";
+                    _NewFileName = "CloseTicket_" + DateTime.Now.ToString("ddMMMyyyyHHmmss") + ".xlsx";
                     objWorkbookMappingModelList.Add(new WorkbookMappingModel()
                     {
                         DataTableName = ds.Tables[0].TableName,

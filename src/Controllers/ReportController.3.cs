@@ -35,7 +35,7 @@ namespace NORROFEN.Controllers
                 string fileName = null;
                 objReportRepository = new ReportRepository();
                 string startTime = "01 jan 1900", endTime = DateTime.Now.ToString(ConfigurationManager.AppSettings["dateTimeFormat"]);
-                if (startDate != "" && endDate != "")
+                if (!string.IsNullOrEmpty(startDate) && !string.IsNullOrEmpty(endDate))
                 {
                     startTime = startDate + " " + DateTime.Now.ToString(ConfigurationManager.AppSettings["startTimeFormat"]);
                     endTime = endDate + " " + DateTime.Now.ToString(ConfigurationManager.AppSettings["endTimeFormat"]);
@@ -109,7 +109,7 @@ namespace NORROFEN.Controllers
                     List<WorkbookMappingModel> list1 = new List<WorkbookMappingModel>();
                     if (ticketStatus == "open")
                     {
-                        fileName = "OpenTicket_" + DateTime.Now.ToString("ddMMMyyyyhhmmss") + ".xlsx";
+                        fileName = "OpenTicket_" + DateTime.Now.ToString("ddMMMyyyyHHmmss") + ".xlsx";
                         list1.Add(new WorkbookMappingModel
                         {
                             DataTableName = ds1.Tables[0].TableName,
@@ -123,7 +123,7 @@ namespace NORROFEN.Controllers
                     }
                     else
                     {
-                        fileName = "CloseTicket_" + DateTime.Now.ToString("ddMMMyyyyhhmmss") + ".xlsx";
+                        fileName = "CloseTicket_" + DateTime.Now.ToString("ddMMMyyyyHHmmss") + ".xlsx";
                         list1.Add(new WorkbookMappingModel
                         {
                             DataTableName = ds1.Tables[0].TableName,
@@ -194,7 +194,7 @@ namespace NORROFEN.Controllers
                     List<WorkbookMappingModel> list1 = new List<WorkbookMappingModel>();
                     if (ticketStatus == "open")
                     {
-                        fileName = "OpenTicket_" + DateTime.Now.ToString("ddMMMyyyyhhmmss") + ".xlsx";
+                        fileName = "OpenTicket_" + DateTime.Now.ToString("ddMMMyyyyHHmmss") + ".xlsx";
                         list1.Add(new WorkbookMappingModel
                         {
                             DataTableName = ds1.Tables[0].TableName,
@@ -208,7 +208,7 @@ namespace NORROFEN.Controllers
                     }
                     else
                     {
-                        fileName = "CloseTicket_" + DateTime.Now.ToString("ddMMMyyyyhhmmss") + ".xlsx";
+                        fileName = "CloseTicket_" + DateTime.Now.ToString("ddMMMyyyyHHmmss") + ".xlsx";
                         list1.Add(new WorkbookMappingModel
                         {
                             DataTableName = ds1.Tables[0].TableName,

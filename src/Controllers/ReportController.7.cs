@@ -196,7 +196,7 @@ namespace NORROFEN.Controllers
                 ExcelUtility objExcelUtility = new ExcelUtility();
                 List<WorkbookMappingModel> workbookmappinglist = new List<WorkbookMappingModel>();
 
-                fileName = "ConsolidatedReport_" + System.DateTime.Now.ToString("ddMMMyyyyhhmmss") + ".xlsx";
+                fileName = "ConsolidatedReport_" + System.DateTime.Now.ToString("ddMMMyyyyHHmmss") + ".xlsx";
 
                     workbookmappinglist.Add(new WorkbookMappingModel()
                     {
@@ -403,7 +403,7 @@ namespace NORROFEN.Controllers
                 objDataSetForExport.Tables[0].Columns.Remove("not_satisfied_reason");
                 objDataSetForExport.Tables[0].Columns.Remove("Ticket closed reason");
 
-                fileName = "ConsolidatedReport_" + System.DateTime.Now.ToString("ddMMMyyyyhhmmss") + ".xlsx";
+                fileName = "ConsolidatedReport_" + System.DateTime.Now.ToString("ddMMMyyyyHHmmss") + ".xlsx";
 
                 var savePath = Server.MapPath(_excelExportPathOnServer + fileName);
                 if (ExportToExcel.CreateExcelFile.CreateExcelDocument(objDataSetForExport, savePath))

@@ -194,7 +194,7 @@ namespace NORROFEN.Controllers
                 ds.Tables[0].Columns.Remove("_call_closed_within_24_hours");
 
 
-                downloadLocation = "ConsolidatedReport_" + DateTime.Now.ToString("ddMMMyyyyhhmmss") + ".xlsx";
+                downloadLocation = "ConsolidatedReport_" + DateTime.Now.ToString("ddMMMyyyyHHmmss") + ".xlsx";
 
                 string excelPath = Server.MapPath(_excelExportPathOnServer + downloadLocation);
                 if (CreateExcelFile.CreateExcelDocument(ds, excelPath))

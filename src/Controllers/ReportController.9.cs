@@ -55,6 +55,7 @@ namespace NORROFEN.Controllers
             objLog.AddLogFile("Report_TicketPending_Grid", DateTime.Now.ToString(ConfigurationManager.AppSettings["dateTimeFormat"]), path, logtf);
             try
             {
+                _LoginUserRole = Session["UserRole"].ToString();
                 objReportRepository = new ReportRepository();
                 var ticketModel = objReportRepository.GetDummyTicketsList(userId);
                 var ticketsList = ticketModel.DummyTicketList;
@@ -202,7 +203,7 @@ namespace NORROFEN.Controllers
                 objReportRepository = new ReportRepository();
                 var tempStartDate = "01 jan 1900";
                 var tempEndDate = DateTime.Now.ToString(ConfigurationManager.AppSettings["dateTimeFormat"]);
-                if (startDate != "" && endDate != "")
+                if (!string.IsNullOrEmpty(startDate) && !string.IsNullOrEmpty(endDate))
                 {
                     tempStartDate = startDate + " " + DateTime.Now.ToString(ConfigurationManager.AppSettings["startTimeFormat"]);
                     tempEndDate = endDate + " " + DateTime.Now.ToString(ConfigurationManager.AppSettings["endTimeFormat"]);
@@ -225,7 +226,7 @@ namespace NORROFEN.Controllers
                 List<WorkbookMappingModel> list = new List<WorkbookMappingModel>();
                 if (ticketStatus == "open")
                 {
-                    fileName = "OpenTicket_" + DateTime.Now.ToString("ddMMMyyyyhhmmss") + ".xlsx";
+                    fileName = "OpenTicket_" + DateTime.Now.ToString("ddMMMyyyyHHmmss") + ".xlsx";
                     list.Add(new WorkbookMappingModel
                     {
                         DataTableName = ds.Tables[0].TableName,
@@ -239,7 +240,7 @@ namespace NORROFEN.Controllers
                 }
                 else
                 {
-                    fileName = "FleetManagerCloseTicket_" + DateTime.Now.ToString("ddMMMyyyyhhmmss") + ".xlsx";
+                    fileName = "FleetManagerCloseTicket_" + DateTime.Now.ToString("ddMMMyyyyHHmmss") + ".xlsx";
                     list.Add(new WorkbookMappingModel
                     {
                         DataTableName = ds.Tables[0].TableName,

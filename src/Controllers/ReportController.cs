@@ -26,7 +26,7 @@ namespace NORROFEN.Controllers
         UserInventoryRepository objUserInventoryRepository;
         ReportRepository objReportRepository;
 
-        static int _UtcMinutes;
+        int _UtcMinutes;
 
         /// <summary>
         /// Swaps rows and columns: each input row becomes a column named by its first cell, and
@@ -138,15 +138,15 @@ namespace NORROFEN.Controllers
             {
                 objReportRepository = new ReportRepository();
 
-                // With either date empty the filter spans from this fixed early date to now, so an
-                // empty range means no date limit.
+                // With either date empty or missing the filter spans from this fixed early date to
+                // now, so an empty range means no date limit.
                 string fromDate = "01 jan 1900";
                 string toDate = DateTime.Now.ToString(ConfigurationManager.AppSettings["dateTimeFormat"]);
 
                 
                     // Both dates must be given; if only one is set, both defaults are kept and
                     // that single date is ignored.
-                    if (startDate != "" && endDate != "")
+                    if (!string.IsNullOrEmpty(startDate) && !string.IsNullOrEmpty(endDate))
                     {
                         // The time-of-day text from config is added to the date-only input, making
                         // the range cover whole days.

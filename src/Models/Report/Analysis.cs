@@ -49,8 +49,8 @@ namespace NORROFEN.Models.Report
         string path = HttpContext.Current.Server.MapPath(ConfigurationManager.AppSettings["PathLog"]);
         string logtf = ConfigurationManager.AppSettings["Log"];
         string errorlogtf = ConfigurationManager.AppSettings["ErrorLog"];
-        static string _timeOffSetMinutes = null;
-        static string _LoginUserId = null;
+        string _timeOffSetMinutes = null;
+        string _LoginUserId = null;
 
         static string _TimeZoneId = ConfigurationManager.AppSettings["TimeZoneId"].ToString();
         static string _RestClientUrl = ConfigurationManager.AppSettings["RestfulApiUrl"].ToString();

@@ -168,14 +168,13 @@ namespace NORROFEN.Models.Report
             get
             {
                 bool b = false;
-                // Only the empty string is skipped here. A null value passes this check and
-                // reaches DateTime.Parse, which throws for null.
-                if (_CreationTime!="")
+                // A null, empty or unreadable time is skipped here, so the flag stays false.
+                DateTime d;
+                if (DateTime.TryParse(_CreationTime, out d))
                 {
                     // The text is read in the server's current culture and compared with
                     // DateTime.Now. The stored time must therefore be local server time in that
                     // culture's format, or the age is off by the time-zone difference.
-                    DateTime d = DateTime.Parse(_CreationTime);
                     // 1440 is 24 hours × 60 minutes. The comparison uses TotalMinutes, so
                     // fractions of a minute count.
                     if((DateTime.Now-d).TotalMinutes>1440)

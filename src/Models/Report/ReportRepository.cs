@@ -20,9 +20,9 @@ namespace NORROFEN.Models.Report
     {
         static string _appName = ConfigurationManager.AppSettings["ApplicationName"].ToString();
         static string _securityToken = ConfigurationManager.AppSettings["RESTfulSecurityToken"].ToString();
-        static string _timeOffSetMinutes = null;
-        static string _LoginUserId = null;
-        static string _LoginUserName = null;
+        string _timeOffSetMinutes = null;
+        string _LoginUserId = null;
+        string _LoginUserName = null;
         static string _TimeZoneId = ConfigurationManager.AppSettings["TimeZoneId"].ToString();
         static string _RestClientUrl = ConfigurationManager.AppSettings["RestfulApiUrl"].ToString();
         static string _dateTimeFormat = ConfigurationManager.AppSettings["dateTimeFormat"].ToString();
@@ -476,6 +476,10 @@ namespace NORROFEN.Models.Report
                 request.AddParameter("Organization", organization);
                 List<ReportOpenTicketModel> ReportList = new List<ReportOpenTicketModel>();
                 IRestResponse<List<string>> response = objClient.Execute<List<string>>(request);
+                if (response.Data == null || response.Data.Count == 0)
+                {
+                    throw new Exception("No consolidated data: " + (response.ErrorMessage ?? response.Content));
+                }
                 dynamic ConsolidatedReportModel = JsonConvert.DeserializeObject<dynamic>(response.Data[0]);
                 return ConsolidatedReportModel.ConsolidatedReportModelList;
             }
@@ -611,7 +615,7 @@ namespace NORROFEN.Models.Report
                     {
                         month_name = s.Field<string>("month_name"),
                         StateId = s.Field<string>("breakdown_state_name"),
-                        DealerName = s.Field<string>("dealer_id")
+                        DealerName = s.Field<object>("dealer_id")?.ToString()
                     }).ToList();
                 }
                 return eosOpportunityLosses;

@@ -102,6 +102,21 @@ namespace NORROFEN.Tests
         }
 
         [Fact]
+        public void Dashboard_tracking_positioning_and_master_data_pages_do_not_carry_the_back_end_token()
+        {
+            string token = Regex.Match(System.IO.File.ReadAllText(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "src", "Web.config")), "key=\"RESTfulSecurityToken\" value=\"([^\"]+)\"").Groups[1].Value;
+            Assert.NotEqual("", token);
+            using (var web = WebSession.SignedIn())
+                foreach (string page in new[] { "Geo/PositioningTool", "Home/Index", "Home/Dashboard", "Home/newDashboard", "Home/StateDashboard", "Home/DealerWiseDashboard",
+                    "Tracking/LiveTracking", "Tracking/HistoryTracking", "Inventory/ManageOwner", "Inventory/ManageFleet" })
+                {
+                    string text = web.GetText(page);
+                    Assert.Contains("<th>User id</th>", text);
+                    Assert.DoesNotContain(token, text);
+                }
+        }
+
+        [Fact]
         public void Positioning_puts_a_ticket_closed_within_its_sla_and_one_closed_after_it_on_their_sides()
         {
             using (var web = WebSession.SignedIn())

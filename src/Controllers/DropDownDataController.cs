@@ -41,9 +41,9 @@ namespace NORROFEN.Controllers
         /// <summary>
         /// These start as null and nothing in this controller assigns them.
         /// </summary>
-        private static string _timeOffSetMinutes = null;
-        private static string _LoginUserId = null;
-        private static string _LoginUserName = null;
+        private string _timeOffSetMinutes = null;
+        private string _LoginUserId = null;
+        private string _LoginUserName = null;
         private static string _TimeZoneId = System.Configuration.ConfigurationManager.AppSettings["TimeZoneId"].ToString();
         private static string _RestClientUrl = System.Configuration.ConfigurationManager.AppSettings["RestfulApiUrl"].ToString();
         #endregion

@@ -17,11 +17,11 @@ namespace NORROFEN.Controllers
         #region Initialization
 
         /// <summary>
-        /// Static fields are shared across all users, so these hold whatever the most recent
-        /// request wrote.
+        /// Instance fields: each request has its own controller, so these hold that request's
+        /// session values.
         /// </summary>
-        private static string _timeOffSetMinutes = null;
-        private static string _LoginUserId = null;
+        private string _timeOffSetMinutes = null;
+        private string _LoginUserId = null;
         private static string _TimeZoneId = System.Configuration.ConfigurationManager.AppSettings["TimeZoneId"].ToString();
 
         #endregion
@@ -33,9 +33,6 @@ namespace NORROFEN.Controllers
             // NullReferenceException before the view renders.
             _LoginUserId = Session["UserId"].ToString();
             _timeOffSetMinutes = Session["UtcMinute"].ToString();
-            // The REST token is placed in ViewBag so the page can call the API directly from the
-            // browser with the user id and UTC offset.
-            ViewBag.SecurityToken = System.Configuration.ConfigurationManager.AppSettings["RESTfulSecurityToken"].ToString();
             ViewBag.UtcMinutes = _timeOffSetMinutes;
             ViewBag.Userid = _LoginUserId;
             return View();

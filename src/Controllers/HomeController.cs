@@ -17,12 +17,12 @@ namespace NORROFEN.Controllers
 
         #region Other Properties
 
-        private static int _UtcMinutes;
-        private static string _timeOffSetMinutes = null;
+        private int _UtcMinutes;
+        private string _timeOffSetMinutes = null;
         private static string _UtcMinute = ConfigurationManager.AppSettings["UtcMinute"].ToString();
-        private static string _LoginUserName = null;
-        private static string _LoginUserId = null;
-        private static string _LoginUserRole = null;
+        private string _LoginUserName = null;
+        private string _LoginUserId = null;
+        private string _LoginUserRole = null;
         private static string _securityToken = ConfigurationManager.AppSettings["RESTfulSecurityToken"].ToString();
         private static string _TimeZoneId = ConfigurationManager.AppSettings["TimeZoneId"].ToString();
         #endregion
@@ -31,7 +31,6 @@ namespace NORROFEN.Controllers
         {
             _LoginUserId = Session["UserId"].ToString();
             _timeOffSetMinutes = Session["UtcMinute"].ToString();
-            ViewBag.SecurityToken = ConfigurationManager.AppSettings["RESTfulSecurityToken"].ToString();
             ViewBag.UtcMinutes = _timeOffSetMinutes;
             ViewBag.Userid = _LoginUserId;
             ViewBag.UserRole = Session["UserRole"].ToString();
@@ -42,7 +41,6 @@ namespace NORROFEN.Controllers
         {
             _LoginUserId = Session["UserId"].ToString();
             _timeOffSetMinutes = Session["UtcMinute"].ToString();
-            ViewBag.SecurityToken = ConfigurationManager.AppSettings["RESTfulSecurityToken"].ToString();
             ViewBag.UtcMinutes = _timeOffSetMinutes;
             ViewBag.Userid = _LoginUserId;
             ViewBag.UserRole = Session["UserRole"].ToString();
@@ -52,7 +50,6 @@ namespace NORROFEN.Controllers
         {
             _LoginUserId = Session["UserId"].ToString();
             _timeOffSetMinutes = Session["UtcMinute"].ToString();
-            ViewBag.SecurityToken = ConfigurationManager.AppSettings["RESTfulSecurityToken"].ToString();
             ViewBag.UtcMinutes = _timeOffSetMinutes;
             ViewBag.Userid = _LoginUserId;
             ViewBag.UserRole = Session["UserRole"].ToString();
@@ -62,7 +59,6 @@ namespace NORROFEN.Controllers
         {
             _LoginUserId = Session["UserId"].ToString();
             _timeOffSetMinutes = Session["UtcMinute"].ToString();
-            ViewBag.SecurityToken = ConfigurationManager.AppSettings["RESTfulSecurityToken"].ToString();
             ViewBag.UtcMinutes = _timeOffSetMinutes;
             ViewBag.Userid = _LoginUserId;
             ViewBag.UserRole = Session["UserRole"].ToString();
@@ -201,7 +197,6 @@ namespace NORROFEN.Controllers
             objTicketAdministrationRepository = new TicketAdministrationRepository();
             _LoginUserId = Session["UserId"].ToString();
             _timeOffSetMinutes = Session["UtcMinute"].ToString();
-            ViewBag.SecurityToken = ConfigurationManager.AppSettings["RESTfulSecurityToken"].ToString();
             ViewBag.UtcMinutes = _timeOffSetMinutes;
             ViewBag.Userid = _LoginUserId;
             ViewBag.UserRole = Session["UserRole"].ToString();

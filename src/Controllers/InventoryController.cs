@@ -157,7 +157,6 @@ namespace NORROFEN.Controllers
             {
                 string UserID = Session["UserId"].ToString();
                 string UtcMinute = Session["UtcMinute"].ToString();
-                ViewBag.SecurityToken = System.Configuration.ConfigurationManager.AppSettings["RESTfulSecurityToken"].ToString();
                 ViewBag.UtcMinutes = UtcMinute;
                 ViewBag.Userid = UserID;
                 return View();
@@ -467,7 +466,6 @@ namespace NORROFEN.Controllers
         {
             string UserID = Session["UserId"].ToString();
             string UtcMinute = Session["UtcMinute"].ToString();
-            ViewBag.SecurityToken = System.Configuration.ConfigurationManager.AppSettings["RESTfulSecurityToken"].ToString();
             ViewBag.UtcMinutes = UtcMinute;
             ViewBag.Userid = UserID;
             return View();

@@ -16,10 +16,10 @@ namespace NORROFEN.Controllers
     {
         NotificationsRepository objNotificationsRepository;
         TicketAdministrationRepository objTicketAdministrationRepository;
-        private static string _timeOffSetMinutes;
-        private static string _LoginUserId;
-        private static string _LoginUserName;
-        private static string _LoginUserRole;
+        private string _timeOffSetMinutes;
+        private string _LoginUserId;
+        private string _LoginUserName;
+        private string _LoginUserRole;
         private LoggingUtility objLog = new LoggingUtility();
         private string path = System.Web.HttpContext.Current.Server.MapPath(ConfigurationManager.AppSettings["PathLog"]);
         private string logtf = ConfigurationManager.AppSettings["Log"];

@@ -33,8 +33,8 @@ namespace NORROFEN.Controllers
         string errorlogtf = System.Configuration.ConfigurationManager.AppSettings["ErrorLog"];
 
 
-        private static string _timeOffSetMinutes = null;
-        private static string _LoginUserId = null;
+        private string _timeOffSetMinutes = null;
+        private string _LoginUserId = null;
         private static string _TimeZoneId = System.Configuration.ConfigurationManager.AppSettings["TimeZoneId"].ToString();
         private static string _exportLocation = System.Configuration.ConfigurationManager.AppSettings["excelExportPath"].ToString();
         private static string _excelExportPathOnServer = System.Configuration.ConfigurationManager.AppSettings["excelExportPathOnServer"].ToString();
@@ -54,7 +54,6 @@ namespace NORROFEN.Controllers
             {
                 string _LoginUserId = Session["UserId"].ToString();
                 string _timeOffSetMinutes = Session["UtcMinute"].ToString();
-                ViewBag.SecurityToken = System.Configuration.ConfigurationManager.AppSettings["RESTfulSecurityToken"].ToString();
                 ViewBag.UtcMinutes = _timeOffSetMinutes;
                 ViewBag.Userid = _LoginUserId;
                 ViewBag.UserRole = Session["UserRole"].ToString(); ;
@@ -77,7 +76,6 @@ namespace NORROFEN.Controllers
             {
                 string _LoginUserId = Session["UserId"].ToString();
                 string _timeOffSetMinutes = Session["UtcMinute"].ToString();
-                ViewBag.SecurityToken = System.Configuration.ConfigurationManager.AppSettings["RESTfulSecurityToken"].ToString();
                 ViewBag.UtcMinutes = _timeOffSetMinutes;
                 ViewBag.Userid = _LoginUserId;
                 objLog.AddLogFile(DateTime.Now.ToString(ConfigurationManager.AppSettings["dateTimeFormat"]), path, logtf);

@@ -24,8 +24,8 @@ namespace NORROFEN.Controllers
         private NORROFEN.Models.DropDownData.DropDownDataRepository objDropDownDataRepository = null;
         private static string _appName = System.Configuration.ConfigurationManager.AppSettings["ApplicationName"].ToString();
         private static string _securityToken = System.Configuration.ConfigurationManager.AppSettings["RESTfulSecurityToken"].ToString();
-        private static string _timeOffSetMinutes = null;
-        private static string _LoginUserId = null;
+        private string _timeOffSetMinutes = null;
+        private string _LoginUserId = null;
         private static string _TimeZoneId = System.Configuration.ConfigurationManager.AppSettings["TimeZoneId"].ToString();
         private static string _RestClientUrl = System.Configuration.ConfigurationManager.AppSettings["RestfulApiUrl"].ToString();
         private LoggingUtility objLog = new LoggingUtility();

@@ -30,12 +30,12 @@ namespace NORROFEN.Models.Notifications
         private static string _appName = ConfigurationManager.AppSettings["ApplicationName"].ToString();
         private static string _securityToken = ConfigurationManager.AppSettings["RESTfulSecurityToken"].ToString();
         /// <summary>
-        /// Shared across all requests and users because they are static; each method reassigns them
+        /// Held per repository, which each request creates for itself; each method assigns them
         /// from its own session before building the request.
         /// </summary>
-        private static string _timeOffSetMinutes = null;
-        private static string _LoginUserId = null;
-        private static string _LoginUserName = null;
+        private string _timeOffSetMinutes = null;
+        private string _LoginUserId = null;
+        private string _LoginUserName = null;
         private static string _TimeZoneId = ConfigurationManager.AppSettings["TimeZoneId"].ToString();
         private static string _RestClientUrl = ConfigurationManager.AppSettings["RestfulApiUrl"].ToString();
 

@@ -26,12 +26,11 @@ namespace NORROFEN.Models.UserInventory
         private static string _appName = ConfigurationManager.AppSettings["ApplicationName"].ToString();
         private static string _securityToken = ConfigurationManager.AppSettings["RESTfulSecurityToken"].ToString();
         /// <summary>
-        /// These two are static and so shared by every request in the app domain; each method sets
-        /// them from its own session before use, but concurrent requests can overwrite each other's
-        /// value.
+        /// These two are held per repository, which each request creates for itself; each method
+        /// sets them from its own session before use.
         /// </summary>
-        private static string _timeOffSetMinutes = null;
-        private static string _LoginUserId = null;
+        private string _timeOffSetMinutes = null;
+        private string _LoginUserId = null;
         private static string _TimeZoneId = ConfigurationManager.AppSettings["TimeZoneId"].ToString();
         private static string _RestClientUrl = ConfigurationManager.AppSettings["RestfulApiUrl"].ToString();
         #endregion

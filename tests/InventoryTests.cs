@@ -173,6 +173,8 @@ namespace NORROFEN.Tests
                 Assert.Contains("name=\"plsVechileList[0].CustomerCustomerName\" value=\"Driver " + id + "\"", details);
                 Assert.Contains("name=\"plsVechileList[0].IsKamUser\" value=\"true\" checked=\"checked\"", details);
                 string vehicle = Regex.Match(details, "plsVechileList\\[0\\]\\.VehicleId\" value=\"(\\d+)\"").Groups[1].Value;
+                // The vehicle's own customer comes back also when the read sends no registration no.
+                Assert.Equal("Driver " + id, (string)Post(web, "GetCustList", Form("VechileIdNo", vehicle, "CustId", owner))["Data"].Single()["CustomerCustomerName"]);
 
                 for (int i = 1; i <= 20; i++)
                     Post(web, "ManageOwner_SaveOwner", Owner("", "Owner " + id + " " + i.ToString("D2"), Digits()));

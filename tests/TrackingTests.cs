@@ -98,6 +98,13 @@ namespace NORROFEN.Tests
                     Assert.Equal("ONLINE", sheet.RowsUsed().Single(r => r.Cell(4).GetString() == "UP32AB1002").Cell(12).GetString());
                     Assert.Equal("ONLINE", sheet.Cell(2, 12).GetString());
                 }
+
+                // A van whose engineer has no device yet is listed offline beside the live ones.
+                string dealer = "Deviceless " + _tag;
+                Assert.True((bool)web.PostJson("Inventory/SaveManageFleet", new Dictionary<string, string> { { "NewDealerId", "S" + _tag }, { "DealerDealerName", dealer },
+                    { "DealerContactNo", InventoryTests.Digits() }, { "DealerOrganizationId", "3" }, { "VanList[0].VanAlias", "V1" }, { "VanList[0].VanRegistrationNo", "DL" + _tag }, { "VanList[0].ServiceEngineerName", "Raj" } })["success"]);
+                using (var book = Download(web, "Tracking/ExportReport", new Dictionary<string, string> { { "vanState", "" }, { "vanCity", "" }, { "dealerName", dealer } }))
+                    Assert.Equal("OFFLINE", book.Worksheet(1).RowsUsed().Single(r => r.Cell(4).GetString() == "DL" + _tag).Cell(12).GetString());
             }
         }
 

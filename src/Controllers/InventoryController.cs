@@ -656,7 +656,7 @@ namespace NORROFEN.Controllers
                 objOwnerList.CustomerMobileNumber1 = CustMobNo;
                 objOwnerList.CustomerState = CustState;
                 objOwnerList.CustomerAddress = CustomerAddress;
-                objOwnerList.VehicleRegistrationNumber = VehicleRegistrationNumber.ToUpper();
+                objOwnerList.VehicleRegistrationNumber = VehicleRegistrationNumber?.ToUpper();
                 objOwnerList.CustomerEmailId = CustomerEmailId;
                 objOwnerList.VehicleNumberPlate = VehicleNumberPlate;
                 objOwnerList.VehicleModelNumber = VehicleModelNumber;
@@ -668,7 +668,7 @@ namespace NORROFEN.Controllers
             }
 
             OwnerList = OwnerList.Where(p => p.CustomerVehicleIsOwner == false && p.VehicleId == VechileIdNo).ToList();
-            OwnerList.ForEach(i => { i.VehicleRegistrationNumber = VehicleRegistrationNumber.ToUpper(); });
+            OwnerList.ForEach(i => { i.VehicleRegistrationNumber = VehicleRegistrationNumber?.ToUpper(); });
 
             return Json(OwnerList.ToDataSourceResult(request));
         }

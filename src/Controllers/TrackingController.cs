@@ -97,7 +97,7 @@ namespace NORROFEN.Controllers
             if (index > 1)
             {
                 index_color = index % colors.Length;
-                return new JsonResult { JsonRequestBehavior = JsonRequestBehavior.AllowGet, Data = new { Success = true, Color = index_color } };
+                return new JsonResult { JsonRequestBehavior = JsonRequestBehavior.AllowGet, Data = new { Success = true, Color = colors[index_color] } };
             }
             else
             {
@@ -137,7 +137,7 @@ namespace NORROFEN.Controllers
                     foreach (var Track in model.ListTracking)
                     {
                         string _Track_Van_Name = Track.DeviceAlias == null ? "" : Track.DeviceAlias.ToString();
-                        if (user.ServiceEngineerDeviceAlias.ToString() == _Track_Van_Name)
+                        if (user.ServiceEngineerDeviceAlias?.ToString() == _Track_Van_Name)
                         {
                             string _isConnected = Track.IsConnected == null ? "false" : Track.IsConnected.ToString();
                             user.IsConnected = _isConnected.ToUpper() == "FALSE" ? "OFFLINE" : "ONLINE";

@@ -46,9 +46,8 @@ namespace NORROFEN.Models.Tracking
             }
             catch
             {
-                // The original exception and its message are discarded; callers see only a bare
-                // Exception.
-                throw new Exception();
+                // Rethrows the original exception with its message and stack trace.
+                throw;
             }
             finally
             {
@@ -118,10 +117,10 @@ namespace NORROFEN.Models.Tracking
                     oLogHistoryModels.LogId = Convert.ToInt32(reader["LogId"]);
                     // Unlike the live query, history times are not shifted by any offset.
                     oLogHistoryModels.LogTime = Convert.ToDateTime(reader["LogTime"]);
-                    // Keeps only the first row for each coordinate pair, so a parked van shows
-                    // once. This scan is linear per row, quadratic overall, and SingleOrDefault
-                    // throws if a match is already duplicated, which the check prevents.
-                    if (LogHistoryModels.SingleOrDefault(s => s.Latitude == oLogHistoryModels.Latitude && s.Longitude == oLogHistoryModels.Longitude) == null)
+                    // Skips a row at the same coordinates as the device's previous row, so a parked
+                    // van shows once; other devices and later visits to the spot are kept.
+                    TrackingModel previous = LogHistoryModels.LastOrDefault(s => s.DeviceAlias == oLogHistoryModels.DeviceAlias);
+                    if (previous == null || previous.Latitude != oLogHistoryModels.Latitude || previous.Longitude != oLogHistoryModels.Longitude)
                     {
                         LogHistoryModels.Add(oLogHistoryModels);
                     }
@@ -131,7 +130,7 @@ namespace NORROFEN.Models.Tracking
             }
             catch
             {
-                throw new Exception();
+                throw;
             }
             finally
             {

@@ -100,7 +100,7 @@ namespace NORROFEN.Controllers
                 lis.ForEach(p =>
                 {
                     p.IsLocked = lsUserModel.Where(x =>
-                    x.UserName == UserName).FirstOrDefault().IsLockedOut.ToString();
+                    x.UserName.Equals(UserName, StringComparison.OrdinalIgnoreCase)).FirstOrDefault().IsLockedOut.ToString();
                 });
                 return PartialView(lis);
             }
@@ -160,6 +160,7 @@ namespace NORROFEN.Controllers
                 RoleClient client = new RoleClient();
                 List<RoleModel> RoleList = client.
                     GetAppRoleByAppId(appId).OrderBy(o => o.RoleName).ToList();
+                client.Close();
 
                 RoleModel roleAdmin = RoleList.Where(w => w.RoleName.Equals("Admin")).FirstOrDefault();
                 RoleModel roleDealer = RoleList.Where(w => w.RoleName.Equals("Dealer")).FirstOrDefault();
@@ -292,6 +293,8 @@ namespace NORROFEN.Controllers
                         }
                         else
                         {
+                            // The profile was not saved: the sign-in account created above is removed again.
+                            client.DeleteUser(loggedInUser.UserId, new Guid(ConfigurationManager.AppSettings["ApplicationID"].ToString()));
                             objLog.AddLogFile(DateTime.Now.ToString(ConfigurationManager.AppSettings["dateTimeFormat"]), path, logtf);
                             return Json(new { Success = false, ErrorMessage = "" });
                         }
@@ -319,6 +322,10 @@ namespace NORROFEN.Controllers
                 if (client.InnerChannel.State != CommunicationState.Faulted)
                 {
                     client.Close();
+                }
+                else
+                {
+                    client.Abort();
                 }
             }
             objLog.AddLogFile(DateTime.Now.ToString(ConfigurationManager.AppSettings["dateTimeFormat"]), path, logtf);
@@ -356,6 +363,7 @@ namespace NORROFEN.Controllers
 
                 List<RoleModel> RoleList = client.
                     GetAppRoleByAppId(appId).OrderBy(o => o.RoleName).ToList();
+                client.Close();
 
                 RoleModel roleAdmin = RoleList.Where(w => w.RoleName.Equals("Admin")).FirstOrDefault();
                 RoleModel roleDealer = RoleList.Where(w => w.RoleName.Equals("Dealer")).FirstOrDefault();
@@ -502,6 +510,8 @@ namespace NORROFEN.Controllers
                             }
                             else
                             {
+                                // The profile was not saved: the sign-in account created above is removed again.
+                                client.DeleteUser(loggedInUser.UserId, new Guid(ConfigurationManager.AppSettings["ApplicationID"].ToString()));
                                 objLog.AddLogFile(DateTime.Now.ToString(ConfigurationManager.AppSettings["dateTimeFormat"]), path, logtf);
                                 return Json(new { Success = false, ErrorMessage = "" });
                             }
@@ -529,6 +539,10 @@ namespace NORROFEN.Controllers
                     if (client.InnerChannel.State != CommunicationState.Faulted)
                     {
                         client.Close();
+                    }
+                    else
+                    {
+                        client.Abort();
                     }
                 }
             }
@@ -709,6 +723,10 @@ namespace NORROFEN.Controllers
                 if (client.InnerChannel.State != CommunicationState.Faulted)
                 {
                     client.Close();
+                }
+                else
+                {
+                    client.Abort();
                 }
             }
         }
@@ -904,6 +922,8 @@ namespace NORROFEN.Controllers
                         }
                         else
                         {
+                            // The profile was not saved: the sign-in account created above is removed again.
+                            client.DeleteUser(loggedInUser.UserId, new Guid(ConfigurationManager.AppSettings["ApplicationID"].ToString()));
                             objLog.AddLogFile(DateTime.Now.ToString(ConfigurationManager.AppSettings["dateTimeFormat"]), path, logtf);
                             return Json(new { Success = false, ErrorMessage = "" });
                         }
@@ -931,6 +951,10 @@ namespace NORROFEN.Controllers
                 if (client.InnerChannel.State != CommunicationState.Faulted)
                 {
                     client.Close();
+                }
+                else
+                {
+                    client.Abort();
                 }
             }
             objLog.AddLogFile(DateTime.Now.ToString(ConfigurationManager.AppSettings["dateTimeFormat"]), path, logtf);
@@ -1223,6 +1247,10 @@ namespace NORROFEN.Controllers
                 {
                     client.Close();
                 }
+                else
+                {
+                    client.Abort();
+                }
             }
             objLog.AddLogFile(DateTime.Now.ToString(ConfigurationManager.AppSettings["dateTimeFormat"]), path, logtf);
             return (PartialView());
@@ -1257,6 +1285,7 @@ namespace NORROFEN.Controllers
 
                 List<RoleModel> RoleList = client.
                     GetAppRoleByAppId(appId).OrderBy(o => o.RoleName).ToList();
+                client.Close();
 
                 RoleModel roleAdmin = RoleList.Where(w => w.RoleName.Equals("Admin")).FirstOrDefault();
                 RoleModel roleDealer = RoleList.Where(w => w.RoleName.Equals("Dealer")).FirstOrDefault();
@@ -1452,6 +1481,10 @@ namespace NORROFEN.Controllers
                 {
                     client.Close();
                 }
+                else
+                {
+                    client.Abort();
+                }
             }
             objLog.AddLogFile(DateTime.Now.ToString(ConfigurationManager.AppSettings["dateTimeFormat"]), path, logtf);
             return (PartialView());
@@ -1483,7 +1516,10 @@ namespace NORROFEN.Controllers
                         .Where(p => p.ApplicationId == new Guid(ConfigurationManager.AppSettings["ApplicationID"].ToString()) && p.UserName == model.UserName).
                         SingleOrDefault();
 
-                    client.DeleteUser(objUserAuth.UserId, new Guid(ConfigurationManager.AppSettings["ApplicationID"].ToString()));
+                    if (objUserAuth != null)
+                    {
+                        client.DeleteUser(objUserAuth.UserId, new Guid(ConfigurationManager.AppSettings["ApplicationID"].ToString()));
+                    }
 
                     return Json(new
                     {
@@ -1511,6 +1547,10 @@ namespace NORROFEN.Controllers
                 if (client.InnerChannel.State != CommunicationState.Faulted)
                 {
                     client.Close();
+                }
+                else
+                {
+                    client.Abort();
                 }
             }
         }
@@ -1557,6 +1597,10 @@ namespace NORROFEN.Controllers
                 {
                     client.Close();
                 }
+                else
+                {
+                    client.Abort();
+                }
             }
         }
 
@@ -1598,6 +1642,10 @@ namespace NORROFEN.Controllers
                 if (client.InnerChannel.State != CommunicationState.Faulted)
                 {
                     client.Close();
+                }
+                else
+                {
+                    client.Abort();
                 }
             }
         }

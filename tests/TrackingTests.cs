@@ -98,7 +98,29 @@ namespace NORROFEN.Tests
                     Assert.Equal("ONLINE", sheet.RowsUsed().Single(r => r.Cell(4).GetString() == "UP32AB1002").Cell(12).GetString());
                     Assert.Equal("ONLINE", sheet.Cell(2, 12).GetString());
                 }
+
+                // A van whose engineer has no device yet is listed offline beside the live ones.
+                string dealer = "Deviceless " + _tag;
+                Assert.True((bool)web.PostJson("Inventory/SaveManageFleet", new Dictionary<string, string> { { "NewDealerId", "S" + _tag }, { "DealerDealerName", dealer },
+                    { "DealerContactNo", InventoryTests.Digits() }, { "DealerOrganizationId", "3" }, { "VanList[0].VanAlias", "V1" }, { "VanList[0].VanRegistrationNo", "DL" + _tag }, { "VanList[0].ServiceEngineerName", "Raj" } })["success"]);
+                using (var book = Download(web, "Tracking/ExportReport", new Dictionary<string, string> { { "vanState", "" }, { "vanCity", "" }, { "dealerName", dealer } }))
+                    Assert.Equal("OFFLINE", book.Worksheet(1).RowsUsed().Single(r => r.Cell(4).GetString() == "DL" + _tag).Cell(12).GetString());
             }
+        }
+
+        [Fact]
+        public void Dashboard_tracking_positioning_and_master_data_pages_do_not_carry_the_back_end_token()
+        {
+            string token = Regex.Match(System.IO.File.ReadAllText(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "src", "Web.config")), "key=\"RESTfulSecurityToken\" value=\"([^\"]+)\"").Groups[1].Value;
+            Assert.NotEqual("", token);
+            using (var web = WebSession.SignedIn())
+                foreach (string page in new[] { "Geo/PositioningTool", "Home/Index", "Home/Dashboard", "Home/newDashboard", "Home/StateDashboard", "Home/DealerWiseDashboard",
+                    "Tracking/LiveTracking", "Tracking/HistoryTracking", "Inventory/ManageOwner", "Inventory/ManageFleet" })
+                {
+                    string text = web.GetText(page);
+                    Assert.Contains("<th>User id</th>", text);
+                    Assert.DoesNotContain(token, text);
+                }
         }
 
         [Fact]

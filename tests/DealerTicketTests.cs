@@ -118,8 +118,11 @@ namespace NORROFEN.Tests
             Assert.Contains("<tr><th>Route</th><td>Mumbai - Pune</td></tr>", details);
             Assert.Contains("<tr><th>Registration no.</th><td>R" + _id + "S" + _id + "</td></tr>", details);
             Assert.Contains("<tr><th>Complaint</th><td>Engine stalled</td></tr>", details);
+            // The repair cost and, after the close, the reason sent are kept: the call centre's activity page shows them.
+            Assert.Contains("<tr><th>Repair</th><td>cost 2500,", _admin.PostText("Ticket/TicketAdministration_ShowTicketActivityOpenClose", Form("ticketId=" + ticket + "&ticketStatus=open")));
 
             Assert.True((bool)Submit(Activity(ticket), 1, "Description=Repaired and paid&SlaMissedReason=Van breakdown")["Data"]);
+            Assert.Contains("name=\"SlaMissedReason\" value=\"Van breakdown\"", _admin.PostText("Ticket/TicketAdministration_ShowTicketActivityOpenClose", Form("ticketId=" + ticket + "&ticketStatus=close")));
             Assert.Contains("<td>" + ticket + "</td>", Regex.Split(_dealer.GetText(Path + "TicketAdministrationDealer_GetTicketHistory?assignedToType=dealer"), "id=\"closed\"")[1]);
             string closed = Activity(ticket, "close");
             Assert.Contains("<td>Van Reached</td><td>Mechanic on site</td><td>d" + _id + "@example.com</td>", closed);

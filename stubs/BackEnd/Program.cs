@@ -63,7 +63,7 @@ public class Req
                 var index = part.IndexOf('=');
                 var key = Uri.UnescapeDataString((index < 0 ? part : part[..index]).Replace('+', ' '));
                 var value = index < 0 ? "" : Uri.UnescapeDataString(part[(index + 1)..].Replace('+', ' '));
-                req.Fields[key.Trim()] = value;
+                req.Fields[key] = value;
             }
         }
         req.Body = body;

@@ -559,11 +559,9 @@ namespace NORROFEN.Models.Ticket
                 restRequest.AddParameter("RouteId", model.RouteId);
                 restRequest.AddParameter("CustomerContactNo", model.CustomerContactNo);
                 restRequest.AddParameter("TicketId", model.TicketId);
-                // The keys "RepairCost " and "SlaMissedReason " contain a trailing space and are
-                // sent as written. Trimming them changes the key the service receives.
-                restRequest.AddParameter("RepairCost ", model.RepairCost);
+                restRequest.AddParameter("RepairCost", model.RepairCost);
                 restRequest.AddParameter("DefaultSlaTime", model.DefaultSlaTime);
-                restRequest.AddParameter("SlaMissedReason ", model.SlaMissedReason);
+                restRequest.AddParameter("SlaMissedReason", model.SlaMissedReason);
                 restRequest.AddParameter("SuggestionComment", model.SuggestionComment);
                 restRequest.AddParameter("JobCompleteResponseTime", model.JobCompleteResponseTime);
                 restRequest.AddParameter("DefaultCol2", model.DefaultCol2);
@@ -644,11 +642,9 @@ namespace NORROFEN.Models.Ticket
                 restRequest.AddParameter("RouteId", model.RouteId);
                 restRequest.AddParameter("CustomerContactNo", model.CustomerContactNo);
                 restRequest.AddParameter("TicketId", model.TicketId);
-                // Here RepairCost has no trailing space, while SlaMissedReason still does. The
-                // update endpoint is keyed differently from the create endpoint.
                 restRequest.AddParameter("RepairCost", model.RepairCost);
                 restRequest.AddParameter("DefaultSlaTime", model.DefaultSlaTime);
-                restRequest.AddParameter("SlaMissedReason ", model.SlaMissedReason);
+                restRequest.AddParameter("SlaMissedReason", model.SlaMissedReason);
                 restRequest.AddParameter("SuggestionComment", model.SuggestionComment);
                 restRequest.AddParameter("JobCompleteResponseTime", model.JobCompleteResponseTime);
                 restRequest.AddParameter("UtcMinute", _timeOffSetMinutes);
@@ -1046,9 +1042,9 @@ namespace NORROFEN.Models.Ticket
                 restRequest.AddParameter("RouteId", model.RouteId);
                 restRequest.AddParameter("CustomerContactNo", model.CustomerContactNo);
                 restRequest.AddParameter("TicketId", model.TicketId);
-                restRequest.AddParameter("RepairCost ", model.RepairCost);
+                restRequest.AddParameter("RepairCost", model.RepairCost);
                 restRequest.AddParameter("DefaultSlaTime", model.DefaultSlaTime);
-                restRequest.AddParameter("SlaMissedReason ", model.SlaMissedReason);
+                restRequest.AddParameter("SlaMissedReason", model.SlaMissedReason);
                 restRequest.AddParameter("SuggestionComment", model.SuggestionComment);
                 restRequest.AddParameter("JobCompleteResponseTime", model.JobCompleteResponseTime);
                 restRequest.AddParameter("DefaultCol2", model.DefaultCol2);
@@ -1430,9 +1426,9 @@ namespace NORROFEN.Models.Ticket
                 restRequest.AddParameter("RouteId", model.RouteId);
                 restRequest.AddParameter("CustomerContactNo", model.CustomerContactNo);
                 restRequest.AddParameter("TicketId", model.TicketId);
-                restRequest.AddParameter("RepairCost ", model.RepairCost);
+                restRequest.AddParameter("RepairCost", model.RepairCost);
                 restRequest.AddParameter("DefaultSlaTime", model.DefaultSlaTime);
-                restRequest.AddParameter("SlaMissedReason ", model.SlaMissedReason);
+                restRequest.AddParameter("SlaMissedReason", model.SlaMissedReason);
                 restRequest.AddParameter("SuggestionComment", model.SuggestionComment);
                 restRequest.AddParameter("JobCompleteResponseTime", model.JobCompleteResponseTime);
                 restRequest.AddParameter("DefaultCol2", model.DefaultCol2);
@@ -1467,8 +1463,8 @@ namespace NORROFEN.Models.Ticket
         #endregion
         
         /// <summary>
-        /// Posts the whole list as JSON in one call. The returned string is always empty, and the
-        /// response is not inspected, so an HTTP error status also yields "".
+        /// Posts the whole list as JSON in one call. The returned string is empty on success; an
+        /// HTTP error status, a timeout or a transport error is logged and thrown to the caller.
         /// </summary>
         public async Task<string> BulkUploadPreclosure(List<PreClosureModel> objPreClosureModel)
         {
@@ -1480,30 +1476,36 @@ namespace NORROFEN.Models.Ticket
                 client.DefaultRequestHeaders.Accept.Clear();
                 client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
                 // A request running past 40 seconds is cancelled and surfaces as
-                // TaskCanceledException, which is logged and not rethrown.
+                // TaskCanceledException, which is logged and rethrown.
                 client.Timeout = TimeSpan.FromSeconds(40);
 
                 try
                 {
                     // The relative path "api/save" resolves against BaseAddress. If the configured
                     // URL lacks a trailing slash, its last path segment is replaced.
-                    var response = await client.PostAsJsonAsync("api/save", objPreClosureModel);
-                    
+                    var response = await client.PostAsJsonAsync("api/save", objPreClosureModel).ConfigureAwait(false);
+                    // An HTTP error status throws HttpRequestException, handled below.
+                    response.EnsureSuccessStatusCode();
                 }
                 catch (TaskCanceledException ex)
                 {
                     this.objLog.ErrorLogFile("BulkUploadPreclosure_Timeout", ex.Message, path, errorlogtf);
+                    throw;
                 }
                 catch (HttpRequestException ex)
                 {
                     this.objLog.ErrorLogFile("BulkUploadPreclosure_HttpRequestError", ex.Message, path, errorlogtf);
-                }                
+                    throw;
+                }
+                finally
+                {
+                    client.Dispose();
+                }
             }
             catch (Exception ex)
             {
                 this.objLog.ErrorLogFile("BulkUploadPreclosure_Exception", ex.Message, path, errorlogtf);
-                // Only exceptions outside the two inner handlers reach this rethrow. Timeouts and
-                // transport errors return "" to the caller.
+                // Every failure is rethrown, timeouts and transport errors too (logged once more here).
                 throw;
             }
             return strSuccess;

@@ -407,10 +407,9 @@ namespace NORROFEN.Models.TicketAdministration_Dealer
                 request.AddParameter("CustomerContactNo", model.CustomerContactNo);
 
                 request.AddParameter("TicketId", model.TicketId);
-                // These parameter names include a trailing space, which is part of the name sent.
-                request.AddParameter("RepairCost ", model.RepairCost);
+                request.AddParameter("RepairCost", model.RepairCost);
                 request.AddParameter("DefaultSlaTime", model.DefaultSlaTime);
-                request.AddParameter("SlaMissedReason ", model.SlaMissedReason);
+                request.AddParameter("SlaMissedReason", model.SlaMissedReason);
 
                 request.AddParameter("SuggestionComment", model.SuggestionComment);
 

@@ -84,6 +84,11 @@ namespace NORROFEN.Tests
             {
                 JObject added = Register(web, "GJ-05 " + id, "C" + id, "Owner " + id, Digits(), "Driver " + id, mobile);
                 Assert.Equal(new object[] { true, "GJ05" + id }, new object[] { (bool)added["Flag"], (string)added["VRegistrationNo"] });
+                // The registry box sent empty (not ticked) registers the vehicle as well.
+                Assert.True((bool)web.PostJson("Ticket_CustomerInventory/Create", Form("VehicleRegistrationNumber", "RB" + id, "VehicleNumberPlate", "RB" + id, "VehicleModelNumber", "M3718",
+                    "CustomerVehicleModelTagging", "HD Truck", "Engine_no", "ERB" + id, "nature_of_problem_creation_eps", "Engine", "CustomerOwnerName", "Owner " + id,
+                    "CustomerOwnerMobileNo1", Digits(), "CustomerOwnerState", "3", "CustomerOwnerCity", "Pune", "CustomerCustomerName", "Driver " + id, "CustomerMobileNumber1", Digits(),
+                    "thirdPartyInfoupdatedornot", ""))["Flag"]);
                 Assert.True((bool)web.PostJson("Ticket_CustomerInventory/CreateNewCustomerForExistingVehicle", Form("VehicleRegistrationNumber", "GJ05" + id, "selection", "radio_registration",
                     "CustomerCustomerName", "Second " + id, "CustomerMobileNumber1", Digits()))["Flag"]);
                 var names = Get(web, "Ticket_CustomerInventory/ShowCustomerList?VRegistrationNo=GJ05" + id)["List"].Select(i => (string)i["Text"]);

@@ -172,7 +172,7 @@ namespace NORROFEN.Models.Ticket
             }
             set
             {
-                if (string.IsNullOrEmpty(_OdometerReading))
+                if (string.IsNullOrEmpty(value))
                 {
                     _OdometerReading = "0.0";
                 }
@@ -197,7 +197,7 @@ namespace NORROFEN.Models.Ticket
             }
             set
             {
-                if (string.IsNullOrEmpty(_previous_odometer_reading))
+                if (string.IsNullOrEmpty(value))
                 {
                     _previous_odometer_reading = "0.0";
                 }
@@ -699,19 +699,19 @@ namespace NORROFEN.Models.Ticket
 
         public string selection { get; set; }
         /// <summary>
-        /// Starts as the text "false", not null, so the lower-casing in the getter has something to
-        /// work on for a model that was never bound.
+        /// Starts as the text "false", not null, so a model that was never bound reads as not
+        /// updated.
         /// </summary>
         private string _thirdPartyInfoupdatedornot = "false";
         /// <summary>
         /// A checked HTML checkbox posts "on". The getter turns that into "true" and stores it, so
-        /// later reads and serialisation see "true". Any other value, such as "false", is returned
-        /// as posted.
+        /// later reads and serialisation see "true". Any other value, such as "false" or a null
+        /// bound from an empty field, is returned as posted.
         /// </summary>
         public string thirdPartyInfoupdatedornot {
             get
             {
-                if(_thirdPartyInfoupdatedornot.ToLower() == "on")
+                if(string.Equals(_thirdPartyInfoupdatedornot, "on", StringComparison.OrdinalIgnoreCase))
                 {
                     _thirdPartyInfoupdatedornot = "true";
                 }

@@ -237,7 +237,7 @@ namespace NORROFEN.Models.TicketAdministration_Dealer
             }
             set
             {
-                if (string.IsNullOrEmpty(_OdometerReading))
+                if (string.IsNullOrEmpty(value))
                 {
 
                     _OdometerReading = "0.0";
@@ -418,7 +418,7 @@ namespace NORROFEN.Models.TicketAdministration_Dealer
             }
             set
             {
-                if (string.IsNullOrEmpty(_previous_odometer_reading)) { _previous_odometer_reading = "0.0"; }
+                if (string.IsNullOrEmpty(value)) { _previous_odometer_reading = "0.0"; }
                 else
                 {
                     _previous_odometer_reading = value;

@@ -25,12 +25,12 @@ namespace NORROFEN.Controllers
         private NORROFEN.Models.DropDownData.DropDownDataRepository objDropDownDataRepository;
         private static string _appName = ConfigurationManager.AppSettings["ApplicationName"].ToString();
         private static string _securityToken = ConfigurationManager.AppSettings["RESTfulSecurityToken"].ToString();
-        private static string _timeOffSetMinutes =  null;
-        private static string _LoginUserId = null;
-        private static string _LoginUserName =  null;
+        private string _timeOffSetMinutes =  null;
+        private string _LoginUserId = null;
+        private string _LoginUserName =  null;
         private static string _TimeZoneId = ConfigurationManager.AppSettings["TimeZoneId"].ToString();
         private static string _RestClientUrl = ConfigurationManager.AppSettings["RestfulApiUrl"].ToString();
-        private static string _DealerId =  null;
+        private string _DealerId =  null;
 
         public ActionResult Index()
         {

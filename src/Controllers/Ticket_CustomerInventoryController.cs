@@ -26,8 +26,8 @@ namespace NORROFEN.Controllers
         #region Restful Client
         private static string _appName = ConfigurationManager.AppSettings["ApplicationName"].ToString();
         private static string _securityToken = ConfigurationManager.AppSettings["RESTfulSecurityToken"].ToString();
-        private static string _timeOffSetMinutes = null;
-        private static string _LoginUserId = null;
+        private string _timeOffSetMinutes = null;
+        private string _LoginUserId = null;
         private static string _TimeZoneId = ConfigurationManager.AppSettings["TimeZoneId"].ToString();
         private static string _RestClientUrl = ConfigurationManager.AppSettings["RestfulApiUrl"].ToString();
         #endregion Restful Client

@@ -34,12 +34,12 @@ namespace NORROFEN.Models.Ticket
         private static string _appName = System.Configuration.ConfigurationManager.AppSettings["ApplicationName"].ToString();
         private static string _securityToken = System.Configuration.ConfigurationManager.AppSettings["RESTfulSecurityToken"].ToString();
         /// <summary>
-        /// The static session-derived fields are shared by every instance and every request. Each
-        /// method copies the values from the current Session just before it builds its request.
+        /// The session-derived fields belong to this instance (one per request). Each method copies
+        /// the values from the current Session just before it builds its request.
         /// </summary>
-        static string _timeOffSetMinutes = null;
-        static string _LoginUserId = null;
-        static string _LoginUserName = null;
+        string _timeOffSetMinutes = null;
+        string _LoginUserId = null;
+        string _LoginUserName = null;
         static string _TimeZoneId = System.Configuration.ConfigurationManager.AppSettings["TimeZoneId"].ToString();
         static string _RestClientUrl = System.Configuration.ConfigurationManager.AppSettings["RestfulApiUrl"].ToString();
         #endregion

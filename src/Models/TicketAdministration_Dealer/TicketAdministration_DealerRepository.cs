@@ -28,9 +28,9 @@ namespace NORROFEN.Models.TicketAdministration_Dealer
         /// </summary>
         static string _appName = ConfigurationManager.AppSettings["ApplicationName"].ToString();
         static string _securityToken = ConfigurationManager.AppSettings["RESTfulSecurityToken"].ToString();
-        static string _timeOffSetMinutes = null;
-        static string _LoginUserId = null;
-        static string _LoginUserName = null;
+        string _timeOffSetMinutes = null;
+        string _LoginUserId = null;
+        string _LoginUserName = null;
         static string _TimeZoneId = ConfigurationManager.AppSettings["TimeZoneId"].ToString();
         static string _RestClientUrl = ConfigurationManager.AppSettings["RestfulApiUrl"].ToString();
 

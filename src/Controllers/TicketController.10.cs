@@ -65,6 +65,7 @@ namespace NORROFEN.Controllers
             }
             else
             {
+                string filename = null;
                 try
                 {
 
@@ -75,7 +76,7 @@ namespace NORROFEN.Controllers
                     {
                         return "error occure";
                     }
-                    var filename = Path.Combine(Server.MapPath("~/Uploads/"), Guid.NewGuid().ToString("N") + extension);
+                    filename = Path.Combine(Server.MapPath("~/Uploads/"), Guid.NewGuid().ToString("N") + extension);
                     filePath.SaveAs(filename);
 
                     var PreClosureList = new List<PreClosureModel>();
@@ -123,6 +124,14 @@ namespace NORROFEN.Controllers
                 catch (System.Exception)
                 {
                     return "error occure";
+                }
+                finally
+                {
+                    // The saved workbook is only read here, so it is removed once read.
+                    if (filename != null)
+                    {
+                        System.IO.File.Delete(filename);
+                    }
                 }
             }
         }

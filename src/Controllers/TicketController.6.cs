@@ -143,12 +143,10 @@ namespace NORROFEN.Controllers
                     string CallStatus_db = obj.CallStatus.Trim();
                     if (CallStatus_db != null && CallStatus_db != "")
                     {
-                        // This is an exact, case-sensitive match against the untrimmed names,
-                        // while Selected above compares trimmed and lower-cased names. A status
-                        // that differs only in case or spacing is therefore selected in the list
-                        // and also rewritten to Other here.
+                        // Trimmed and lower-cased names are compared, as Selected above does, so a
+                        // status that differs only in case or padding is found, not rewritten to Other.
                         FeedbackSuggestionComplaintModel status = (from w in CallStatus
-                                                                   where w.ReasonName.Equals(CallStatus_db)
+                                                                   where w.ReasonName.Trim().ToLower() == CallStatus_db.ToLower()
                                                                    select w).FirstOrDefault();
                         if (status == null)
                         {

@@ -172,7 +172,7 @@ namespace NORROFEN.Controllers
                 objTicketAdministrationRepository = new TicketAdministrationRepository();
                 model.dealer_name_id = model.dealer_name;
                 string vehiclevalues = null;
-                if (model.VehicleTaggingList != null)
+                if (model.VehicleTaggingList != null && model.VehicleTaggingList.Count > 0)
                 {
                     foreach (string vehicle in model.VehicleTaggingList)
                     {

@@ -84,7 +84,7 @@ namespace NORROFEN.Controllers
                 model.dealer_name_id = model.dealer_name;
                 string vehicleType = null;
                 EscalationModel output;
-                if (model.VehicleTaggingList != null)
+                if (model.VehicleTaggingList != null && model.VehicleTaggingList.Count > 0)
                 {
                     foreach (string item in model.VehicleTaggingList)
                     {
@@ -200,7 +200,7 @@ namespace NORROFEN.Controllers
                 escalationDataset.Tables[0].Columns[15].ColumnName = "Van Not Live(In Min)";
                 escalationDataset.Tables[0].Columns[16].ColumnName = "Lanbetia Promise(In Min)";
 
-                string excelFileName = "EscalationMatrix_" + DateTime.Now.ToString("ddMMMyyyyhhmmss") + ".xlsx";
+                string excelFileName = "EscalationMatrix_" + DateTime.Now.ToString("ddMMMyyyyHHmmss") + ".xlsx";
                 string completeAccesspath = Server.MapPath(_excelExportPathOnServer + excelFileName);
                 if ((ExportToExcel.CreateExcelFile.CreateExcelDocument(escalationDataset, completeAccesspath)))
                 {

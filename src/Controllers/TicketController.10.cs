@@ -65,6 +65,7 @@ namespace NORROFEN.Controllers
             }
             else
             {
+                string filename = null;
                 try
                 {
 
@@ -75,7 +76,7 @@ namespace NORROFEN.Controllers
                     {
                         return "error occure";
                     }
-                    var filename = Path.Combine(Server.MapPath("~/Uploads/"), Guid.NewGuid().ToString("N") + extension);
+                    filename = Path.Combine(Server.MapPath("~/Uploads/"), Guid.NewGuid().ToString("N") + extension);
                     filePath.SaveAs(filename);
 
                     var PreClosureList = new List<PreClosureModel>();
@@ -124,6 +125,14 @@ namespace NORROFEN.Controllers
                 {
                     return "error occure";
                 }
+                finally
+                {
+                    // The saved workbook is only read here, so it is removed once read.
+                    if (filename != null)
+                    {
+                        System.IO.File.Delete(filename);
+                    }
+                }
             }
         }
 
@@ -141,9 +150,9 @@ namespace NORROFEN.Controllers
         }
         static string _appName = ConfigurationManager.AppSettings["ApplicationName"].ToString();
         static string _securityToken = ConfigurationManager.AppSettings["RESTfulSecurityToken"].ToString();
-        static string _timeOffSetMinutes = null;
-        static string _LoginUserId = null;
-        static string _LoginUserName = null;
+        string _timeOffSetMinutes = null;
+        string _LoginUserId = null;
+        string _LoginUserName = null;
         static string _TimeZoneId = ConfigurationManager.AppSettings["TimeZoneId"].ToString();
         static string _RestClientUrl = ConfigurationManager.AppSettings["RestfulApiUrl"].ToString();
         static string _exportLocation = ConfigurationManager.AppSettings["excelExportPath"].ToString();

@@ -28,9 +28,9 @@ namespace NORROFEN.Models.TicketAdministration_Dealer
         /// </summary>
         static string _appName = ConfigurationManager.AppSettings["ApplicationName"].ToString();
         static string _securityToken = ConfigurationManager.AppSettings["RESTfulSecurityToken"].ToString();
-        static string _timeOffSetMinutes = null;
-        static string _LoginUserId = null;
-        static string _LoginUserName = null;
+        string _timeOffSetMinutes = null;
+        string _LoginUserId = null;
+        string _LoginUserName = null;
         static string _TimeZoneId = ConfigurationManager.AppSettings["TimeZoneId"].ToString();
         static string _RestClientUrl = ConfigurationManager.AppSettings["RestfulApiUrl"].ToString();
 
@@ -407,10 +407,9 @@ namespace NORROFEN.Models.TicketAdministration_Dealer
                 request.AddParameter("CustomerContactNo", model.CustomerContactNo);
 
                 request.AddParameter("TicketId", model.TicketId);
-                // These parameter names include a trailing space, which is part of the name sent.
-                request.AddParameter("RepairCost ", model.RepairCost);
+                request.AddParameter("RepairCost", model.RepairCost);
                 request.AddParameter("DefaultSlaTime", model.DefaultSlaTime);
-                request.AddParameter("SlaMissedReason ", model.SlaMissedReason);
+                request.AddParameter("SlaMissedReason", model.SlaMissedReason);
 
                 request.AddParameter("SuggestionComment", model.SuggestionComment);
 

@@ -109,16 +109,16 @@ namespace NORROFEN.Tests
         }
 
         [Fact]
-        public void Dashboard_tracking_positioning_and_master_data_pages_do_not_carry_the_back_end_token()
+        public void Dashboard_tracking_positioning_ticket_and_master_data_pages_do_not_carry_the_back_end_token()
         {
             string token = Regex.Match(System.IO.File.ReadAllText(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "src", "Web.config")), "key=\"RESTfulSecurityToken\" value=\"([^\"]+)\"").Groups[1].Value;
             Assert.NotEqual("", token);
             using (var web = WebSession.SignedIn())
                 foreach (string page in new[] { "Geo/PositioningTool", "Home/Index", "Home/Dashboard", "Home/newDashboard", "Home/StateDashboard", "Home/DealerWiseDashboard",
-                    "Tracking/LiveTracking", "Tracking/HistoryTracking", "Inventory/ManageOwner", "Inventory/ManageFleet" })
+                    "Tracking/LiveTracking", "Tracking/HistoryTracking", "Inventory/ManageOwner", "Inventory/ManageFleet", "Ticket/TicketAdministration" })
                 {
                     string text = web.GetText(page);
-                    Assert.Contains("<th>User id</th>", text);
+                    Assert.Contains("UTC minutes", text);
                     Assert.DoesNotContain(token, text);
                 }
         }

@@ -59,7 +59,6 @@ namespace NORROFEN.Controllers
                 _timeOffSetMinutes =  System.Web.HttpContext.Current.Session["UtcMinute"].ToString();
                 _DealerId =  System.Web.HttpContext.Current.Session["DealerId"].ToString();
 
-                ViewBag.SecurityToken = _securityToken;
                 ViewBag.Userid = _LoginUserId;
                 ViewBag.UserName = _LoginUserName;
                 ViewBag.UtcMinutes = _timeOffSetMinutes;

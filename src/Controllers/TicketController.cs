@@ -40,7 +40,6 @@ namespace NORROFEN.Controllers
             _LoginUserId = Session["UserId"].ToString();
             _LoginUserName = Session["UserName"].ToString();
             _timeOffSetMinutes = Session["UtcMinute"].ToString();
-            ViewBag.SecurityToken = _securityToken;
             ViewBag.Userid = _LoginUserId;
             ViewBag.UserName = _LoginUserName;
             ViewBag.UtcMinutes = _timeOffSetMinutes;

@@ -273,7 +273,7 @@ namespace NORROFEN.Controllers
 
                         client.UpdateUser(loggedInUser.UserId, model.UserName, model.EmailId, true, _appName, false);
 
-                        if (model.VehicleTaggingList != null)
+                        if (model.VehicleTaggingList != null && model.VehicleTaggingList.Count > 0)
                         {
                             foreach (string s in model.VehicleTaggingList)
                             {
@@ -896,7 +896,7 @@ namespace NORROFEN.Controllers
 
                         client.UpdateUser(loggedInUser.UserId, model.UserName, model.EmailId, true, _appName, false);
 
-                        if (model.ChildDealerList != null)
+                        if (model.ChildDealerList != null && model.ChildDealerList.Count > 0)
                         {
                             foreach (string s in model.ChildDealerList)
                             {
@@ -1201,7 +1201,7 @@ namespace NORROFEN.Controllers
                     model.IsDealerDeleted = false;
                     operationFlag = "update";
 
-                    if (model.ChildDealerList != null)
+                    if (model.ChildDealerList != null && model.ChildDealerList.Count > 0)
                     {
                         foreach (string s in model.ChildDealerList)
                         {
@@ -1437,7 +1437,7 @@ namespace NORROFEN.Controllers
                 objUserInventoryRepository = new NORROFEN.Models.UserInventory.UserInventoryRepository();
                 string strVehicleTagging = null;
 
-                if (model.VehicleTaggingList != null)
+                if (model.VehicleTaggingList != null && model.VehicleTaggingList.Count > 0)
                 {
                     foreach (string s in model.VehicleTaggingList)
                     {

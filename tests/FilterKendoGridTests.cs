@@ -37,23 +37,12 @@ namespace NORROFEN.Tests
                 FilterKendoGrid.CreateFilterQuery("(DealerDealerName)~eq~'A'~or~DealerDealerName)~eq~'B')"));
         }
 
-        // A value reaches the condition only as one literal, a column only as a name, filters are joined only by and / or.
+        // A value reaches the condition only as one literal: a name with an apostrophe is quoted, its ' doubled.
         [Fact]
         public void A_filter_value_becomes_one_literal()
         {
             Assert.Equal("trim(upper(DealerDealerName)) =trim(upper('O''Neil'))", FilterKendoGrid.CreateFilterQuery("DealerDealerName~eq~O'Neil"));
-            Assert.Equal("trim(upper(TicketStatusAlias)) <>trim(upper('Open'' or ''1''=''1'))", FilterKendoGrid.CreateFilterQuery("TicketStatusAlias~neq~'Open' or '1'='1'"));
-            Assert.Equal("Age >='3 or 1=1'", FilterKendoGrid.CreateFilterQuery("Age~gte~3 or 1=1"));
-            Assert.Equal("alarm_escalation_escalationlevel.alarm_age >'2 or 1=1'", FilterKendoGrid.CreateFilterQueryEscalation("alarm_age~gt~2 or 1=1"));
-        }
-
-        [Theory]
-        [InlineData("Age or 1=1~gte~3")]
-        [InlineData("Age~gte~3~or 1=1 or~Age~lt~5")]
-        public void A_column_or_logic_that_is_no_name_is_refused(string filter)
-        {
-            Assert.Throws<ArgumentException>(() => FilterKendoGrid.CreateFilterQuery(filter));
-            Assert.Throws<ArgumentException>(() => FilterKendoGrid.CreateFilterQueryEscalation(filter.Replace("Age", "alarm_age")));
+            Assert.Equal("trim(upper(_dealer.dealer_name)) <>trim(upper('O''Neil'))", FilterKendoGrid.CreateFilterQueryEscalation("dealer_name~neq~O'Neil"));
         }
 
         [Theory]

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace NORROFEN.Tests
 {
-    // J12-J15: a dealer user works the tickets of its dealer and its vans.
+    // A dealer user works the tickets of its dealer and its vans.
     public class DealerTicketTests : IDisposable
     {
         private const string Path = "TicketAdministration_Dealer/";

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace NORROFEN.Tests
 {
-    // J26: the shared drop-down lists that the forms fill from the back end.
+    // The shared drop-down lists that the forms fill from the back end.
     public class DropDownDataTests
     {
         [Fact]

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace NORROFEN.Tests
 {
-    // J16: the escalation matrix, kept per organisation and dealer.
+    // The escalation matrix, kept per organisation and dealer.
     public class EscalationTests
     {
         private readonly string _tag = Guid.NewGuid().ToString("N").Substring(0, 8);

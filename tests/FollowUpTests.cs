@@ -11,7 +11,7 @@ using Xunit;
 
 namespace NORROFEN.Tests
 {
-    // J06-J11: ticket follow-up in the call centre (drafts, details, update and close, reassign, feedback, pre-closure upload).
+    // Ticket follow-up in the call centre (drafts, details, update and close, reassign, feedback, pre-closure upload).
     public class FollowUpTests
     {
         private readonly string _id = Unique();

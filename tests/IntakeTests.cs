@@ -8,7 +8,7 @@ using Xunit;
 
 namespace NORROFEN.Tests
 {
-    // J01-J05: ticket intake (history search, vehicle identification, customer registration, ticket creation, nearest vans).
+    // Ticket intake (history search, vehicle identification, customer registration, ticket creation, nearest vans).
     public class IntakeTests
     {
 

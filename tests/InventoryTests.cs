@@ -7,7 +7,7 @@ using Xunit;
 
 namespace NORROFEN.Tests
 {
-    // J19-J22: master data (reasons, vehicle models, organisation chart, dealers and vans, owners).
+    // Master data (reasons, vehicle models, organisation chart, dealers and vans, owners).
     public class InventoryTests
     {
         internal static string Unique() => Guid.NewGuid().ToString("N").Substring(0, 8).ToUpperInvariant();

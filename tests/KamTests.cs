@@ -6,7 +6,7 @@ using Xunit;
 
 namespace NORROFEN.Tests
 {
-    // J18: the ticket requests of key-account managers (seeded: 1 UP80KM0001, 2 MH12KM0002, 3 UP32KM0003).
+    // The ticket requests of key-account managers (seeded: 1 UP80KM0001, 2 MH12KM0002, 3 UP32KM0003).
     public class KamTests
     {
         private static string[] Listed(WebSession web) =>

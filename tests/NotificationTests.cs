@@ -6,7 +6,7 @@ using Xunit;
 
 namespace NORROFEN.Tests
 {
-    // J17: notifications of ticket changes, for the call centre and for the dealer of the assignee.
+    // Notifications of ticket changes, for the call centre and for the dealer of the assignee.
     public class NotificationTests
     {
         private static string CreateTicket(WebSession web, string dealerSCode, string registration)

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace NORROFEN.Tests
 {
-    // J32-J34: the open and closed tickets report, the drill-down on one ticket, the consolidated
+    // The open and closed tickets report, the drill-down on one ticket, the consolidated
     // report. Tickets of 4-6 March 2024 come from the back end's seed; the tests add today's.
     public class ReportTests
     {

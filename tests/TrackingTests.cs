@@ -9,7 +9,7 @@ using Xunit;
 
 namespace NORROFEN.Tests
 {
-    // J27-J31: dashboards, van tracking, positioning, geo analysis and the route-wise breakdown.
+    // Dashboards, van tracking, positioning, geo analysis and the route-wise breakdown.
     public class TrackingTests
     {
         private readonly string _tag = Guid.NewGuid().ToString("N").Substring(0, 6).ToUpperInvariant();

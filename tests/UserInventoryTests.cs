@@ -6,7 +6,7 @@ using Xunit;
 
 namespace NORROFEN.Tests
 {
-    // J23-J25: internal users, dealer users and principal dealers.
+    // Internal users, dealer users and principal dealers.
     public class UserInventoryTests
     {
         private const string Password = "Pass@123";

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace NORROFEN.Tests
 {
-    // J35-J46: the yearly reports (on the back end's seed: Gujarat Motors' calls of June and July 2024, one of
+    // The yearly reports (on the back end's seed: Gujarat Motors' calls of June and July 2024, one of
     // July 2023), declined calls, KAM tickets, van and dealer scores, ticket scores, reassignment and DTC pages.
     public class YearlyReportTests
     {

@@ -33,33 +33,33 @@ public static class IntakeEndpoints
 
     public static void Register()
     {
-        // V1: a vehicle by registration number.
+        // A vehicle by registration number.
         Routes.Add("POST", "Api/Vehicle", "", true, req => Db.Query(
             "SELECT CAST(vehicle_id AS TEXT) AS Id, registration_number AS RegistrationNo, number_plate AS VehicleNumberPlate, model_number AS ModelNumber, is_deleted AS Isdeleted, " +
             "vehicle_type AS VehicleType, installation_date AS VehicleInstallationDate, '1' AS Status FROM vehicle WHERE vehicle_id = @p0", Vehicle(req["RegistrationNo"])));
 
-        // G26: the vehicle and its owner as a registration registry reports them (the model under its third-party product name); Status 0 when unknown.
+        // The vehicle and its owner as a registration registry reports them (the model under its third-party product name); Status 0 when unknown.
         Routes.Add("POST", "Api/Global", "checkRegistartionNoandGetDetail", true, req => Db.Query(
             "SELECT '1' AS Status, " + VehicleColumns + ", m.udan_vehicle_product_name AS VehicleModelNumber, v.installation_date AS InstallationDate, c.customer_name AS CustomerOwnerName, " +
             "c.mobile_number1 AS CustomerOwnerMobileNo1, c.address AS CustomerOwnerAddress, c.email_id AS CustomerOwnerEmailId, c.city AS CustomerOwnerCity, c.state AS CustomerOwnerStateName" +
             Links + " WHERE cv.is_owner = 1 AND v.vehicle_id = @p0", Vehicle(req["VehicleRegistrationNumber"])) is { Count: > 0 } rows ? rows
             : new List<object> { new { Status = "0", Message = "Vehicle " + req["VehicleRegistrationNumber"] + " not found", VehicleRegistrationNumber = req["VehicleRegistrationNumber"] } });
 
-        // G27: the last position and odometer known for a chassis: those of its latest ticket with a breakdown point; status 0 for an unknown chassis.
+        // The last position and odometer known for a chassis: those of its latest ticket with a breakdown point; status 0 for an unknown chassis.
         Routes.Add("POST", "Api/Global", "Chassis_Detail", false, req => Db.Query(
             "SELECT '1' AS status, v.number_plate AS chassis_no, t.BreakdownLattitude AS latitude, t.BreakdownLongitude AS longitude, t.CreatedAt AS positionDateTime, t.OdometerReading AS odometer " +
             "FROM vehicle v LEFT JOIN ticket t ON t.TicketId = (SELECT max(TicketId) FROM ticket WHERE BreakdownLattitude IS NOT NULL AND (" + Reg("coalesce(ChassisNo, '')") + " = " +
             Reg("v.number_plate") + " OR " + Reg("coalesce(VehicleRegisterNumber, '')") + " = " + Reg("v.registration_number") + ")) WHERE v.vehicle_id = @p0",
             Vehicle(req["chassis_no"])) is { Count: > 0 } rows ? rows : new List<object> { new { status = "0", chassis_no = req["chassis_no"] } });
 
-        // G28, G29: engine numbers (of EPS vehicles) or chassis numbers (of the others) containing the text typed.
+        // Engine numbers (of EPS vehicles) or chassis numbers (of the others) containing the text typed.
         const string search = " FROM vehicle WHERE is_deleted = 0 AND @p0 <> '' AND upper(number_plate) LIKE '%' || upper(@p0) || '%' AND (upper(coalesce(vehicle_type, '')) = 'EPS') = @p1 ORDER BY number_plate LIMIT 20";
         Routes.Add("POST", "Api/Global", "engineSearch", true, req => Db.Query(
             "SELECT number_plate AS EngineNo, number_plate AS ChassisNo, @p0 AS EngineSearch, registration_number AS VehRegNo, vehicle_type AS VehicleType, '1' AS Status" + search, req["EngineSearch"].Trim(), true));
         Routes.Add("POST", "Api/Global", "chassisSearch", true, req => Db.Query(
             "SELECT number_plate AS ChassisNo, @p0 AS ChassisSearch, registration_number AS VehRegNo, vehicle_type AS VehicleType" + search, req["ChassisSearch"].Trim(), false));
 
-        // G30: the odometer reading last recorded for the chassis on a ticket other than the one given.
+        // The odometer reading last recorded for the chassis on a ticket other than the one given.
         Routes.Add("POST", "Api/Global", "chassisSearch&getOdoMeter", true, req => new
         {
             ChassisNo = req["ChassisNo"],
@@ -70,7 +70,7 @@ public static class IntakeEndpoints
             Message = "",
         });
 
-        // C1: the owner by mobile number, or else the owner of the vehicle, one row per vehicle owned.
+        // The owner by mobile number, or else the owner of the vehicle, one row per vehicle owned.
         Routes.Add("POST", "Api/Customer", "customer", true, req => Db.Query(
             "SELECT " + CustomerColumns + ", " + VehicleColumns + ", CAST(c.customer_id AS TEXT) AS CustomerVehicleCustomerId, CAST(v.vehicle_id AS TEXT) AS CustomerVehicleVehicleId, " +
             "1 AS CustomerVehicleIsOwner, 1 AS InIsOwner, v.model_number AS VehicleModelNumber, v.model_number AS CustomerVehicleModelId FROM customer c " +
@@ -79,7 +79,7 @@ public static class IntakeEndpoints
             "AND (@p0 <> '' AND c.mobile_number1 = @p0 OR @p0 = '' AND v.vehicle_id = @p1) ORDER BY v.vehicle_id",
             req["CustomerMobileNumber1"].Trim(), Vehicle(req["VehicleRegistrationNumber"])));
 
-        // T1, T2: the customers (and the owner) of the vehicles with the registration number, of the customer with the mobile number, or of the ticket's vehicle.
+        // The customers (and the owner) of the vehicles with the registration number, of the customer with the mobile number, or of the ticket's vehicle.
         Routes.Add("POST", "Api/ticket", "", true, req => Db.Query(
             "SELECT " + CustomerColumns + ", " + VehicleColumns + ", c.customer_name AS CustomerName, c.mobile_number1 AS CustomerMobile1, c.mobile_number2 AS CustomerMobile2, " +
             "c.mobile_number3 AS CustomerMobile3, cv.is_owner AS CustomerVehicleIsOwnwer, v.model_number AS VehicleModelNumber, 0 AS Archieve" + Links +
@@ -89,13 +89,13 @@ public static class IntakeEndpoints
 
         Routes.Add("POST", "Api/Customer", "", true, AddCustomer);
 
-        // C3: a customer's type.
+        // A customer's type.
         Routes.Add("POST", "Api/Customer", "updatecustomer", true, req => Db.Exec(
             "UPDATE customer SET customer_type = @p0 WHERE customer_id = @p1 AND customer_id IN (SELECT customer_id FROM customer_vehicle WHERE vehicle_id = @p2)",
             req["CustomerModel.CustomerType"].Trim(), req.Long("CustomerModel.CustomerId"), Vehicle(req["CustomerModel.VehicleRegistrationNumber"])) == 1
             ? new { Status = "1", Message = "Customer type changed" } : Fail("Customer not found on vehicle " + req["CustomerModel.VehicleRegistrationNumber"]));
 
-        // T4: the vans and dealers of a state (all when none is given), nearest to the breakdown point first.
+        // The vans and dealers of a state (all when none is given), nearest to the breakdown point first.
         Routes.Add("POST", "Api/ticket", "ticket&ticket1&ticket2&ticket3", true, Nearest);
     }
 
@@ -109,7 +109,7 @@ public static class IntakeEndpoints
         return Db.LastId();
     }
 
-    /// <summary>C2: a new vehicle with its owner (an owner already known by mobile number is reused) and its customer, or one more customer of a known vehicle.</summary>
+    /// <summary>A new vehicle with its owner (an owner already known by mobile number is reused) and its customer, or one more customer of a known vehicle.</summary>
     private static object AddCustomer(Req req)
     {
         string registration = Plain(req["CustomerModel.VehicleRegistrationNumber"]), mobile = req["CustomerModel.CustomerMobileNumber1"].Trim();

@@ -168,44 +168,44 @@ namespace NORROFEN.Controllers
                     // complaint, call-status and 24-hour lists below become SelectListItems that
                     // use ReasonName for both text and value.
                     ViewBag.FeedbackQuestions = objTicketAdministrationRepository.GetFeedbackDropDownDataList("feedback");
-                    List<FeedbackSuggestionComplaintModel> feedbackDropDownDataList1 = objTicketAdministrationRepository.GetFeedbackDropDownDataList("suggestion");
-                    List<SelectListItem> selectListItemList1 = new List<SelectListItem>();
-                    foreach (FeedbackSuggestionComplaintModel suggestionComplaintModel in feedbackDropDownDataList1)
-                        selectListItemList1.Add(new SelectListItem()
+                    List<FeedbackSuggestionComplaintModel> suggestionList = objTicketAdministrationRepository.GetFeedbackDropDownDataList("suggestion");
+                    List<SelectListItem> suggestions = new List<SelectListItem>();
+                    foreach (FeedbackSuggestionComplaintModel suggestionComplaintModel in suggestionList)
+                        suggestions.Add(new SelectListItem()
                         {
                             Text = suggestionComplaintModel.ReasonName,
                             Value = suggestionComplaintModel.ReasonName
                         });
                     // OrderBy is lazy. Sorting by Text happens when the view enumerates the list,
                     // not here.
-                    ViewBag.Suggestions = selectListItemList1.OrderBy(o => o.Text);
-                    List<FeedbackSuggestionComplaintModel> feedbackDropDownDataList2 = objTicketAdministrationRepository.GetFeedbackDropDownDataList("reason_list");
-                    List<SelectListItem> selectListItemList2 = new List<SelectListItem>();
-                    foreach (FeedbackSuggestionComplaintModel suggestionComplaintModel in feedbackDropDownDataList2)
-                        selectListItemList2.Add(new SelectListItem()
+                    ViewBag.Suggestions = suggestions.OrderBy(o => o.Text);
+                    List<FeedbackSuggestionComplaintModel> complaintList = objTicketAdministrationRepository.GetFeedbackDropDownDataList("reason_list");
+                    List<SelectListItem> complaints = new List<SelectListItem>();
+                    foreach (FeedbackSuggestionComplaintModel suggestionComplaintModel in complaintList)
+                        complaints.Add(new SelectListItem()
                         {
                             Text = suggestionComplaintModel.ReasonName,
                             Value = suggestionComplaintModel.ReasonName
                         });
-                    ViewBag.Complaint = selectListItemList2.OrderBy(o => o.Text);
-                    List<FeedbackSuggestionComplaintModel> feedbackDropDownDataList3 = objTicketAdministrationRepository.GetFeedbackDropDownDataList("callstatus");
-                    List<SelectListItem> selectListItemList3 = new List<SelectListItem>();
-                    foreach (FeedbackSuggestionComplaintModel suggestionComplaintModel in feedbackDropDownDataList3)
-                        selectListItemList3.Add(new SelectListItem()
+                    ViewBag.Complaint = complaints.OrderBy(o => o.Text);
+                    List<FeedbackSuggestionComplaintModel> callStatusList = objTicketAdministrationRepository.GetFeedbackDropDownDataList("callstatus");
+                    List<SelectListItem> callStatuses = new List<SelectListItem>();
+                    foreach (FeedbackSuggestionComplaintModel suggestionComplaintModel in callStatusList)
+                        callStatuses.Add(new SelectListItem()
                         {
                             Text = suggestionComplaintModel.ReasonName,
                             Value = suggestionComplaintModel.ReasonName
                         });
-                    ViewBag.CallStatus = selectListItemList3.OrderBy(o => o.Text);
-                    List<FeedbackSuggestionComplaintModel> feedbackDropDownDataList4 = objTicketAdministrationRepository.GetFeedbackDropDownDataList("24hrs");
-                    List<SelectListItem> selectListItemList4 = new List<SelectListItem>();
-                    foreach (FeedbackSuggestionComplaintModel suggestionComplaintModel in feedbackDropDownDataList4)
-                        selectListItemList4.Add(new SelectListItem()
+                    ViewBag.CallStatus = callStatuses.OrderBy(o => o.Text);
+                    List<FeedbackSuggestionComplaintModel> reason24HrsList = objTicketAdministrationRepository.GetFeedbackDropDownDataList("24hrs");
+                    List<SelectListItem> reasons24Hrs = new List<SelectListItem>();
+                    foreach (FeedbackSuggestionComplaintModel suggestionComplaintModel in reason24HrsList)
+                        reasons24Hrs.Add(new SelectListItem()
                         {
                             Text = suggestionComplaintModel.ReasonName,
                             Value = suggestionComplaintModel.ReasonName
                         });
-                    ViewBag.Reason24Hrs = selectListItemList4.OrderBy(o => o.Text);
+                    ViewBag.Reason24Hrs = reasons24Hrs.OrderBy(o => o.Text);
                     // History is loaded by ticket id alone, while the current feedback details
                     // below also depend on the ticket creation time.
                     feedbackHistoryLists = objTicketAdministrationRepository.GetFeedBackHistoryDetailsTicketIdWise(selectTicketId).feedbackHistoryList.ToList();

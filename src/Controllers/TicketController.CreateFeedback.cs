@@ -27,31 +27,31 @@ namespace NORROFEN.Controllers
                 // over between calls.
                 this.objTicketAdministrationRepository = new TicketAdministrationRepository();
                 FeedBackModel objFeedBackModel = new FeedBackModel();
-                String val = null;
-                String val1 = null;
+                String suggestionValues = null;
+                String complaintValues = null;
                 if (model.SuggestionComplaintList != null)
                 {
                     // Concatenating onto a null string treats it as empty, so the first item
                     // starts the text with no leading comma.
                     foreach (string value in model.SuggestionComplaintList)
                     {
-                        val = val + value + ",";
+                        suggestionValues = suggestionValues + value + ",";
                     }
                     // Drops the trailing comma, so ["A","B"] becomes "A,B," and then "A,B".
-                    val = val.Remove(val.Length - 1);
+                    suggestionValues = suggestionValues.Remove(suggestionValues.Length - 1);
                     // This is assigned only when a list was posted, so otherwise the bound
                     // SuggestionComplaint value is kept.
-                    model.SuggestionComplaint = val;
+                    model.SuggestionComplaint = suggestionValues;
                 }
                 if (model.ComplaintList != null)
                 {
                     foreach (string value in model.ComplaintList)
                     {
-                        val1 = val1 + value + ",";
+                        complaintValues = complaintValues + value + ",";
                     }
-                    val1 = val1.Remove(val1.Length - 1);
+                    complaintValues = complaintValues.Remove(complaintValues.Length - 1);
                     // Same joining rule as above, applied to the complaint options.
-                    model.Complaint = val1;
+                    model.Complaint = complaintValues;
                 }
                 // The "feedback" mode shares CreateFeedbackReason with the reason action, and a
                 // status of "1" is the only value treated as success.

@@ -56,8 +56,8 @@ namespace NORROFEN.Controllers
                     {
                         // This runs after the ticket is saved, so if it throws, the ticket already
                         // exists but the caller gets an exception instead of the ticket number.
-                        KamNotificationOutputModel objoutput1 = objNotificationsRepository.RemoveSeenNotificationKam(model.CreatedBy);
-                        objLog.AddLogFile("TicketAdministration_RemoveSeenNotificationsKam", objoutput1, DateTime.Now.ToString(ConfigurationManager.AppSettings["dateTimeFormat"]), path, logtf);
+                        KamNotificationOutputModel objKamNotificationOutputModel = objNotificationsRepository.RemoveSeenNotificationKam(model.CreatedBy);
+                        objLog.AddLogFile("TicketAdministration_RemoveSeenNotificationsKam", objKamNotificationOutputModel, DateTime.Now.ToString(ConfigurationManager.AppSettings["dateTimeFormat"]), path, logtf);
 
 
                         objLog.AddLogFile(DateTime.Now.ToString(ConfigurationManager.AppSettings["dateTimeFormat"]), path, logtf);

@@ -69,15 +69,15 @@ namespace NORROFEN.Controllers
                 try
                 {
 
-                    var filePath = Request.Files[0];
-                    var extension = Path.GetExtension(filePath.FileName).ToLowerInvariant();
+                    var postedFile = Request.Files[0];
+                    var extension = Path.GetExtension(postedFile.FileName).ToLowerInvariant();
                     var workbookExtensions = new[] { ".xlsx", ".xlsm", ".xltx", ".xltm" };
                     if (!workbookExtensions.Contains(extension))
                     {
                         return "error occure";
                     }
                     filename = Path.Combine(Server.MapPath("~/Uploads/"), Guid.NewGuid().ToString("N") + extension);
-                    filePath.SaveAs(filename);
+                    postedFile.SaveAs(filename);
 
                     var PreClosureList = new List<PreClosureModel>();
                     using (var workbook = new XLWorkbook(filename))
@@ -116,8 +116,8 @@ namespace NORROFEN.Controllers
                             });
                         }
                     }
-                    TicketAdministrationRepository ticket = new TicketAdministrationRepository();
-                    ticket.BulkUploadPreclosure(PreClosureList).GetAwaiter().GetResult();
+                    TicketAdministrationRepository repository = new TicketAdministrationRepository();
+                    repository.BulkUploadPreclosure(PreClosureList).GetAwaiter().GetResult();
                     return "successfull uploaded";
 
                 }

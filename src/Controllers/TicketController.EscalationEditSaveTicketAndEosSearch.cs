@@ -354,10 +354,10 @@ namespace NORROFEN.Controllers
                 if (ticketID.Contains("P"))
                 {
                     objTicketAdministrationRepository = new TicketAdministrationRepository();
-                    var odataResult = new List<Engine_SRCH_Model>();
-                    odataResult = objTicketAdministrationRepository.GetEngineNoByEOSApiSearch(chassisBySearch);
+                    var engineNoList = new List<Engine_SRCH_Model>();
+                    engineNoList = objTicketAdministrationRepository.GetEngineNoByEOSApiSearch(chassisBySearch);
                     objLog.AddLogFile(DateTime.Now.ToString(ConfigurationManager.AppSettings["dateTimeFormat"]), path, logtf);
-                    return Json(odataResult, JsonRequestBehavior.AllowGet);
+                    return Json(engineNoList, JsonRequestBehavior.AllowGet);
                 }
                 else
                 {

@@ -98,17 +98,17 @@ namespace NORROFEN.Controllers
                 ViewBag.OrganizationList = objOrOrganizationModelList.OrderBy(o => o.Text);
 
 
-                List<StateModel> objStatePlanevel = objUserInventoryRepository.GetStateList();
-                List<SelectListItem> objStatePlanevelList = new List<SelectListItem>();
-                foreach (StateModel Item in objStatePlanevel)
+                List<StateModel> lstState = objUserInventoryRepository.GetStateList();
+                List<SelectListItem> lstStateList = new List<SelectListItem>();
+                foreach (StateModel Item in lstState)
                 {
-                    objStatePlanevelList.Add(new SelectListItem
+                    lstStateList.Add(new SelectListItem
                     {
                         Text = Item.StateAlias,
                         Value = Item.StateId
                     });
                 }
-                ViewBag.StateList = objStatePlanevelList.OrderBy(o => o.Text);
+                ViewBag.StateList = lstStateList.OrderBy(o => o.Text);
 
 
                 List<SelectListItem> ServiceTypelist = new List<SelectListItem>();

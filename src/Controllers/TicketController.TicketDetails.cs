@@ -215,13 +215,13 @@ namespace NORROFEN.Controllers
             {
                 objTicketAdministrationRepository = new TicketAdministrationRepository();
 
-                var Devicedata = objTicketAdministrationRepository.Restful_GetOpenCloseTicketDetails(ticketId, ticketStatus).ToList();
+                var ticketRows = objTicketAdministrationRepository.Restful_GetOpenCloseTicketDetails(ticketId, ticketStatus).ToList();
 
                 // Activities are grouped by Activity_TicketActivityId and only the first row of
                 // each group is kept, so a ticket whose query returns 3 rows for one activity
                 // shows it once. Row order within a group follows the repository result, so which
                 // duplicate survives depends on that order.
-                var data = Devicedata.GroupBy(gb => gb.Activity_TicketActivityId).Select(se => se.FirstOrDefault()).ToList();
+                var data = ticketRows.GroupBy(gb => gb.Activity_TicketActivityId).Select(se => se.FirstOrDefault()).ToList();
 
                 // The de-duplicated list is kept in TempData under "TicketDetailsForUpdate" for
                 // the next request to read. The older variant stores the raw rows under the same
@@ -235,7 +235,7 @@ namespace NORROFEN.Controllers
                 // This loop walks the raw rows rather than the de-duplicated list, and the last
                 // row's RouteId wins. If no rows come back, RouteId stays 0 and Route stays empty
                 // unless a route with Id 0 exists.
-                foreach (var items in Devicedata)
+                foreach (var items in ticketRows)
                 {
                     RouteId = items.RouteId;
                 }

@@ -26,7 +26,6 @@ namespace NORROFEN.Controllers
                 // A new repository is created on every request, so no repository state carries
                 // over between calls.
                 this.objTicketAdministrationRepository = new TicketAdministrationRepository();
-                FeedBackModel objFeedBackModel = new FeedBackModel();
                 String suggestionValues = null;
                 String complaintValues = null;
                 if (model.SuggestionComplaintList != null)
@@ -98,7 +97,6 @@ namespace NORROFEN.Controllers
             try
             {
                 this.objTicketAdministrationRepository = new TicketAdministrationRepository();
-                FeedBackModel objFeedBackModel = new FeedBackModel();
                 // The "reason" mode stores the model as bound, with no list joining.
                 if (this.objTicketAdministrationRepository.CreateFeedbackReason(model, "reason").Status == "1")
                 {

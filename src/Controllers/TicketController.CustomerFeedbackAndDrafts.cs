@@ -122,8 +122,6 @@ namespace NORROFEN.Controllers
             {
                 objTicketAdministrationRepository = new TicketAdministrationRepository();
 
-                FeedBackModel obj = new FeedBackModel();
-
                 // Only a Status of exactly "1" counts as saved; any other value, including null,
                 // returns success false.
                 if (objTicketAdministrationRepository.CreateCustomerFeedbackReason(model, "customer_feedback").Status == "1")
@@ -226,7 +224,7 @@ namespace NORROFEN.Controllers
                 {
                     // Value and Text are both the reason text, so the posted cancel reason is that
                     // text and not an id.
-                    CancelReason.Add(new SelectListItem() { Value = Convert.ToString(reason.DraftTicketCancelReason), Text = Convert.ToString(reason.DraftTicketCancelReason) });
+                    CancelReason.Add(new SelectListItem() { Value = reason.DraftTicketCancelReason, Text = reason.DraftTicketCancelReason });
 
                 }
                 ViewBag.CancelDraftTicketReason = CancelReason;

@@ -148,7 +148,6 @@ namespace NORROFEN.Controllers
             objLog.AddLogFile("ManageEscalation_ExportToExcel", DateTime.Now.ToString(ConfigurationManager.AppSettings["dateTimeFormat"]), path, logtf);
             try
             {
-                string RetVal = null;
                 objTicketAdministrationRepository = new TicketAdministrationRepository();
                 EscalationModel dataOutput = objTicketAdministrationRepository.GetSetEditDeleteEscalationLevel(null, ConfigurationManager.AppSettings["Get"]);
                 List<EscalationMatrix> escalationList = new List<EscalationMatrix>();
@@ -205,8 +204,7 @@ namespace NORROFEN.Controllers
                 if ((ExportToExcel.CreateExcelFile.CreateExcelDocument(escalationDataset, completeAccesspath)))
                 {
                     objLog.AddLogFile(DateTime.Now.ToString(ConfigurationManager.AppSettings["dateTimeFormat"]), path, logtf);
-                    RetVal = _exportLocation + excelFileName;
-                    return RetVal;
+                    return _exportLocation + excelFileName;
                 }
                 else
                 {

@@ -133,9 +133,6 @@ namespace NORROFEN.Controllers
 
                     liSaveTicketHistory = new List<DummyOpenTicketDetail>();
                     liSaveTicketHistory = objTicketAdministrationRepository.GetSaveTicketHistory(registrationNo, mobileNo, VComplaintNo);
-                    // The closed tickets found, handed to the view as CloseTicketList1 too (their
-                    // registration and chassis numbers).
-                    List<TicketModel> liCloseTicketHistory1 = liCloseTicketHistory;
 
                     // Count is read straight off the repository result, so a null return from
                     // GetOpenTicketHistory throws here and reaches the catch block.
@@ -146,7 +143,7 @@ namespace NORROFEN.Controllers
                     ViewBag.CustomerName = MobileNoList;
                     ViewBag.CustomerDetailsList = liCustomerModel;
                     ViewBag.CloseTicketList = liCloseTicketHistory;
-                    ViewBag.CloseTicketList1 = liCloseTicketHistory1;
+                    ViewBag.CloseTicketList1 = liCloseTicketHistory;
                     ViewBag.SaveTicketList = liSaveTicketHistory;
                     objDropDownDataRepository = new DropDownDataRepository();
                     ViewBag.TollFreeSourceList = objDropDownDataRepository.GetSourceListOfTollFreeNo().OrderBy(o => o.ReasonName);

@@ -387,17 +387,13 @@ namespace NORROFEN.Controllers
             objLog.AddLogFile("CustomerInventory_GetChassisNo", DateTime.Now.ToString(ConfigurationManager.AppSettings["dateTimeFormat"]), path, logtf);
             try
             {
-                Telematic_Model model = new Telematic_Model();
                 objTicketAdministrationRepository = new TicketAdministrationRepository();
 
                
 
-                List<CustomerModel> oCustomerLst = new List<CustomerModel>();
                 string VehicleLicenseNumber = objTicketAdministrationRepository.GetVehicleDetailsRegistrationNoWiseByThirdParty(RegistrationNo).Select(x=>x.VehicleNumberPlate).FirstOrDefault();
                 List<Telematic_Model> chassosnumdetails = new List<Telematic_Model>();
                 chassosnumdetails = objTicketAdministrationRepository.GetChasis_Details(VehicleLicenseNumber);
-                string Latitude = chassosnumdetails.Select(x => x.latitude).FirstOrDefault();
-                string Longitude = chassosnumdetails.Select(x => x.longitude).FirstOrDefault();
                 DateTime TransactionTime = chassosnumdetails.Select(x => x.positionDateTime.Date).FirstOrDefault();
 
                 return Json(new { chassosnum = chassosnumdetails, Transaction_Time = TransactionTime.ToShortDateString(), status = chassosnumdetails[0].status }, JsonRequestBehavior.AllowGet);

@@ -186,11 +186,10 @@ namespace NORROFEN.Models.Ticket
         {
             get
             {
-                // Convert.ToString on a string hands back the same reference, so a null id stays
-                // null. Both checks are needed, so that a null or empty id shows the dealer name
+                // Both checks are needed, so that a null or empty id shows the dealer name
                 // alone with no empty brackets. A name "X" with id "S1" gives "X (S1)"; with no id
                 // it gives "X", or null if the name is also null.
-                if (Convert.ToString(dealer_name_id) == "" || Convert.ToString(dealer_name_id) == null)
+                if (dealer_name_id == "" || dealer_name_id == null)
                 {
                     return dealer_name;
                 }
@@ -317,7 +316,7 @@ namespace NORROFEN.Models.Ticket
         {
             get
             {
-                if (Convert.ToString(DealerId) == "" || Convert.ToString(DealerId) == null)
+                if (DealerId == "" || DealerId == null)
                 {
                     return DealerDealerName;
                 }
@@ -360,7 +359,7 @@ namespace NORROFEN.Models.Ticket
         {
             get
             {
-                if (Convert.ToString(DealerId) == "" || Convert.ToString(DealerId) == null)
+                if (DealerId == "" || DealerId == null)
                 {
                     return DealerDealerName;
                 }

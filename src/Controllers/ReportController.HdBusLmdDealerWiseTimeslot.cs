@@ -80,7 +80,7 @@ namespace NORROFEN.Controllers
                 // The stamp uses the current server time with seconds, which keeps repeated
                 // exports of the same year apart. MMM follows the current culture's month
                 // abbreviation.
-                string exportFileName = "EosCallCount_" + Convert.ToDateTime(fDate).ToString("ddMMyyyy") + "_" + Convert.ToDateTime(tDate).ToString("ddMMyyyy") + "_" + System.DateTime.Now.ToString("ddMMMyyyyHHmmss") + ".xlsx";
+                string exportFileName = "EosCallCount_" + fDate.ToString("ddMMyyyy") + "_" + tDate.ToString("ddMMyyyy") + "_" + System.DateTime.Now.ToString("ddMMMyyyyHHmmss") + ".xlsx";
 
                 // This is the name handed back to the browser. The physical path built below is
                 // where the file is written.
@@ -237,7 +237,7 @@ namespace NORROFEN.Controllers
 
                 #region Create Excel Export and return newly filename either error at failure
 
-                string exportFileName = "HdBusLmdContribution_" + Convert.ToDateTime(fDate).ToString("ddMMyyyy") + "_" + Convert.ToDateTime(tDate).ToString("ddMMyyyy") + "_" + System.DateTime.Now.ToString("ddMMMyyyyHHmmss") + ".xlsx";
+                string exportFileName = "HdBusLmdContribution_" + fDate.ToString("ddMMyyyy") + "_" + tDate.ToString("ddMMyyyy") + "_" + System.DateTime.Now.ToString("ddMMMyyyyHHmmss") + ".xlsx";
 
                 string exportFileNameOnServer = _exportLocation + exportFileName;
 
@@ -385,7 +385,7 @@ namespace NORROFEN.Controllers
 
                 #region Create Excel Export and return newly filename either error at failure
 
-                string exportFileName = "DealerWiseCallDetails_" + Convert.ToDateTime(fDate).ToString("ddMMyyyy") + "_" + Convert.ToDateTime(tDate).ToString("ddMMyyyy") + "_" + System.DateTime.Now.ToString("ddMMMyyyyHHmmss") + ".xlsx";
+                string exportFileName = "DealerWiseCallDetails_" + fDate.ToString("ddMMyyyy") + "_" + tDate.ToString("ddMMyyyy") + "_" + System.DateTime.Now.ToString("ddMMMyyyyHHmmss") + ".xlsx";
 
                 string exportFileNameOnServer = _exportLocation + exportFileName;
 
@@ -509,7 +509,7 @@ namespace NORROFEN.Controllers
 
                 #region Create Excel Export and return newly filename either error at failure
 
-                string exportFileName = "TimeslotClosure_" + Convert.ToDateTime(fDate).ToString("ddMMyyyy") + "_" + Convert.ToDateTime(tDate).ToString("ddMMyyyy") + "_" + System.DateTime.Now.ToString("ddMMMyyyyHHmmss") + ".xlsx";
+                string exportFileName = "TimeslotClosure_" + fDate.ToString("ddMMyyyy") + "_" + tDate.ToString("ddMMyyyy") + "_" + System.DateTime.Now.ToString("ddMMMyyyyHHmmss") + ".xlsx";
 
                 string exportFileNameOnServer = _exportLocation + exportFileName;
 

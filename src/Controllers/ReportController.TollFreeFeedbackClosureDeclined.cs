@@ -112,7 +112,7 @@ namespace NORROFEN.Controllers
                 // The file name joins the report range (ddMMyyyy) with the export time. For
                 // example: TollFreeOppLoss_01012023_31122023_05Mar2024151507.xlsx, on the 24-hour
                 // clock.
-                string _excelFileName = "TollFreeOppLoss_" + Convert.ToDateTime(_fromDate).ToString("ddMMyyyy") + '_' + Convert.ToDateTime(_toDate).ToString("ddMMyyyy") + '_' + DateTime.Now.ToString("ddMMMyyyyHHmmss") + ".xlsx";
+                string _excelFileName = "TollFreeOppLoss_" + _fromDate.ToString("ddMMyyyy") + '_' + _toDate.ToString("ddMMyyyy") + '_' + DateTime.Now.ToString("ddMMMyyyyHHmmss") + ".xlsx";
                 var excelFile = _exportLocation + _excelFileName;
                 var templatepath = Server.MapPath(ConfigurationManager.AppSettings["TollFreeOpportunityLossTemplate"].ToString());
 
@@ -278,7 +278,7 @@ namespace NORROFEN.Controllers
                     _worksheetMappingdetails.Add(new WorkbookMappingModel { DataTableName = ds.Tables[3].TableName, WorkSheetName = "Call Feedback Rating", StartColumnName = "S", StartRowNumber = 44, WorkSheetNumber = 1, AutoFit = false });
                 }
 
-                string _excelFileName = "CallFeedbackRating_" + Convert.ToDateTime(_fromDate).ToString("ddMMyyyy") + '_' + Convert.ToDateTime(_toDate).ToString("ddMMyyyy") + '_' + DateTime.Now.ToString("ddMMMyyyyHHmmss") + ".xlsx";
+                string _excelFileName = "CallFeedbackRating_" + _fromDate.ToString("ddMMyyyy") + '_' + _toDate.ToString("ddMMyyyy") + '_' + DateTime.Now.ToString("ddMMMyyyyHHmmss") + ".xlsx";
                 var excelFile = _exportLocation + _excelFileName;
                 var templatepath = Server.MapPath(ConfigurationManager.AppSettings["CallFeedbackRatingTemplate"].ToString());
 
@@ -422,7 +422,7 @@ namespace NORROFEN.Controllers
 
                 // Same naming scheme as the other exports: the report range followed by the export
                 // time.
-                string _excelFileName = "ReasonForClosure_" + Convert.ToDateTime(_fromDate).ToString("ddMMyyyy") + '_' + Convert.ToDateTime(_toDate).ToString("ddMMyyyy") + '_' + DateTime.Now.ToString("ddMMMyyyyHHmmss") + ".xlsx";
+                string _excelFileName = "ReasonForClosure_" + _fromDate.ToString("ddMMyyyy") + '_' + _toDate.ToString("ddMMyyyy") + '_' + DateTime.Now.ToString("ddMMMyyyyHHmmss") + ".xlsx";
                 var excelFile = _exportLocation + _excelFileName;
                 var templatepath = Server.MapPath(ConfigurationManager.AppSettings["ReasonForClosureTemplate"].ToString());
                 

@@ -64,7 +64,6 @@ namespace NORROFEN.Controllers
                 objTicketAdministrationRepository = new TicketAdministrationRepository();
 
                 FeedBackModel feedBackModel = new FeedBackModel();
-                FeedBackModel clonefeedBackModel = new FeedBackModel();
 
                 ViewBag.UserRole = UserRole;
 

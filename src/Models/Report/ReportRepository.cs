@@ -62,7 +62,6 @@ namespace NORROFEN.Models.Report
         {
             try
             {
-                EosCallCount evr = new EosCallCount();
                 var objClient = new RestClient(_RestClientUrl);
                 var request = new RestRequest(ConfigurationManager.AppSettings["eosCallCountApi"].ToString(), Method.POST);
                 request.AddParameter("Token", Token);
@@ -87,7 +86,6 @@ namespace NORROFEN.Models.Report
         {
             try
             {
-                HdLmdBusContribution hb = new HdLmdBusContribution();
                 var objClient = new RestClient(_RestClientUrl);
                 var request = new RestRequest(ConfigurationManager.AppSettings["HdBusLmdContributionApi"].ToString(), Method.POST);
                 request.AddParameter("Token", Token);
@@ -114,7 +112,6 @@ namespace NORROFEN.Models.Report
         {
             try
             {
-                DealerWiseCallDetail hb = new DealerWiseCallDetail();
                 var objClient = new RestClient(_RestClientUrl);
                 var request = new RestRequest(ConfigurationManager.AppSettings["DealerWiseCallDetailsApi"].ToString(), Method.POST);
                 request.AddParameter("Token", Token);
@@ -141,7 +138,6 @@ namespace NORROFEN.Models.Report
         {
             try
             {
-                DealerWiseReasonCallClosedBeyond24Hrs hb = new DealerWiseReasonCallClosedBeyond24Hrs();
                 var objClient = new RestClient(_RestClientUrl);
                 var request = new RestRequest(ConfigurationManager.AppSettings["ReasonCallClosedBeyond24HrsApi"].ToString(), Method.POST);
                 request.AddParameter("Token", Token);
@@ -168,7 +164,6 @@ namespace NORROFEN.Models.Report
         {
             try
             {
-                TimeslotClosure hb = new TimeslotClosure();
                 var objClient = new RestClient(_RestClientUrl);
                 var request = new RestRequest(ConfigurationManager.AppSettings["TimeslotClosureApi"].ToString(), Method.POST);
                 request.AddParameter("Token", Token);
@@ -195,7 +190,6 @@ namespace NORROFEN.Models.Report
         {
             try
             {
-                OpportunityLoss hb = new OpportunityLoss();
                 var objClient = new RestClient(_RestClientUrl);
                 var request = new RestRequest(ConfigurationManager.AppSettings["OpportunityLossApi"].ToString(), Method.POST);
                 request.AddParameter("Token", Token);
@@ -222,7 +216,6 @@ namespace NORROFEN.Models.Report
         {
             try
             {
-                TollFreeCall hb = new TollFreeCall();
                 var objClient = new RestClient(_RestClientUrl);
                 var request = new RestRequest(ConfigurationManager.AppSettings["TollFreeNoApi"].ToString(), Method.POST);
                 request.AddParameter("Token", Token);
@@ -249,7 +242,6 @@ namespace NORROFEN.Models.Report
         {
             try
             {
-                CallFeedbackRating hb = new CallFeedbackRating();
                 var objClient = new RestClient(_RestClientUrl);
                 var request = new RestRequest(ConfigurationManager.AppSettings["CallFeedbackRatingApi"].ToString(), Method.POST);
                 request.AddParameter("Token", Token);
@@ -276,7 +268,6 @@ namespace NORROFEN.Models.Report
         {
             try
             {
-                HdLmdBusCallCLoserModel hb = new HdLmdBusCallCLoserModel();
                 var objClient = new RestClient(_RestClientUrl);
                 var request = new RestRequest(ConfigurationManager.AppSettings["HdLmdCallClosureApi"].ToString(), Method.POST);
                 request.AddParameter("Token", Token);
@@ -303,7 +294,6 @@ namespace NORROFEN.Models.Report
         {
             try
             {
-                ReasonCallClosedBeyond24Hrs hb = new ReasonCallClosedBeyond24Hrs();
                 var objClient = new RestClient(_RestClientUrl);
                 var request = new RestRequest(ConfigurationManager.AppSettings["CallClosureMoreThan24Api"].ToString(), Method.POST);
                 request.AddParameter("Token", Token);
@@ -330,7 +320,6 @@ namespace NORROFEN.Models.Report
         {
             try
             {
-                DeclinedCalls hb = new DeclinedCalls();
                 var objClient = new RestClient(_RestClientUrl);
                 var request = new RestRequest(ConfigurationManager.AppSettings["DeclinedCallsApi"].ToString(), Method.POST);
                 request.AddParameter("Token", Token);
@@ -357,7 +346,6 @@ namespace NORROFEN.Models.Report
         {
             try
             {
-                LanbetiaPromiseModel hb = new LanbetiaPromiseModel();
                 var objClient = new RestClient(_RestClientUrl);
                 var request = new RestRequest(ConfigurationManager.AppSettings["LanbetiaPromiseApi"].ToString(), Method.POST);
                 request.AddParameter("Token", Token);
@@ -404,7 +392,6 @@ namespace NORROFEN.Models.Report
         {
             try
             {
-                CustomerReportModel evr = new CustomerReportModel();
                 var objClient = new RestClient(_RestClientUrl);
                 var request = new RestRequest(ConfigurationManager.AppSettings["CustomerReportApi"].ToString(), Method.POST);
                 request.AddParameter("Token", Token);
@@ -474,7 +461,6 @@ namespace NORROFEN.Models.Report
                 request.AddParameter("Condition", query);
                 request.AddParameter("VehicleType", vehicleTagging);
                 request.AddParameter("Organization", organization);
-                List<ReportOpenTicketModel> ReportList = new List<ReportOpenTicketModel>();
                 IRestResponse<List<string>> response = objClient.Execute<List<string>>(request);
                 if (response.Data == null || response.Data.Count == 0)
                 {

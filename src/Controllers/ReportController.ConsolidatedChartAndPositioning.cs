@@ -22,7 +22,7 @@ namespace NORROFEN.Controllers
             objLog.AddLogFile("Report_ConsolidatedReport_ExportToCSV", DateTime.Now.ToString(ConfigurationManager.AppSettings["dateTimeFormat"]), path, logtf);
             try
             {
-                string downloadLocation = null;
+                string fileName = null;
 
                 objReportRepository = new ReportRepository();
                 string newStartDate = startDate + " " + DateTime.Now.ToString(ConfigurationManager.AppSettings["startTimeFormat"]);
@@ -194,13 +194,13 @@ namespace NORROFEN.Controllers
                 ds.Tables[0].Columns.Remove("_call_closed_within_24_hours");
 
 
-                downloadLocation = "ConsolidatedReport_" + DateTime.Now.ToString("ddMMMyyyyHHmmss") + ".xlsx";
+                fileName = "ConsolidatedReport_" + DateTime.Now.ToString("ddMMMyyyyHHmmss") + ".xlsx";
 
-                string excelPath = Server.MapPath(_excelExportPathOnServer + downloadLocation);
+                string excelPath = Server.MapPath(_excelExportPathOnServer + fileName);
                 if (CreateExcelFile.CreateExcelDocument(ds, excelPath))
                 {
 
-                    return _exportLocation + downloadLocation;
+                    return _exportLocation + fileName;
                 }
 
                 return "error";
@@ -258,7 +258,7 @@ namespace NORROFEN.Controllers
                         }
                     }
                 }
-                var chartCountryComponentData = consolidatedReportDataForExcel.GroupBy(g => g.time_slot).Select(s => new
+                var timeSlotCounts = consolidatedReportDataForExcel.GroupBy(g => g.time_slot).Select(s => new
                 {
                     Key = s.Key,
                     Count = s.Count()
@@ -266,7 +266,7 @@ namespace NORROFEN.Controllers
 
 
                 List<kendoChartModel> nList = new List<kendoChartModel>();
-                foreach (var item in chartCountryComponentData)
+                foreach (var item in timeSlotCounts)
                 {
                     nList.Add(new kendoChartModel() { xAxis = item.Key, yAxis = item.Count });
                 }

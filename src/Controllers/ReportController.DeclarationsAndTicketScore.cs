@@ -179,17 +179,17 @@ namespace NORROFEN.Controllers
                 string excelFilePath = null;
 
                 objReportRepository = new ReportRepository();
-                List<CancelledDraftTicketReportModel> OTlist = objReportRepository.GetCancelledDummyList();
-                List<CancelledDraftTicketModel> finalOTlistFinal = new List<CancelledDraftTicketModel>();
-                foreach (var item in OTlist)
+                List<CancelledDraftTicketReportModel> cancelledDraftReports = objReportRepository.GetCancelledDummyList();
+                List<CancelledDraftTicketModel> cancelledDraftTickets = new List<CancelledDraftTicketModel>();
+                foreach (var item in cancelledDraftReports)
                 {
-                    finalOTlistFinal.AddRange(item.CancelledDraftTicketList);
+                    cancelledDraftTickets.AddRange(item.CancelledDraftTicketList);
                 }
 
-                DataTable customers = ListToDatatableHelper.ToDataTable<CancelledDraftTicketModel>(finalOTlistFinal);
+                DataTable cancelledDraftTable = ListToDatatableHelper.ToDataTable<CancelledDraftTicketModel>(cancelledDraftTickets);
                 DataSet ds = new DataSet
                 {
-                    Tables = { customers }
+                    Tables = { cancelledDraftTable }
                 };
 
                 {

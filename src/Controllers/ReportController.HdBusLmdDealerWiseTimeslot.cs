@@ -336,20 +336,20 @@ namespace NORROFEN.Controllers
                 DealerWiseCallDetailModel model = new DealerWiseCallDetailModel();
                 model.DealerWiseCallDetail = objReport.GetDealerWiseCallDetails(_securityToken, _UtcMinutes, _LoginUserId, fDate, tDate, state, city, dealerId);
                 model.DealerWiseReasonCallClosedBeyond24Hrs = objReport.GetReasonCallClosedBeyond24Hrs(_securityToken, _UtcMinutes, _LoginUserId, fDate, tDate, state, city, dealerId);
-                DataTable dateWiseCallDetailList = new DataTable();
+                DataTable dealerWiseCallDetailList = new DataTable();
                 DataTable callClosedBeyond24HrsList = new DataTable();
 
                 // A null DealerWiseCallDetail throws here, and the catch below returns the
                 // exception message.
                 if (model.DealerWiseCallDetail.DealerWiseCallDetailList != null)
                 {
-                    dateWiseCallDetailList = ListToDatatableHelper.ToDataTable(model.DealerWiseCallDetail.DealerWiseCallDetailList);
+                    dealerWiseCallDetailList = ListToDatatableHelper.ToDataTable(model.DealerWiseCallDetail.DealerWiseCallDetailList);
                     // Four removals at index 9 drop original columns 9 through 12, since each
                     // removal shifts the rest left.
-                    dateWiseCallDetailList.Columns.RemoveAt(9);
-                    dateWiseCallDetailList.Columns.RemoveAt(9);
-                    dateWiseCallDetailList.Columns.RemoveAt(9);
-                    dateWiseCallDetailList.Columns.RemoveAt(9);
+                    dealerWiseCallDetailList.Columns.RemoveAt(9);
+                    dealerWiseCallDetailList.Columns.RemoveAt(9);
+                    dealerWiseCallDetailList.Columns.RemoveAt(9);
+                    dealerWiseCallDetailList.Columns.RemoveAt(9);
                 }
                 if (model.DealerWiseReasonCallClosedBeyond24Hrs.ReasonCallClosedBeyond24HrsList != null)
                 {
@@ -362,7 +362,7 @@ namespace NORROFEN.Controllers
                 DataSet dsFinal = new DataSet();
                 // The call details table must come first and the reasons table second, because the
                 // mappings refer to Tables[0] and Tables[1].
-                dsFinal.Tables.Add(dateWiseCallDetailList);
+                dsFinal.Tables.Add(dealerWiseCallDetailList);
                 dsFinal.Tables.Add(callClosedBeyond24HrsList);
 
                 #endregion
@@ -373,7 +373,7 @@ namespace NORROFEN.Controllers
 
                 // Both blocks share row 7 on one sheet. The details start at column C and the
                 // reasons at column Q.
-                if (dateWiseCallDetailList.Rows.Count > 0)
+                if (dealerWiseCallDetailList.Rows.Count > 0)
                 {
                     lstWorkbookMapping.Add(new WorkbookMappingModel { DataTableName = dsFinal.Tables[0].TableName, WorkSheetName = "Dealer Wise Call Details", StartColumnName = "C", StartRowNumber = 7, WorkSheetNumber = 1, AutoFit = false });
                 }

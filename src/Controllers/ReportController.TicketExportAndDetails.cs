@@ -48,10 +48,10 @@ namespace NORROFEN.Controllers
                 }
                 
                 var ticketList = ListToDatatableHelper.ToDataTable(l);
-                int rowCount = ticketList.Columns.Count - 1;
+                int lastColumnIndex = ticketList.Columns.Count - 1;
                 if (ticketStatus.ToLower().Trim() == "close")
                 {
-                    for (int i = rowCount; i >= 35; i--)
+                    for (int i = lastColumnIndex; i >= 35; i--)
                     {
                         ticketList.Columns.RemoveAt(i);
                     }
@@ -149,7 +149,7 @@ namespace NORROFEN.Controllers
                 }
                 else
                 {
-                    for (int i = rowCount; i >= 21; i--)
+                    for (int i = lastColumnIndex; i >= 21; i--)
                     {
                         ticketList.Columns.RemoveAt(i);
                     }

@@ -78,23 +78,23 @@ namespace NORROFEN.Controllers
                 tollFreeCallAndOpportunityLoss.TollFreeCall = rr.GetTollFreeNo(_securityToken, _UtcMinutes, _LoginUserId, _fromDate, _toDate, state, city,dealerId);
                 // Starts with empty tables, so a null list still adds a table to the DataSet. This
                 // keeps Tables[0] and Tables[1] at fixed positions.
-                var dteRepoNVShed = new System.Data.DataTable();
-                var dteRepoBSAsgnRatio = new System.Data.DataTable();
+                var dteRepoOpportunityLoss = new System.Data.DataTable();
+                var dteRepoTollFreeCallSource = new System.Data.DataTable();
 
                 if (tollFreeCallAndOpportunityLoss.OpportunityLoss.EosOpportunityLoss != null)
                 {
-                    dteRepoNVShed = ListToDatatableHelper.ToDataTable(tollFreeCallAndOpportunityLoss.OpportunityLoss.EosOpportunityLoss);
+                    dteRepoOpportunityLoss = ListToDatatableHelper.ToDataTable(tollFreeCallAndOpportunityLoss.OpportunityLoss.EosOpportunityLoss);
                 }
                 if (tollFreeCallAndOpportunityLoss.TollFreeCall.EosTollFreeCallSource != null)
                 {
-                    dteRepoBSAsgnRatio = ListToDatatableHelper.ToDataTable(tollFreeCallAndOpportunityLoss.TollFreeCall.EosTollFreeCallSource);
+                    dteRepoTollFreeCallSource = ListToDatatableHelper.ToDataTable(tollFreeCallAndOpportunityLoss.TollFreeCall.EosTollFreeCallSource);
                 }
 
                 // The order tables are added sets their index: 0 is opportunity loss and 1 is the
                 // toll-free call source. The checks below rely on this order.
                 DataSet ds = new DataSet();
-                ds.Tables.Add(dteRepoNVShed);
-                ds.Tables.Add(dteRepoBSAsgnRatio);
+                ds.Tables.Add(dteRepoOpportunityLoss);
+                ds.Tables.Add(dteRepoTollFreeCallSource);
 
                 ExcelUtility _objExcelUtility = new ExcelUtility();
                 List<WorkbookMappingModel> _worksheetMappingdetails = new List<WorkbookMappingModel>();
@@ -385,7 +385,7 @@ namespace NORROFEN.Controllers
 
                 // Empty starting tables keep both DataSet positions filled when a list is null.
                 var dteRepoHdLmdrList = new System.Data.DataTable();
-                var dteRepoBusinessTransfer = new System.Data.DataTable();
+                var dteRepoReasonWise = new System.Data.DataTable();
 
                 // This reads HdLmdBusCallCLoserModel without a null check, so a null result from
                 // the repository throws and the export returns "error".
@@ -400,12 +400,12 @@ namespace NORROFEN.Controllers
                 }
                 if (reasonForClosureMoreThan24HrsHdLmd.ReasonCallClosedBeyond24Hrs.ReasonWiseCallClosedBeyond24Hrs != null)
                 {
-                    dteRepoBusinessTransfer = ListToDatatableHelper.ToDataTable(reasonForClosureMoreThan24HrsHdLmd.ReasonCallClosedBeyond24Hrs.ReasonWiseCallClosedBeyond24Hrs);
+                    dteRepoReasonWise = ListToDatatableHelper.ToDataTable(reasonForClosureMoreThan24HrsHdLmd.ReasonCallClosedBeyond24Hrs.ReasonWiseCallClosedBeyond24Hrs);
                 }
 
                 DataSet ds = new DataSet();
                 ds.Tables.Add(dteRepoHdLmdrList);
-                ds.Tables.Add(dteRepoBusinessTransfer);
+                ds.Tables.Add(dteRepoReasonWise);
 
                 ExcelUtility _objExcelUtility = new ExcelUtility();
                 List<WorkbookMappingModel> _worksheetMappingdetails = new List<WorkbookMappingModel>();

@@ -33,13 +33,13 @@ namespace NORROFEN.Controllers
                     strFilterKendoGrid = FilterKendoGrid.CreateFilterQuery(rawQuery);
                 }
                 objReportRepository = new ReportRepository();
-                List<ReportOpenTicketModel> appInfo = objReportRepository.GetConsolidatedDataNew(userId, startDate, endDate, request.PageSize, request.PageSize * (request.Page - 1), "data", strFilterKendoGrid, organization, vehicleTagging, filterType);
-                List<ConsolidatedReportModel> appItems = new List<ConsolidatedReportModel>();
-                foreach (var app in appInfo)
+                List<ReportOpenTicketModel> consolidatedData = objReportRepository.GetConsolidatedDataNew(userId, startDate, endDate, request.PageSize, request.PageSize * (request.Page - 1), "data", strFilterKendoGrid, organization, vehicleTagging, filterType);
+                List<ConsolidatedReportModel> consolidatedRows = new List<ConsolidatedReportModel>();
+                foreach (var model in consolidatedData)
                 {
-                    appItems.AddRange(app.ConsolidatedReportModelList);
+                    consolidatedRows.AddRange(model.ConsolidatedReportModelList);
                 }
-                foreach (var item in appItems)
+                foreach (var item in consolidatedRows)
                 {
                     item.complaints = item.complaints == null ? "" : "<ol><li>" + HttpUtility.HtmlEncode(item.complaints) + "</li></ol>";
                     item.suggestion = item.suggestion == null ? "" : "<ol><li>" + HttpUtility.HtmlEncode(item.suggestion) + "</li></ol>";
@@ -54,15 +54,15 @@ namespace NORROFEN.Controllers
                     }
 
                 }
-                List<ReportOpenTicketModel> appCount = objReportRepository.GetConsolidatedData(userId, startDate, endDate, _pageSize, 0, "count", strFilterKendoGrid, organization, vehicleTagging, filterType, "old");
+                List<ReportOpenTicketModel> countData = objReportRepository.GetConsolidatedData(userId, startDate, endDate, _pageSize, 0, "count", strFilterKendoGrid, organization, vehicleTagging, filterType, "old");
                 int ticketCount = 0;
-                foreach (ReportOpenTicketModel app in appCount)
+                foreach (ReportOpenTicketModel model in countData)
                 {
-                    ticketCount = app.TicketCount;
+                    ticketCount = model.TicketCount;
                 }
-                var result = appItems.ToDataSourceResult(request);
+                var result = consolidatedRows.ToDataSourceResult(request);
                 result.Total = ticketCount;
-                result.Data = appItems;
+                result.Data = consolidatedRows;
 
                 return Json(result);
             }
@@ -93,9 +93,9 @@ namespace NORROFEN.Controllers
 
                 var selectListItems = new List<SelectListItem>();
                 selectListItems.Add(new SelectListItem { Text = "All", Value = "" });
-                foreach (var onrg in organizationModels)
+                foreach (var org in organizationModels)
                 {
-                    selectListItems.Add(new SelectListItem { Text = onrg.OrganizationName, Value = onrg.Id.ToString() });
+                    selectListItems.Add(new SelectListItem { Text = org.OrganizationName, Value = org.Id.ToString() });
                 }
 
                 objLog.AddLogFile(DateTime.Now.ToString(ConfigurationManager.AppSettings["dateTimeFormat"]), path, logtf);
@@ -129,9 +129,9 @@ namespace NORROFEN.Controllers
 
                 var selectListItems = new List<SelectListItem>();
                 selectListItems.Add(new SelectListItem { Text = "All", Value = "" });
-                foreach (var onrg in organizationModels)
+                foreach (var org in organizationModels)
                 {
-                    selectListItems.Add(new SelectListItem { Text = onrg.OrganizationName, Value = onrg.Id.ToString() });
+                    selectListItems.Add(new SelectListItem { Text = org.OrganizationName, Value = org.Id.ToString() });
                 }
 
                 objLog.AddLogFile(DateTime.Now.ToString(ConfigurationManager.AppSettings["dateTimeFormat"]), path, logtf);

@@ -157,13 +157,13 @@ namespace NORROFEN.Controllers
 
                 // Always asks for the first page (offset 0) of _pageSize items; later pages are
                 // requested by the grid using the ViewBag values set below.
-                List<ReportOpenTicketModel> objconfigList = objReportRepository.GetOpenTicketsList(userId, fromDate, toDate, _pageSize, 0, ticketStatus, null, null);
+                List<ReportOpenTicketModel> openTicketReports = objReportRepository.GetOpenTicketsList(userId, fromDate, toDate, _pageSize, 0, ticketStatus, null, null);
 
                 List<TicketList> objList = new List<TicketList>();
 
                 // The repository returns groups, each holding its own tickets; the grid needs one
                 // flat list in group order.
-                foreach(ReportOpenTicketModel obj in objconfigList)
+                foreach(ReportOpenTicketModel obj in openTicketReports)
                 {
                     objList.AddRange(obj.TicketList);
                 }

@@ -110,11 +110,11 @@ namespace NORROFEN.Controllers
 
                 // Session must hold UserId and UtcMinute. If either is missing, ToString throws,
                 // and the catch block logs the error and rethrows it.
-                string tokenid = Session["UserId"].ToString();
+                string userId = Session["UserId"].ToString();
                 string UtcMinute = Session["UtcMinute"].ToString();
                 ViewBag.SecurityToken = ConfigurationManager.AppSettings["RESTfulSecurityToken"].ToString();
                 ViewBag.UtcMinutes = UtcMinute;
-                ViewBag.Userid = tokenid;
+                ViewBag.Userid = userId;
 
                 JsonResult result = Json(objKpi, JsonRequestBehavior.AllowGet);
                 // Raising MaxJsonLength lets large ticket and van lists serialize. Without it,
@@ -189,11 +189,11 @@ namespace NORROFEN.Controllers
                 objKpi.SLAMetCount = (objKpi.GeoAnalysisModelReport.lsOpenTicket.Where(p => p.SlaMet == "True").Count() + objKpi.GeoAnalysisModelReport.lsCloseTicket.Where(p => p.SlaMet == "True").Count());
                 objKpi.SLANotMetCount = (objKpi.GeoAnalysisModelReport.lsOpenTicket.Where(p => p.SlaMet == "False").Count() + objKpi.GeoAnalysisModelReport.lsCloseTicket.Where(p => p.SlaMet == "False").Count());
 
-                string tokenid = Session["UserId"].ToString();
+                string userId = Session["UserId"].ToString();
                 string UtcMinute = Session["UtcMinute"].ToString();
                 ViewBag.SecurityToken = ConfigurationManager.AppSettings["RESTfulSecurityToken"].ToString();
                 ViewBag.UtcMinutes = UtcMinute;
-                ViewBag.Userid = tokenid;
+                ViewBag.Userid = userId;
                 JsonResult result = Json(objKpi, JsonRequestBehavior.AllowGet);
                 result.MaxJsonLength = int.MaxValue;
                 return result;
@@ -237,11 +237,11 @@ namespace NORROFEN.Controllers
 
                 responseData2 = objAnalysisRepository.GetRouteWiseBreakdownKpiData(objAnalysis);
 
-                string tokenid = Session["UserId"].ToString();
+                string userId = Session["UserId"].ToString();
                 string UtcMinute = Session["UtcMinute"].ToString();
                 ViewBag.SecurityToken = ConfigurationManager.AppSettings["RESTfulSecurityToken"].ToString();
                 ViewBag.UtcMinutes = UtcMinute;
-                ViewBag.Userid = tokenid;
+                ViewBag.Userid = userId;
 
                 // Ticket rows and KPI figures are returned together in one object, so the client
                 // needs only one request.

@@ -78,23 +78,23 @@ namespace NORROFEN.Controllers
                 tollFreeCallAndOpportunityLoss.TollFreeCall = rr.GetTollFreeNo(_securityToken, _UtcMinutes, _LoginUserId, _fromDate, _toDate, state, city,dealerId);
                 // Starts with empty tables, so a null list still adds a table to the DataSet. This
                 // keeps Tables[0] and Tables[1] at fixed positions.
-                var dteRepoNVShed = new System.Data.DataTable();
-                var dteRepoBSAsgnRatio = new System.Data.DataTable();
+                var dteRepoOpportunityLoss = new System.Data.DataTable();
+                var dteRepoTollFreeCallSource = new System.Data.DataTable();
 
                 if (tollFreeCallAndOpportunityLoss.OpportunityLoss.EosOpportunityLoss != null)
                 {
-                    dteRepoNVShed = ListToDatatableHelper.ToDataTable(tollFreeCallAndOpportunityLoss.OpportunityLoss.EosOpportunityLoss);
+                    dteRepoOpportunityLoss = ListToDatatableHelper.ToDataTable(tollFreeCallAndOpportunityLoss.OpportunityLoss.EosOpportunityLoss);
                 }
                 if (tollFreeCallAndOpportunityLoss.TollFreeCall.EosTollFreeCallSource != null)
                 {
-                    dteRepoBSAsgnRatio = ListToDatatableHelper.ToDataTable(tollFreeCallAndOpportunityLoss.TollFreeCall.EosTollFreeCallSource);
+                    dteRepoTollFreeCallSource = ListToDatatableHelper.ToDataTable(tollFreeCallAndOpportunityLoss.TollFreeCall.EosTollFreeCallSource);
                 }
 
                 // The order tables are added sets their index: 0 is opportunity loss and 1 is the
                 // toll-free call source. The checks below rely on this order.
                 DataSet ds = new DataSet();
-                ds.Tables.Add(dteRepoNVShed);
-                ds.Tables.Add(dteRepoBSAsgnRatio);
+                ds.Tables.Add(dteRepoOpportunityLoss);
+                ds.Tables.Add(dteRepoTollFreeCallSource);
 
                 ExcelUtility _objExcelUtility = new ExcelUtility();
                 List<WorkbookMappingModel> _worksheetMappingdetails = new List<WorkbookMappingModel>();
@@ -112,7 +112,7 @@ namespace NORROFEN.Controllers
                 // The file name joins the report range (ddMMyyyy) with the export time. For
                 // example: TollFreeOppLoss_01012023_31122023_05Mar2024151507.xlsx, on the 24-hour
                 // clock.
-                string _excelFileName = "TollFreeOppLoss_" + Convert.ToDateTime(_fromDate).ToString("ddMMyyyy") + '_' + Convert.ToDateTime(_toDate).ToString("ddMMyyyy") + '_' + DateTime.Now.ToString("ddMMMyyyyHHmmss") + ".xlsx";
+                string _excelFileName = "TollFreeOppLoss_" + _fromDate.ToString("ddMMyyyy") + '_' + _toDate.ToString("ddMMyyyy") + '_' + DateTime.Now.ToString("ddMMMyyyyHHmmss") + ".xlsx";
                 var excelFile = _exportLocation + _excelFileName;
                 var templatepath = Server.MapPath(ConfigurationManager.AppSettings["TollFreeOpportunityLossTemplate"].ToString());
 
@@ -278,7 +278,7 @@ namespace NORROFEN.Controllers
                     _worksheetMappingdetails.Add(new WorkbookMappingModel { DataTableName = ds.Tables[3].TableName, WorkSheetName = "Call Feedback Rating", StartColumnName = "S", StartRowNumber = 44, WorkSheetNumber = 1, AutoFit = false });
                 }
 
-                string _excelFileName = "CallFeedbackRating_" + Convert.ToDateTime(_fromDate).ToString("ddMMyyyy") + '_' + Convert.ToDateTime(_toDate).ToString("ddMMyyyy") + '_' + DateTime.Now.ToString("ddMMMyyyyHHmmss") + ".xlsx";
+                string _excelFileName = "CallFeedbackRating_" + _fromDate.ToString("ddMMyyyy") + '_' + _toDate.ToString("ddMMyyyy") + '_' + DateTime.Now.ToString("ddMMMyyyyHHmmss") + ".xlsx";
                 var excelFile = _exportLocation + _excelFileName;
                 var templatepath = Server.MapPath(ConfigurationManager.AppSettings["CallFeedbackRatingTemplate"].ToString());
 
@@ -385,7 +385,7 @@ namespace NORROFEN.Controllers
 
                 // Empty starting tables keep both DataSet positions filled when a list is null.
                 var dteRepoHdLmdrList = new System.Data.DataTable();
-                var dteRepoBusinessTransfer = new System.Data.DataTable();
+                var dteRepoReasonWise = new System.Data.DataTable();
 
                 // This reads HdLmdBusCallCLoserModel without a null check, so a null result from
                 // the repository throws and the export returns "error".
@@ -400,12 +400,12 @@ namespace NORROFEN.Controllers
                 }
                 if (reasonForClosureMoreThan24HrsHdLmd.ReasonCallClosedBeyond24Hrs.ReasonWiseCallClosedBeyond24Hrs != null)
                 {
-                    dteRepoBusinessTransfer = ListToDatatableHelper.ToDataTable(reasonForClosureMoreThan24HrsHdLmd.ReasonCallClosedBeyond24Hrs.ReasonWiseCallClosedBeyond24Hrs);
+                    dteRepoReasonWise = ListToDatatableHelper.ToDataTable(reasonForClosureMoreThan24HrsHdLmd.ReasonCallClosedBeyond24Hrs.ReasonWiseCallClosedBeyond24Hrs);
                 }
 
                 DataSet ds = new DataSet();
                 ds.Tables.Add(dteRepoHdLmdrList);
-                ds.Tables.Add(dteRepoBusinessTransfer);
+                ds.Tables.Add(dteRepoReasonWise);
 
                 ExcelUtility _objExcelUtility = new ExcelUtility();
                 List<WorkbookMappingModel> _worksheetMappingdetails = new List<WorkbookMappingModel>();
@@ -422,7 +422,7 @@ namespace NORROFEN.Controllers
 
                 // Same naming scheme as the other exports: the report range followed by the export
                 // time.
-                string _excelFileName = "ReasonForClosure_" + Convert.ToDateTime(_fromDate).ToString("ddMMyyyy") + '_' + Convert.ToDateTime(_toDate).ToString("ddMMyyyy") + '_' + DateTime.Now.ToString("ddMMMyyyyHHmmss") + ".xlsx";
+                string _excelFileName = "ReasonForClosure_" + _fromDate.ToString("ddMMyyyy") + '_' + _toDate.ToString("ddMMyyyy") + '_' + DateTime.Now.ToString("ddMMMyyyyHHmmss") + ".xlsx";
                 var excelFile = _exportLocation + _excelFileName;
                 var templatepath = Server.MapPath(ConfigurationManager.AppSettings["ReasonForClosureTemplate"].ToString());
                 

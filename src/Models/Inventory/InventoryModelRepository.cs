@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Web;
@@ -360,7 +359,6 @@ namespace NORROFEN.Models.Inventory
 		{
 			try
 			{
-				((IEnumerable)(objVehicleModel.VehicleTypeName ?? "")).Cast<object>().Select(x => x != null ? x.ToString() : x).ToArray();
 				var client = new RestClient(_RestClientUrl);
 				var request = new RestRequest("Api/Global/?Global=tt&VehicleType=", Method.POST);
 				request.AddParameter("Token", _securityToken);

@@ -150,7 +150,7 @@ namespace NORROFEN.Controllers
                 }
 
                 // Sort the ListUsers by connection state
-                var sortedList = model.ListUsers.OrderByDescending(o => (object)o.IsConnected).ToList();
+                var sortedList = model.ListUsers.OrderByDescending(o => o.IsConnected).ToList();
 
                 // Create a DataTable with listUsers Model data 
                 DataTable newDataTable = new DataTable();

@@ -165,26 +165,26 @@ namespace NORROFEN.Models.Inventory
 				request.AddParameter("IsDeleted", objManageFleet.IsDeleted);
 				if (objManageFleet.VanList != null)
 				{
-					foreach (VanList objTripHistoryDetail in objManageFleet.VanList)
+					foreach (VanList objVan in objManageFleet.VanList)
 					{
 						request.AddParameter("VanList[" + i + "].DealerId", objManageFleet.DealerId);
-						request.AddParameter("VanList[" + i + "].VanId", objTripHistoryDetail.VanId);
-						request.AddParameter("VanList[" + i + "].VanAlias", objTripHistoryDetail.VanAlias);
-						request.AddParameter("VanList[" + i + "].VanDefaultLatitude", objTripHistoryDetail.VanDefaultLatitude);
-						request.AddParameter("VanList[" + i + "].VanDefaultLongitude", objTripHistoryDetail.VanDefaultLongitude);
-						request.AddParameter("VanList[" + i + "].VanModelName", objTripHistoryDetail.VanModelName);
-						request.AddParameter("VanList[" + i + "].VanRegistrationNo", objTripHistoryDetail.VanRegistrationNo);
-						request.AddParameter("VanList[" + i + "].VanCity", objTripHistoryDetail.VanCity);
-						request.AddParameter("VanList[" + i + "].VanState", objTripHistoryDetail.VanState);
-						request.AddParameter("VanList[" + i + "].ServiceEngineerAlias", objTripHistoryDetail.ServiceEngineerAlias);
-						request.AddParameter("VanList[" + i + "].ServiceEngineerName", objTripHistoryDetail.ServiceEngineerName);
-						request.AddParameter("VanList[" + i + "].ServiceEngineerContactNumber", objTripHistoryDetail.ServiceEngineerContactNumber);
-						request.AddParameter("VanList[" + i + "].IsDeletedVan", objTripHistoryDetail.IsDeletedVan);
-						request.AddParameter("VanList[" + i + "].IsVanRelease", objTripHistoryDetail.IsVanRelease);
-						request.AddParameter("VanList[" + i + "].IsDeletedServiceEngg", objTripHistoryDetail.IsDeletedVan);
-						request.AddParameter("VanList[" + i + "].ServiceEngineerId", objTripHistoryDetail.ServiceEngineerId);
-						request.AddParameter("VanList[" + i + "].VanIsVisitedInterState", objTripHistoryDetail.VanIsVisitedInterState);
-						request.AddParameter("VanList[" + i + "].ServiceEngineerApplicationLicenseKey", objTripHistoryDetail.ServiceEngineerApplicationLicenseKey);
+						request.AddParameter("VanList[" + i + "].VanId", objVan.VanId);
+						request.AddParameter("VanList[" + i + "].VanAlias", objVan.VanAlias);
+						request.AddParameter("VanList[" + i + "].VanDefaultLatitude", objVan.VanDefaultLatitude);
+						request.AddParameter("VanList[" + i + "].VanDefaultLongitude", objVan.VanDefaultLongitude);
+						request.AddParameter("VanList[" + i + "].VanModelName", objVan.VanModelName);
+						request.AddParameter("VanList[" + i + "].VanRegistrationNo", objVan.VanRegistrationNo);
+						request.AddParameter("VanList[" + i + "].VanCity", objVan.VanCity);
+						request.AddParameter("VanList[" + i + "].VanState", objVan.VanState);
+						request.AddParameter("VanList[" + i + "].ServiceEngineerAlias", objVan.ServiceEngineerAlias);
+						request.AddParameter("VanList[" + i + "].ServiceEngineerName", objVan.ServiceEngineerName);
+						request.AddParameter("VanList[" + i + "].ServiceEngineerContactNumber", objVan.ServiceEngineerContactNumber);
+						request.AddParameter("VanList[" + i + "].IsDeletedVan", objVan.IsDeletedVan);
+						request.AddParameter("VanList[" + i + "].IsVanRelease", objVan.IsVanRelease);
+						request.AddParameter("VanList[" + i + "].IsDeletedServiceEngg", objVan.IsDeletedVan);
+						request.AddParameter("VanList[" + i + "].ServiceEngineerId", objVan.ServiceEngineerId);
+						request.AddParameter("VanList[" + i + "].VanIsVisitedInterState", objVan.VanIsVisitedInterState);
+						request.AddParameter("VanList[" + i + "].ServiceEngineerApplicationLicenseKey", objVan.ServiceEngineerApplicationLicenseKey);
 						request.AddParameter("VanList[" + i + "].ServiceEngineerMobileApplicationBlocked", Convert.ToString(ConfigurationManager.AppSettings["ServiceEngineerMobileApplicationBlocked"]));
 						i++;
 					}
@@ -310,26 +310,26 @@ namespace NORROFEN.Models.Inventory
 				request.AddParameter("OwnerModel.InstallationDate", objManageOwner.VehicleInstallationDate);
 				request.AddParameter("OwnerModel.IsKamUser", objManageOwner.IsKamUser);
 
-				foreach (ManageOwner objTripHistoryDetail in objManageOwner.plsVechileList)
+				foreach (ManageOwner objVehicle in objManageOwner.plsVechileList)
 				{
-					request.AddParameter("CustomerList[" + i + "].CustomerId", objTripHistoryDetail.CustomerId == null ? "" : objTripHistoryDetail.CustomerId);
-					request.AddParameter("CustomerList[" + i + "].CustomerCustomerName", objTripHistoryDetail.CustomerCustomerName);
-					request.AddParameter("CustomerList[" + i + "].CustomerMobileNumber1", objTripHistoryDetail.CustomerMobileNumber1);
-					request.AddParameter("CustomerList[" + i + "].CustomerEmailId", objTripHistoryDetail.CustomerEmailId);
-					request.AddParameter("CustomerList[" + i + "].CustomerCity", objTripHistoryDetail.CustomerCity);
-					request.AddParameter("CustomerList[" + i + "].CustomerState", objTripHistoryDetail.CustomerState);
-					request.AddParameter("CustomerList[" + i + "].CustomerAddress", objTripHistoryDetail.CustomerAddress);
-					request.AddParameter("CustomerList[" + i + "].VehicleRegistrationNumber", objTripHistoryDetail.VehicleRegistrationNumber);
-					request.AddParameter("CustomerList[" + i + "].VehicleNumberPlate", objTripHistoryDetail.VehicleNumberPlate);
-					request.AddParameter("CustomerList[" + i + "].VehicleModelNumber", objTripHistoryDetail.VehicleModelNumber);
+					request.AddParameter("CustomerList[" + i + "].CustomerId", objVehicle.CustomerId == null ? "" : objVehicle.CustomerId);
+					request.AddParameter("CustomerList[" + i + "].CustomerCustomerName", objVehicle.CustomerCustomerName);
+					request.AddParameter("CustomerList[" + i + "].CustomerMobileNumber1", objVehicle.CustomerMobileNumber1);
+					request.AddParameter("CustomerList[" + i + "].CustomerEmailId", objVehicle.CustomerEmailId);
+					request.AddParameter("CustomerList[" + i + "].CustomerCity", objVehicle.CustomerCity);
+					request.AddParameter("CustomerList[" + i + "].CustomerState", objVehicle.CustomerState);
+					request.AddParameter("CustomerList[" + i + "].CustomerAddress", objVehicle.CustomerAddress);
+					request.AddParameter("CustomerList[" + i + "].VehicleRegistrationNumber", objVehicle.VehicleRegistrationNumber);
+					request.AddParameter("CustomerList[" + i + "].VehicleNumberPlate", objVehicle.VehicleNumberPlate);
+					request.AddParameter("CustomerList[" + i + "].VehicleModelNumber", objVehicle.VehicleModelNumber);
 					request.AddParameter("CustomerList[" + i + "].InIsOwner", false);
-					request.AddParameter("CustomerList[" + i + "].VehicleType", objTripHistoryDetail.VehicleType);
-					request.AddParameter("CustomerList[" + i + "].VehicleId", objTripHistoryDetail.VehicleId);
-					request.AddParameter("CustomerList[" + i + "].CustomerVehicleModelTagging", objTripHistoryDetail.CustomerVehicleModelTagging);
-					request.AddParameter("CustomerList[" + i + "].IsDeleted", objTripHistoryDetail.IsDeleted);
-					request.AddParameter("CustomerList[" + i + "].IsDealetedVehicle", objTripHistoryDetail.IsDealetedVehicle);
-					request.AddParameter("CustomerList[" + i + "].InstallationDate", objTripHistoryDetail.VehicleInstallationDate);
-					request.AddParameter("CustomerList[" + i + "].IsKamUser", objTripHistoryDetail.IsKamUser);
+					request.AddParameter("CustomerList[" + i + "].VehicleType", objVehicle.VehicleType);
+					request.AddParameter("CustomerList[" + i + "].VehicleId", objVehicle.VehicleId);
+					request.AddParameter("CustomerList[" + i + "].CustomerVehicleModelTagging", objVehicle.CustomerVehicleModelTagging);
+					request.AddParameter("CustomerList[" + i + "].IsDeleted", objVehicle.IsDeleted);
+					request.AddParameter("CustomerList[" + i + "].IsDealetedVehicle", objVehicle.IsDealetedVehicle);
+					request.AddParameter("CustomerList[" + i + "].InstallationDate", objVehicle.VehicleInstallationDate);
+					request.AddParameter("CustomerList[" + i + "].IsKamUser", objVehicle.IsKamUser);
 					i++;
 				}
 				return client.Execute<ManageOwner>(request).Data;

@@ -173,7 +173,7 @@ namespace NORROFEN.Controllers
 
         public ActionResult GetDealerList(string sStateIdNo, string sCityIdNo)
         {
-            string UserList = Session["UserName"].ToString();
+            string sUserName = Session["UserName"].ToString();
             string sState = "", sCity = ""; List<ManageFleet> manageFleetList = new List<ManageFleet>();
             objLog.AddLogFile("Inventory_GetDealerList", DateTime.Now.ToString(System.Configuration.ConfigurationManager.AppSettings["dateTimeFormat"]), path, logtf);
             try
@@ -191,7 +191,7 @@ namespace NORROFEN.Controllers
 
                 if (sState != "" && sState != null)
                 {
-                    manageFleetList = objInventoryModelRepository.GetDealerList(UserList, sState, sCity).Where(p => p.IsDeleted != true).ToList();
+                    manageFleetList = objInventoryModelRepository.GetDealerList(sUserName, sState, sCity).Where(p => p.IsDeleted != true).ToList();
                 }
                 objLog.AddLogFile(DateTime.Now.ToString(System.Configuration.ConfigurationManager.AppSettings["dateTimeFormat"]), path, logtf);
 
@@ -474,12 +474,12 @@ namespace NORROFEN.Controllers
         public ActionResult OwnerListPaging([DataSourceRequest]DataSourceRequest dsr, string State, string Value, string PageSize)
         {
             int ResultRow = 0;
-            List<ManageOwner> tick = objInventoryModelRepository.GetOwnerList(State, Value, lPageSise + 1, (dsr.Page - 1) * lPageSise);
+            List<ManageOwner> OwnerList = objInventoryModelRepository.GetOwnerList(State, Value, lPageSise + 1, (dsr.Page - 1) * lPageSise);
             ViewData["State"] = State;
             ViewData["Value"] = Value;
-            ResultRow = (dsr.Page - 1) * lPageSise + tick.Count();
+            ResultRow = (dsr.Page - 1) * lPageSise + OwnerList.Count();
 
-            if (tick.Count > lPageSise)
+            if (OwnerList.Count > lPageSise)
             {
                 ResultRow = (dsr.Page * lPageSise) + 1;
 
@@ -496,10 +496,10 @@ namespace NORROFEN.Controllers
 
 
             // The one row past the page only tells that there is a next page.
-            if (tick.Count > lPageSise) tick.RemoveAt(lPageSise);
+            if (OwnerList.Count > lPageSise) OwnerList.RemoveAt(lPageSise);
             var result = new DataSourceResult
             {
-                Data = tick,
+                Data = OwnerList,
 
                 Total = Convert.ToInt32(ViewData["PageSize"])
             };

@@ -1,6 +1,0 @@
-using System.ComponentModel.DataAnnotations;
-using System.Web;
-
-namespace NORROFEN.Models.Inventory
-{
-}

@@ -93,7 +93,7 @@ public static class IntakeEndpoints
         Routes.Add("POST", "Api/Customer", "updatecustomer", true, req => Db.Exec(
             "UPDATE customer SET customer_type = @p0 WHERE customer_id = @p1 AND customer_id IN (SELECT customer_id FROM customer_vehicle WHERE vehicle_id = @p2)",
             req["CustomerModel.CustomerType"].Trim(), req.Long("CustomerModel.CustomerId"), Vehicle(req["CustomerModel.VehicleRegistrationNumber"])) == 1
-            ? new { Status = "1", Message = "Customer type changed" } : Fail("Customer not found on vehicle " + req["CustomerModel.VehicleRegistrationNumber"]));
+            ? Answer("1", "Customer type changed") : Fail("Customer not found on vehicle " + req["CustomerModel.VehicleRegistrationNumber"]));
 
         // The vans and dealers of a state (all when none is given), nearest to the breakdown point first.
         Routes.Add("POST", "Api/ticket", "ticket&ticket1&ticket2&ticket3", true, Nearest);

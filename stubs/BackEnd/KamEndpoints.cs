@@ -1,3 +1,5 @@
+using static BackEnd.Answers;
+
 namespace BackEnd;
 
 /// <summary>Api/notification, Api/openticket?kam, Api/ticket?deleteKamticket: the KAM ticket requests.</summary>
@@ -19,8 +21,8 @@ public static class KamEndpoints
         Routes.Add("POST", "Api/notification", "deleteKamNotification", true, req =>
             Db.Exec("UPDATE kam_ticket SET seen = 1, TicketId = (SELECT MAX(t.TicketId) FROM ticket t WHERE upper(t.VehicleRegisterNumber) =" +
                 " upper(kam_ticket.VehicleRegisterNumber) AND t.CreatedAt >= kam_ticket.CreatedAt) WHERE KamTicketId = @p0 AND seen = 0", req.Long("NotificationId")) == 1
-                ? new { Status = "1", Message = "Notification removed" }
-                : new { Status = "0", Message = "No KAM notification " + req["NotificationId"] });
+                ? Answer("1", "Notification removed")
+                : Fail("No KAM notification " + req["NotificationId"]));
 
         // A request's details, which fill the ticket form.
         Routes.Add("POST", "Api/openticket", "kam&ticket&ticket1", true, req => Db.Query(

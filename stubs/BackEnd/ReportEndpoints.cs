@@ -1,3 +1,5 @@
+using static BackEnd.Answers;
+
 namespace BackEnd;
 
 /// <summary>
@@ -26,7 +28,7 @@ public static class ReportEndpoints
                 req["DelerId"], req["VehicleType"]),
         });
         Routes.Add("POST", "Api/FeedBack", "type", true, req => FeedBack.TryGetValue(req["type"], out var handler)
-            ? handler(req) : new { Status = "0", Message = "No feedback action " + req["type"] });
+            ? handler(req) : Fail("No feedback action " + req["type"]));
         FeedBack["get"] = req => (object)Db.Query(
             "SELECT @p1 AS TicketId, '1' AS Status, COALESCE(f.CallStatus, '') AS CallStatus, COALESCE(f.Complaint, '') AS Complaint," +
             " COALESCE(f.SuggestionComplaint, '') AS SuggestionComplaint, f.ReasonMoreThan24Hrs, f.FeedBackEaseOfGettingCall, f.FeedBackResponseOfCallCenter," +

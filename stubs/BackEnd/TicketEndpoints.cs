@@ -1,4 +1,5 @@
 using System.Globalization;
+using static BackEnd.Answers;
 
 namespace BackEnd;
 
@@ -71,9 +72,9 @@ public static class TicketEndpoints
     {
         foreach (var required in new[] { "VehicleRegistrationNumber", "AssignedTo", "AssignedToUserId", "TicketStatus" })
             if (req[required].Trim() == "")
-                return new { Status = "0", Message = required + " is required" };
+                return Fail(required + " is required");
         if (Unknown(req) is string unknown)
-            return new { Status = "0", Message = unknown };
+            return Fail(unknown);
         var fields = Fields.Where(f => f != "EngineNumber" || eps).ToArray();
         var values = fields.Select(f => (object)Value(req, f)).Concat(new object[] { Iso(req["CreationTime"]), eps ? 1 : 0 }).ToArray();
         Db.Insert("ticket", fields.Append("CreatedAt").Append("IsEPS"), values);
@@ -93,14 +94,14 @@ public static class TicketEndpoints
     {
         var id = Find(req["TicketId"]) ?? Find(req["TicketIdAlias"]);
         if (id == null)
-            return new { Status = "2", Message = "Ticket " + req["TicketId"] + " not found" };
+            return Answer("2", "Ticket " + req["TicketId"] + " not found");
         // A closed ticket is refused to the call centre (the caller that sends TicketPrevStatusAliasId); the dealer side moves a Repaired, Not Repaired or Closed ticket on.
         if (req.Has("TicketPrevStatusAliasId") && IsClosed(id.Value))
-            return new { Status = "5", Message = "Ticket " + req["TicketIdAlias"] + " is already closed" };
+            return Answer("5", "Ticket " + req["TicketIdAlias"] + " is already closed");
         if (req.Has("TicketPrevStatusAliasId") && req["AssignedToUserId"].Trim() == "")
-            return new { Status = "2", Message = "AssignedToUserId is required" };
+            return Answer("2", "AssignedToUserId is required");
         if (req["AssignedToUserId"].Trim() != "" && Unknown(req) is string unknown)
-            return new { Status = "2", Message = unknown };
+            return Answer("2", unknown);
         var assignee = Db.Scalar("SELECT AssignedToUserId FROM ticket WHERE TicketId = @p0", id) as string;
         // The dealer side (the caller that sends no TicketPrevStatusAliasId) sends empty the fields its page has no value for: those keep what the ticket holds.
         // Its Description is the activity's remark, not the ticket's complaint.

@@ -1,3 +1,5 @@
+using static BackEnd.Answers;
+
 namespace BackEnd;
 
 /// <summary>
@@ -115,7 +117,7 @@ public static class TrackingEndpoints
                 var met = rows.Count(r => (string)r["SlaMet"] == "True");
                 return new { SLAMetCount = met, SLANotMetCount = rows.Count - met };
             default:
-                return new { Status = "0", Message = "Unknown report type " + req["type"] };
+                return Fail("Unknown report type " + req["type"]);
         }
     }
 }

@@ -1,3 +1,5 @@
+using static BackEnd.Answers;
+
 namespace BackEnd;
 
 /// <summary>
@@ -53,7 +55,7 @@ public static class UserEndpoints
         // One user by name: Status 1 with the profile, or Status 0.
         Routes.Add("POST", "Api/User", "", true, req =>
             (object)Bools(Db.Query(UserSelect + "WHERE lower(u.user_name) = lower(@p0) AND u.is_deleted = 0", req["UserName"]), "IsDeleted").FirstOrDefault()
-            ?? new { Status = "0", Message = "No user " + req["UserName"] });
+            ?? Fail("No user " + req["UserName"]));
 
         Routes.Add("POST", "Api/User", "User&UpdateDeleteUser", true, EditUser);
 
@@ -90,9 +92,9 @@ public static class UserEndpoints
     private static object AddUser(Req req)
     {
         if (req["UserName"].Trim() == "")
-            return new { Status = "0", Message = "The user name is missing" };
+            return Fail("The user name is missing");
         if (Exists(req["UserName"]))
-            return new { Status = "2", Message = "The user name " + req["UserName"] + " already exists" };
+            return Answer("2", "The user name " + req["UserName"] + " already exists");
         Db.Insert("app_user", ProfileColumns.Append("user_name").Append("auth_engine_id"), Profile(req).Append(req["AuthEngineId"]).ToArray());
         return new { Status = "1", Message = "User saved", UserId = Db.LastId() };
     }
@@ -104,7 +106,7 @@ public static class UserEndpoints
             ? Db.Exec("UPDATE app_user SET is_deleted = 1 WHERE lower(user_name) = lower(@p0) AND is_deleted = 0", req["UserName"])
             : Db.Exec("UPDATE app_user SET " + string.Join(", ", ProfileColumns.Select((c, i) => c + " = @p" + i)) +
                 " WHERE lower(user_name) = lower(@p" + ProfileColumns.Length + ") AND is_deleted = 0", Profile(req));
-        return count > 0 ? new { Status = "1", Message = "User saved" } : new { Status = "0", Message = "No user " + req["UserName"] };
+        return count > 0 ? Answer("1", "User saved") : Fail("No user " + req["UserName"]);
     }
 
     // Inserts a principal dealer with its login's profile, or updates or deletes one (Operation update).
@@ -115,7 +117,7 @@ public static class UserEndpoints
         if (req["Operation"].Equals("insert", StringComparison.OrdinalIgnoreCase))
         {
             if (req["UserName"].Trim() == "" || Exists(req["UserName"]))
-                return new { Status = "2", Message = "The user name " + req["UserName"] + " is missing or exists" };
+                return Answer("2", "The user name " + req["UserName"] + " is missing or exists");
             Db.Exec("INSERT INTO principal_dealer (dealer_name, organization_id, city, state, contact_no) VALUES (@p0, @p1, @p2, @p3, @p4)",
                 req["PrincipalDealerName"], org, req["DealerCity"], req["DealerState"], req["DealerContactNo"]);
             code = "PD" + Db.LastId();
@@ -127,7 +129,7 @@ public static class UserEndpoints
         else if (req.Bool("IsDeleted") || req.Bool("IsDealerDeleted"))
         {
             if (Db.Exec("UPDATE principal_dealer SET is_deleted = 1 WHERE dealer_id = @p0 AND is_deleted = 0", code) == 0)
-                return new { Status = "0", Message = "No principal dealer " + code };
+                return Fail("No principal dealer " + code);
             Db.Exec("UPDATE app_user SET is_deleted = 1 WHERE object_id = @p0", code);
             return new { Status = "1", Message = "Principal dealer deleted", DealerId = code };
         }
@@ -135,7 +137,7 @@ public static class UserEndpoints
         {
             if (Db.Exec("UPDATE principal_dealer SET dealer_name = @p1, organization_id = @p2, city = @p3, state = @p4, contact_no = @p5 WHERE dealer_id = @p0 AND is_deleted = 0",
                 code, req["PrincipalDealerName"], org, req["DealerCity"], req["DealerState"], req["DealerContactNo"]) == 0)
-                return new { Status = "0", Message = "No principal dealer " + code };
+                return Fail("No principal dealer " + code);
             Db.Exec("UPDATE app_user SET first_name = @p1, organization_id = @p2, city = @p3, state = @p4 WHERE object_id = @p0 AND is_deleted = 0",
                 code, req["PrincipalDealerName"], org, req["DealerCity"], req["DealerState"]);
         }
